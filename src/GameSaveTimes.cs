@@ -1,0 +1,17 @@
+using DG.Tweening;
+using UnityEngine;
+using AdColony;
+using Utils;
+using Manager;
+
+public class GameSaveTimes : MonoBehaviour
+{
+    // Use this for initialization
+    void Start()
+    {
+        // Shows the stored save count as a plain number.
+        gameObject.GetComponent<UILabel>().text = GameDataManger.GetGameSaveTimes().ToString();
+        
+    }
+
+}

@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class GoldcoinObject : MonoBehaviour {
+	
+	int spawnId;
+
+	public int quantity = 10;
+	
+	public void SetSpawnId(int id) {
+		spawnId = id;
+	}
+
+	void OnTriggerEnter(Collider col) {
+		if(col.tag == "Player") {
+			gameObject.transform.FindChild("GameObject").GetComponent<MeshRenderer>().enabled = false;
+			// The coin is parented to the player so the glow follows it until the coin is
+			// destroyed 0.6 s later.
+			gameObject.transform.parent = col.transform;
+			gameObject.transform.FindChild("Glow").gameObject.SetActive(true);
+            GameDataManger.IncreaseCurrencyAmountSFX(quantity);
+            Destroy(gameObject, 0.6f);
+		}
+	}
+}

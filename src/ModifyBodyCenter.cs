@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class ModifyBodyCenter : MonoBehaviour {
+	
+	public Transform obj = null;
+	public Vector3 centerOfMass;
+	
+	void Awake(){
+		// obj's localPosition is in the body's local space only when obj is a direct child.
+		if (obj) {
+			rigidbody.centerOfMass = obj.transform.localPosition;
+			centerOfMass = obj.transform.localPosition;
+		}else{
+			rigidbody.centerOfMass = centerOfMass;
+		}
+	}
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+/// <summary>
+/// Static hook through which gameplay reports progress toward single-mode tasks.
+/// </summary>
+public class SingleModeTask : MonoBehaviour
+{
+    public delegate void ConditionOccur(SingleModeTaskType type, int count);
+
+    public static event ConditionOccur ConditionOccurHandle;
+
+    public static void ConditionTrigger(SingleModeTaskType type, int count)
+    {
+       // Raising the event with no subscriber throws, so a listener must be registered first.
+       ConditionOccurHandle(type, count);
+    }
+
+}
