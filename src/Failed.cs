@@ -1,10 +1,6 @@
 using System.Collections.Generic;
 using AdColony;
 using UnityEngine;
-using UnitySpriteAnimSys;
-using DG.Tweening;
-using Manager;
-using AppsFlyers;
 /// <summary>
 /// Failure result panel: shows the level, the single task's progress, currency, player level and an
 /// optional rewarded-ad button after a failed run.

@@ -1,12 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using AppsFlyers;
 using UnityEngine;
-using UnitySpriteAnimSys;
-using Manager;
-using History;
-using DG.Tweening;
 
 /**
  * Describes the status of the game upon completion.

@@ -125,7 +125,7 @@ static public class GameConfig {
 	/// <summary>
 	/// The start of the game.
 	/// </summary>
-	public static SceneMode currentMode 					= SceneMode.Splash;
+	public static int currentMode 					= SceneMode.Splash;
 
 	/// <summary>
 	/// The number of the rating UI displayed

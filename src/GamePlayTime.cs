@@ -1,9 +1,6 @@
-using DG.Tweening;
 using UnityEngine;
 using System;
 using AdColony;
-using Utils;
-using Manager;
 
 public class GamePlayTime : MonoBehaviour
 {

@@ -1,8 +1,5 @@
-using DG.Tweening;
 using UnityEngine;
 using AdColony;
-using Utils;
-using Manager;
 
 public class GameSaveTimes : MonoBehaviour
 {

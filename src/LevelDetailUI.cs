@@ -119,7 +119,7 @@ public class LevelDetailUI : MonoBehaviour
             GameDataManger.SavePlayerInfo();
 				
 			GameConfig.currentLevel = lvNum;
-			SceneManager.gameMode = GameMode.SinglePlayer;
+			SceneManager.gameMode = SceneMode.HighScoreSingle;
 			GameData.Set<int>(GameKey.LevelIndex.ToString(), GameConfig.currentLevel);
 			GameData.Save(false);
 			LoadingSceneManager.LoadGamePlay(0);

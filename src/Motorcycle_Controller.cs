@@ -271,7 +271,7 @@ public class Motorcycle_Controller : SingleModeTask {
 		// Vector3.Angle compares the world position with the facing direction, so this test
 		// depends on where the bike is, not only on its rotation. The flip flag blocks further
 		// counting until the angle drops below 10 again.
-		if(!flip && inAir && Vector3.Angle(body.position, body.transform.forward) > 150.0f && GUIController.GameStatus == GameStatus.Playing)
+		if(!flip && inAir && Vector3.Angle(body.position, body.transform.forward) > 150.0f && GUIController.GameStatus == GuiStatus.NOT_FINISH)
 		{
 			flip = true;
 
@@ -574,10 +574,10 @@ public class Motorcycle_Controller : SingleModeTask {
 		if(collision.relativeVelocity.magnitude > GameConfig.maxImpactTolerance) {
 			if(_sceneManager != null) {
 
-				if(isPlaying && isControllable && GUIController.GameStatus == GameStatus.Playing) {
+				if(isPlaying && isControllable && GUIController.GameStatus == GuiStatus.NOT_FINISH) {
 					GameDataManger.AddDeadTimes();
 					isPlaying = false;
-					GUIController.GameStatus = GameStatus.Dead;
+					GUIController.GameStatus = GuiStatus.DIED;
 
 					if (GameConfig.isVibrate) Handheld.Vibrate();
 					MotoSoundManager.Instance.PlaySceneSound(SoundType.Die);

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using SBUtils;
 
 public class PlayTime : MonoBehaviour
 {

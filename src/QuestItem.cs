@@ -18,7 +18,7 @@ public class QuestItem : MonoBehaviour
     												
     void OnTriggerEnter(Collider col)
     {        
-	    if(col.tag == "Player" && GUIController.GameStatus == GUIController.GameStatusTable.Racing)
+	    if(col.tag == "Player" && GUIController.GameStatus == GuiStatus.NOT_FINISH)
 	    {
 		    // The item's parent is attached to the bike so the glow follows the bike until it is
 		    // destroyed.

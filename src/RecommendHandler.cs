@@ -7,12 +7,16 @@ using UnityEngine;
 public class RecommendHandler : MonoBehaviour 
 {
     /// <summary>
-    /// when get the json text data, clear the recommend list
+    /// when get the json text data (an array of FieldModel), refill the recommend list
     /// </summary>
     /// <param name="jsonText"></param>
     public static void GetTransformData(string jsonText)
     {
         RecommendModel.Clear();
+        foreach (FieldModel fm in LitJson.JsonMapper.ToObject<FieldModel[]>(jsonText))
+        {
+            RecommendModel.Add(fm);
+        }
     }
 
      /// <summary>

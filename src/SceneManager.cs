@@ -9,6 +9,11 @@ using System.Threading;
 /// </summary>
 public class SceneManager : MonoBehaviour {
 	/// <summary>
+	/// Game modes that the settings panel's replay and level buttons follow.
+	/// </summary>
+	public enum GameMode { ENDLESS, CHEST, CAMPAIGN, DEMO }
+
+	/// <summary>
 	/// False during the countdown; BeginGameActive sets it when control is handed over.
 	/// </summary>
 	public static bool isGameStarted = false;								//比赛是否开始

@@ -9,7 +9,7 @@ public class SingleModeTask : MonoBehaviour
 
     public static event ConditionOccur ConditionOccurHandle;
 
-    public static void ConditionTrigger(SingleModeTaskType type, int count)
+    public static void ConditionTrigger(SingleModeTaskType type, int count = 1)
     {
        // Raising the event with no subscriber throws, so a listener must be registered first.
        ConditionOccurHandle(type, count);

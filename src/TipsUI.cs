@@ -27,7 +27,7 @@ public class TipsUI : MonoBehaviour {
         ADCAdManager.Instance.OnV4VCOvreEvent -= VideoEvent;
     }
 
-    public void ShowTips(RewardModel[] reward) {
+    public void ShowTips(params RewardModel[] reward) {
         GameObject[] obj = new GameObject[reward.Length];
         for(int i = 0; i < reward.Length; i++) {
 
@@ -55,7 +55,7 @@ public class TipsUI : MonoBehaviour {
 
     IEnumerator AddGold(VideoRewardModel reward) {
         yield return new WaitForSeconds(0.5f);
-        if(reward.reward == RewardType.Coins) {
+        if(reward.reward == VideoReward.Gold) {
             GameDataManger.CurrentPlayerInfo.gold += reward.value;
             ShowTips(new RewardModel[] { new RewardModel(RewardType.Coins,reward.value),  });
         }else {
