@@ -1,0 +1,138 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using ServerStandIn;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior (DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts from a fresh engine stand-in, an empty save folder and the game's static
+/// state as at launch; a test that needs the server gets its own stand-in.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+	GameServer server;
+
+	protected GameTest ()
+	{
+		Environment.SetEnvironmentVariable ("STANDIN_SERVER", null);
+		foreach (string entry in Directory.GetFileSystemEntries (Application.persistentDataPath)) {
+			if (Directory.Exists (entry)) Directory.Delete (entry, true); else File.Delete (entry);
+		}
+		Engine.Reset ();
+		AdColony.Ads.Reset ();
+		ResetStatics ();
+	}
+
+	public virtual void Dispose ()
+	{
+		if (server != null) server.Dispose ();
+	}
+
+	/// <summary>Starts the server stand-in and points the game's addresses at it.</summary>
+	protected GameServer Server {
+		get {
+			if (server == null) {
+				server = GameServer.Start ();
+				Environment.SetEnvironmentVariable ("STANDIN_SERVER", server.Url);
+				WWW.ApplySettings ();
+			}
+			return server;
+		}
+	}
+
+	static Dictionary<FieldInfo, object> launchState;
+
+	/// <summary>Puts every static field of the game and the plug-ins back to its value at launch
+	/// (read once, before any test changed it).</summary>
+	static void ResetStatics ()
+	{
+		if (launchState == null) {
+			launchState = new Dictionary<FieldInfo, object> ();
+			foreach (Assembly assembly in new[] { typeof(GameData).Assembly, typeof(UILabel).Assembly })
+				foreach (Type type in assembly.GetTypes ().Where (t => !t.ContainsGenericParameters))
+					foreach (FieldInfo f in type.GetFields (BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+						if (!f.IsLiteral && !f.IsInitOnly) launchState [f] = Copy (f.GetValue (null));
+		}
+		foreach (var field in launchState) field.Key.SetValue (null, Copy (field.Value));
+	}
+
+	static readonly MethodInfo memberwiseClone = typeof(object).GetMethod ("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+
+	static object Copy (object value)
+	{
+		if (value == null || value is string || value is Delegate || value is UnityEngine.Object || value.GetType ().IsValueType) return value;
+		if (value is Array) return ((Array)value).Clone ();
+		Type type = value.GetType ();
+		if (value is IEnumerable && type.GetConstructor (Type.EmptyTypes) != null) {
+			object copy = Activator.CreateInstance (type);
+			if (value is IDictionary) {
+				foreach (DictionaryEntry e in (IDictionary)value) ((IDictionary)copy).Add (e.Key, e.Value);
+			} else {
+				MethodInfo add = type.GetMethods ().First (m => m.Name == "Add" && m.GetParameters ().Length == 1);
+				foreach (object item in (IEnumerable)value) add.Invoke (copy, new[] { item });
+			}
+			return copy;
+		}
+		return memberwiseClone.Invoke (value, null);
+	}
+
+	/// <summary>A behaviour on a new inactive object, its null public GameObject and Component
+	/// fields filled with blank inactive children as a scene would; SetActive(true) wakes it.</summary>
+	protected static T Make<T> (string name = null, GameObject parent = null) where T : Component
+	{
+		var go = new GameObject (name ?? typeof(T).Name);
+		go.SetActive (false);
+		if (parent != null) go.transform.parent = parent.transform;
+		T behaviour = go.AddComponent<T> ();
+		Fill (behaviour);
+		return behaviour;
+	}
+
+	/// <summary>Fills the behaviour's null public GameObject and Component fields with blank children.</summary>
+	protected static void Fill (Component behaviour)
+	{
+		foreach (FieldInfo f in behaviour.GetType ().GetFields (BindingFlags.Instance | BindingFlags.Public)) {
+			if (f.GetValue (behaviour) is UnityEngine.Object o && o) continue;
+			if (f.FieldType == typeof(GameObject)) {
+				f.SetValue (behaviour, Child (behaviour.gameObject, f.Name, false));
+			} else if (typeof(Component).IsAssignableFrom (f.FieldType) && !f.FieldType.IsAbstract) {
+				GameObject child = Child (behaviour.gameObject, f.Name, false);
+				f.SetValue (behaviour, f.FieldType == typeof(Transform) ? child.transform : child.AddComponent (f.FieldType));
+			}
+		}
+	}
+
+	/// <summary>The named child at a path under the object, made where missing.</summary>
+	protected static GameObject Child (GameObject parent, string path, bool active = true)
+	{
+		Transform t = parent.transform;
+		foreach (string name in path.Split ('/')) {
+			Transform next = t.Find (name);
+			if (next == null) {
+				var go = new GameObject (name);
+				go.SetActive (active);
+				go.transform.parent = t;
+				next = go.transform;
+			}
+			t = next;
+		}
+		return t.gameObject;
+	}
+
+	/// <summary>A child at the path carrying the component.</summary>
+	protected static T Child<T> (GameObject parent, string path) where T : Component
+	{
+		GameObject go = Child (parent, path);
+		return go.GetComponent<T> () ?? go.AddComponent<T> ();
+	}
+
+	protected static void Frames (int n = 1) { for (int i = 0; i < n; i++) Engine.Step (); }
+
+	protected static void AssertNoErrors () { Assert.Empty (Engine.Errors); }
+}
