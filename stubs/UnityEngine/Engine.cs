@@ -272,6 +272,15 @@ namespace UnityEngine
 			public Invocation (string method, float time, float repeat) { Method = method; Time = time; Repeat = repeat; }
 		}
 
+		internal static void MakePrefab (GameObject go)
+		{
+			foreach (Transform t in go.transform.Walk ()) {
+				t.gameObject.isAsset = true;
+				Objects.Remove (t.gameObject);
+			}
+			go._activeSelf = true;
+		}
+
 		internal static void ScheduleDestroy (Object obj, float t)
 		{
 			if (!pendingDestroys.Any (d => ReferenceEquals (d.Key, obj))) pendingDestroys.Add (new KeyValuePair<Object, float> (obj, Time.time + t));

@@ -68,6 +68,7 @@ namespace UnityEngine
 	{
 		internal readonly List<Component> components = new List<Component> ();
 		internal bool _activeSelf = true;
+		internal bool isAsset;
 		public string tag = "Untagged";
 		public int layer;
 
@@ -84,7 +85,7 @@ namespace UnityEngine
 		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return _activeSelf; } }
 		public bool activeInHierarchy {
-			get { return !destroyed && _activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
+			get { return !destroyed && !isAsset && _activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
 		}
 		public bool active { get { return activeInHierarchy; } set { SetActive (value); } }
 		public bool isStatic { get; set; }

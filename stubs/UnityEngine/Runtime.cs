@@ -217,7 +217,13 @@ namespace UnityEngine
 	{
 		static readonly Dictionary<string, Object> assets = new Dictionary<string, Object> ();
 		internal static void Reset () { assets.Clear (); }
-		public static void Register (string path, Object asset) { assets [path] = asset; }
+		/// <summary>Registers an asset; a GameObject becomes a prefab: out of the scene, active when instantiated.</summary>
+		public static void Register (string path, Object asset)
+		{
+			assets [path] = asset;
+			var go = asset as GameObject;
+			if (go != null) Engine.MakePrefab (go);
+		}
 		public static Object Load (string path) { Object o; return assets.TryGetValue (path, out o) && o ? o : null; }
 		public static Object Load (string path, Type type) { Object o = Load (path); return type.IsInstanceOfType (o) ? o : null; }
 		public static T Load<T> (string path) where T : Object { return Load (path) as T; }

@@ -134,5 +134,5 @@ public abstract class GameTest : IDisposable
 
 	protected static void Frames (int n = 1) { for (int i = 0; i < n; i++) Engine.Step (); }
 
-	protected static void AssertNoErrors () { Assert.Empty (Engine.Errors); }
+	protected static void AssertNoErrors () { Assert.True (Engine.Errors.Count == 0, string.Join ("\n", Engine.Errors)); }
 }

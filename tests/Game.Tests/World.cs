@@ -1,0 +1,212 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+/// <summary>
+/// What the game's scenes and prefabs hold, built in code: the config objects with their
+/// inspector lists, the race prefabs registered for Resources.Load, and the GamePlay scene.
+/// </summary>
+public class World : GameTest
+{
+	protected GameObject sceneManagerObject;
+	protected SceneManager sceneManager;
+	protected GUIController gui;
+	protected PlayUI playUI;
+	protected GameObject camera;
+	protected SuggestUI suggest;
+
+	/// <summary>Config objects with 10 bikes, 9 riders, 7 pets of 5 levels and 80 levels.</summary>
+	protected static void Configs ()
+	{
+		var root = new GameObject ("Configs");
+		root.SetActive (false);
+		var moto = root.AddComponent<MotoConfig> ();
+		moto._motoPropertys = Enumerable.Range (1, 10).Select (i => new MotoProperty {
+			Name = "Moto" + i, GoldPrice = 1000 * i, JewelsPrice = 100 * i, BadgePrice = 10 * i, CanTryOut = i % 2,
+			upgradeCostType = i % 2, upgradePriceInc = new[] { 100, 200, 300, 400 }
+		}).ToList ();
+		var rider = root.AddComponent<RiderConfig> ();
+		rider._riderPropertys = Enumerable.Range (1, 9).Select (i => new RiderProperty {
+			Name = "Rider" + i, speed = 1, GoldPrice = 500 * i, JewelsPrice = 50 * i, currencyType = i % 2
+		}).ToList ();
+		var pet = root.AddComponent<PetConfig> ();
+		pet._petPropertys = Enumerable.Range (1, 7).Select (i => new PetProperty {
+			Name = "Pet" + i, GoldPrice = 800 * i, JewelsPrice = 80 * i, currencyType = i % 2, upgradeCostType = i % 2,
+			upgradePriceInc = new[] { 100, 200, 300, 400 },
+			ability = Enumerable.Range (1, 5).Select (l => new PetAbility { Speed = l, AddGold = 0.1f * l, AddExp = 0.1f * l, AddLife = l / 3 }).ToList ()
+		}).ToList ();
+		var multi = root.AddComponent<MultiGameConfig> ();
+		multi.siteLevels = new[] {
+			new SiteLevel { easyLevels = new[] { 1 }, normalLevels = new[] { 2 }, hardLevels = new[] { 3 } },
+			new SiteLevel { easyLevels = new[] { 41 }, normalLevels = new[] { 42 }, hardLevels = new[] { 43 } }
+		};
+		var boss = root.AddComponent<BossDialogConfig> ();
+		boss._bossDialogs = Enumerable.Range (0, 8).Select (i => new BossDialog {
+			StartBossIndex = new List<int> { 0 }, StartWords = new List<string> { "BossStart" },
+			FinishBossIndex = new List<int> { 0 }, FinishWords = new List<string> { "BossFinish" },
+			FailedBossIndex = new List<int> { 0 }, FailedWords = new List<string> { "BossFailed" }
+		}).ToList ();
+		root.SetActive (true);
+	}
+
+	/// <summary>The level, backdrop, bike, rider and pet prefabs of a race, as Resources holds them.</summary>
+	protected static void RacePrefabs (int level, LevelConfig config = null)
+	{
+		var lv = new GameObject ("Level" + level);
+		lv.SetActive (false);
+		LevelConfig lc = lv.AddComponent<LevelConfig> ();
+		lc.TypicalTime = 60;
+		lc.Gold = 100;
+		lc.Exp = 50;
+		lc.Conditions = new[] { 3, 5, 2, 2, 0, 2, 90 };
+		if (config != null) {
+			lc.ConditionIndex = config.ConditionIndex;
+			lc.Conditions = config.Conditions ?? lc.Conditions;
+			lc.TypicalTime = config.TypicalTime;
+		}
+		Child (lv, "scene1-start").transform.position = new Vector3 (0, 0, 0);
+		Child (lv, "scene2-end").transform.position = new Vector3 (0, 0, 400);
+		Child (lv, "RecordPoints");
+		Resources.Register ("Levels/Level" + level, lv);
+		Resources.Register ("Scenes/Scene1", new GameObject ("Scene1"));
+		for (int i = 1; i <= 9; i++) {
+			var rider = new GameObject ("Player" + i, typeof(Animator));
+			Child<MeshRenderer> (rider, "Player");
+			Resources.Register ("Charactors/Player" + i, rider);
+		}
+		for (int i = 1; i <= 10; i++) Resources.Register ("Moto/Moto" + i, Moto (i));
+		var petRoot = new GameObject ("pet");
+		petRoot.SetActive (false);
+		PetController pc = petRoot.AddComponent<PetController> ();
+		pc.movable = Child (petRoot, "Movable").transform;
+		pc.rootAnimator = petRoot.AddComponent<Animator> ();
+		pc.petAnimator = Child<Animator> (pc.movable.gameObject, "PetAnimator");
+		Resources.Register ("Pets/pet", petRoot);
+		for (int i = 1; i <= 7; i++)
+			for (int l = 1; l <= 5; l++)
+				Resources.Register ("Pets/pet" + i + "_" + l, new GameObject ("pet" + i + "_" + l, typeof(MeshRenderer)));
+		var icon = new GameObject ("RecordPointIcon", typeof(UISprite));
+		Resources.Register ("others/RecordPointIcon", icon);
+	}
+
+	static GameObject Moto (int index)
+	{
+		var moto = new GameObject ("Moto" + index);
+		moto.SetActive (false);
+		moto.transform.position = new Vector3 (0, 0.5f, 10);
+		moto.AddComponent<AudioSource> ();
+		GameObject body = Part (moto, "MotoBody", typeof(BoxCollider));
+		body.AddComponent<BodyCollision> ();
+		Child (body, "MotoFire", false);
+		GameObject front = Part (moto, "FrontWheel", typeof(SphereCollider));
+		front.AddComponent<WheelCollision> ();
+		GameObject rear = Part (moto, "RearWheel", typeof(SphereCollider));
+		rear.AddComponent<WheelCollision> ();
+		GameObject frontFork = Part (moto, "FrontFork", typeof(WheelCollider));
+		GameObject rearFork = Part (moto, "RearFork", typeof(WheelCollider));
+		GameObject playerCollider = Child (moto, "PlayerCollider");
+		playerCollider.AddComponent<CapsuleCollider> ();
+		var mc = moto.AddComponent<Motorcycle_Controller> ();
+		mc.body = body.rigidbody;
+		mc.frontWheel = front.transform;
+		mc.rearWheel = rear.transform;
+		mc.frontFork = frontFork.transform;
+		mc.rearFork = rearFork.transform;
+		mc.PlayerCollider = playerCollider.transform;
+		moto.AddComponent<TransformRec> ();
+		return moto;
+	}
+
+	static GameObject Part (GameObject moto, string name, System.Type collider)
+	{
+		GameObject part = Child (moto, name);
+		part.AddComponent<Rigidbody> ();
+		part.AddComponent (collider);
+		part.AddComponent<MeshRenderer> ();
+		return part;
+	}
+
+	/// <summary>Registers the GamePlay scene (and Loading): the camera with its sound manager, and
+	/// the Scene Manager object with SceneManager, GUIController, PlayTime and their panels.</summary>
+	protected void RegisterGamePlay ()
+	{
+		Engine.RegisterScene ("Loading", () => {
+			var loading = Make<LoadingSceneManager> ();
+			loading.rider = new[] { Child (loading.gameObject, "r0", false), Child (loading.gameObject, "r1", false), Child (loading.gameObject, "r2", false) };
+			loading.shaderColor = new[] { Color.red, Color.green, Color.blue };
+			loading.BGB.material = new Material (Shader.Find ("Unlit"));
+			loading.gameObject.SetActive (true);
+		});
+		Engine.RegisterScene ("GamePlay", BuildGamePlay);
+	}
+
+	void BuildGamePlay ()
+	{
+		camera = new GameObject ("Main Camera", typeof(Camera), typeof(Skybox)) { tag = "MainCamera" };
+		camera.SetActive (false);
+		camera.AddComponent<SmoothFollow> ();
+		MotoSoundManager sound = Make<MotoSoundManager> ("Sound Manager", camera);
+		sound.gameObject.SetActive (true);
+
+		sceneManagerObject = new GameObject ("Scene Manager");
+		sceneManagerObject.SetActive (false);
+		var fire = Make<FireWorkManager> ("FireWorks", sceneManagerObject);
+		fire.gameObject.SetActive (true);
+		Make<MultiPlayersName> ("Names", sceneManagerObject).gameObject.SetActive (true);
+		gui = sceneManagerObject.AddComponent<GUIController> ();
+		sceneManager = sceneManagerObject.AddComponent<SceneManager> ();
+		PlayTime time = sceneManagerObject.AddComponent<PlayTime> ();
+		Fill (sceneManager);
+		sceneManager.skyboxes = new[] { new Material (Shader.Find ("Skybox")) };
+		sceneManager.soundManager = sound;
+		sceneManager.shadow.AddComponent<ChangeOrthographicSize> ();
+		sceneManager.shadow.AddComponent<Projector> ();
+		Fill (time);
+		gui.timeInterface = sceneManagerObject;
+		Fill (gui);
+		Child<UILabel> (gui.playInterface, "Life Bar/LifeCount");
+		Child (gui.playInterface, "Video Button");
+		Child<UISprite> (gui.useGasBtn.gameObject, "BackgroundImg");
+		Child<UILabel> (gui.savemeInterface, "price");
+		Child<UISprite> (gui.savemeInterface, "Jewel");
+		Child<UILabel> (gui.payFailedInterface, "message");
+		Child<UILabel> (gui.creatGameInterface, "yourSprite/yourscore");
+		Child (gui.creatGameInterface, "yourSprite/yournotfinish");
+		gui.bossDialogInterface.AddComponent<BossDialogUI> ();
+		playUI = Make<PlayUI> ("PlayUI", gui.playInterface);
+		playUI.sceneManager = sceneManager;
+		Child<UISprite> (playUI.btnJump, "jump");
+		Child (playUI.btnJump, "BG");
+		Child<UIButton> (gui.playInterface, "Gas Button");
+		Child<UISprite> (gui.playInterface, "Gas Button/BackgroundImg");
+		playUI.gameObject.SetActive (true);
+		gui.playInterface.SetActive (true);
+		suggest = Make<SuggestUI> ("Suggest", sceneManagerObject);
+		suggest.sceneManager = sceneManagerObject;
+		foreach (UILabel price in new[] { suggest.riderPrice, suggest.motoPrice, suggest.petPrice })
+			price.transform.parent = Child (suggest.gameObject, price.name + "Group").transform;
+		suggest.gameObject.SetActive (true);
+		camera.SetActive (true);
+		sceneManagerObject.SetActive (true);
+	}
+
+	/// <summary>A click on a button of a panel whose handler dispatches on the button's name.</summary>
+	protected static GameObject Button (string name) { return new GameObject (name); }
+
+	/// <summary>Closes the pre-race suggestion with Start, as the player does, and runs the countdown.</summary>
+	protected void Go ()
+	{
+		if (suggest.gameObject.activeSelf) suggest.BtnClick (Button ("btnStart"));
+		Engine.Run (4.6f);
+	}
+
+	/// <summary>Starts a race the way the level dialog does: mode, level, Loading, then GamePlay.</summary>
+	protected void StartRace (int level, int mode = 0)
+	{
+		RegisterGamePlay ();
+		GameConfig.currentLevel = level;
+		SceneManager.gameMode = mode;
+		LoadingSceneManager.LoadGamePlay (0);
+		Frames (3);
+	}
+}
