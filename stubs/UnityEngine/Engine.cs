@@ -98,7 +98,7 @@ namespace UnityEngine
 					Call (b, "Start", null);
 				}
 			fixedAccumulator += Time.deltaTime;
-			while (fixedAccumulator >= Time.fixedDeltaTime && Time.fixedDeltaTime > 0) {
+			while (fixedAccumulator >= Time.fixedDeltaTime - 1e-5f && Time.fixedDeltaTime > 0) {
 				fixedAccumulator -= Time.fixedDeltaTime;
 				float saved = Time.deltaTime;
 				Time.deltaTime = Time.fixedDeltaTime;

@@ -44,3 +44,66 @@ public class RaceTests : World
 		AssertNoErrors ();
 	}
 }
+
+public class RideTests : World
+{
+	Motorcycle_Controller Bike { get { return SceneManager.moto.GetComponent<Motorcycle_Controller> (); } }
+
+	void Race ()
+	{
+		Configs ();
+		RacePrefabs (3);
+		StartRace (3);
+		Go ();
+	}
+
+	[Fact]
+	public void J12_ButtonsDriveTheBikeNitroIsSpentFlipsAreCountedAndACrashFailsTheRace ()
+	{
+		Race ();
+		Transform rear = Bike.rearWheel;
+		gui.AccBtnOnPress ();
+		Frames (5);
+		Assert.True (rear.rigidbody.angularVelocity.x > 0);
+		gui.AccBtnOnRelease ();
+		gui.BreakBtnOnPress ();
+		Vector3 spin = rear.rigidbody.angularVelocity;
+		Frames (5);
+		Assert.True (rear.rigidbody.angularVelocity.x < spin.x);
+		gui.BreakBtnOnRelease ();
+
+		gui.LeftBtnOnPress ();
+		Frames ();
+		Assert.True (Bike.body.angularVelocity.x < 0);
+		Assert.Contains ("BackLeap", Bike.Rider.GetComponent<Animator> ().Triggers);
+		gui.LeftBtnOnRelease ();
+
+		int gas = GameDataManger.CurrentPlayerInfo.gas;
+		float speed = Bike.GetSpeed ();
+		gui.UseGas ();
+		Assert.Equal (gas - 1, GameDataManger.CurrentPlayerInfo.gas);
+		Assert.Equal (speed + GameConfig.gasIncreaseSpeed, Bike.GetSpeed ());
+		Assert.False (gui.useGasBtn.isEnabled);
+		Engine.Run (GameConfig.gasLiftTime + 0.1f);
+		Assert.Equal (speed, Bike.GetSpeed ());
+
+		// A back flip in the air: the wheels leave the ground and the body turns over backwards.
+		Bike.frontFork.GetComponent<WheelCollider> ().isGrounded = false;
+		Bike.rearFork.GetComponent<WheelCollider> ().isGrounded = false;
+		Bike.body.angularVelocity = new Vector3 (-3, 0, 0);
+		Bike.body.transform.rotation = Quaternion.Euler (180, 0, 0);
+		Frames ();
+		Assert.Equal (1, Motorcycle_Controller.backflipCount);
+		Frames ();
+		Assert.Equal (1, Motorcycle_Controller.backflipCount);
+
+		GUIController.retryCount = 0;
+		Bike.body.gameObject.SendMessage ("OnCollisionEnter", new Collision (new GameObject ("Rock").AddComponent<BoxCollider> (), new Vector3 (0, -8, 0)));
+		Assert.Equal (GuiStatus.DIED, GUIController.GameStatus);
+		Assert.Equal (1, GameDataManger.GetDeadTimes ());
+		Assert.NotNull (Bike.GetComponentInChildren<DeadEffect> ());
+		Engine.Run (1.6f);
+		Assert.True (gui.savemeInterface.activeSelf);
+		AssertNoErrors ();
+	}
+}

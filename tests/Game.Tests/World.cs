@@ -93,7 +93,6 @@ public class World : GameTest
 	{
 		var moto = new GameObject ("Moto" + index);
 		moto.SetActive (false);
-		moto.transform.position = new Vector3 (0, 0.5f, 10);
 		moto.AddComponent<AudioSource> ();
 		GameObject body = Part (moto, "MotoBody", typeof(BoxCollider));
 		body.AddComponent<BodyCollision> ();
@@ -114,6 +113,7 @@ public class World : GameTest
 		mc.rearFork = rearFork.transform;
 		mc.PlayerCollider = playerCollider.transform;
 		moto.AddComponent<TransformRec> ();
+		moto.transform.position = new Vector3 (0, 0.5f, 10);
 		return moto;
 	}
 
@@ -173,13 +173,13 @@ public class World : GameTest
 		Child<UILabel> (gui.creatGameInterface, "yourSprite/yourscore");
 		Child (gui.creatGameInterface, "yourSprite/yournotfinish");
 		gui.bossDialogInterface.AddComponent<BossDialogUI> ();
-		playUI = Make<PlayUI> ("PlayUI", gui.playInterface);
+		playUI = gui.playInterface.AddComponent<PlayUI> ();
 		playUI.sceneManager = sceneManager;
+		Fill (playUI);
 		Child<UISprite> (playUI.btnJump, "jump");
 		Child (playUI.btnJump, "BG");
 		Child<UIButton> (gui.playInterface, "Gas Button");
 		Child<UISprite> (gui.playInterface, "Gas Button/BackgroundImg");
-		playUI.gameObject.SetActive (true);
 		gui.playInterface.SetActive (true);
 		suggest = Make<SuggestUI> ("Suggest", sceneManagerObject);
 		suggest.sceneManager = sceneManagerObject;
