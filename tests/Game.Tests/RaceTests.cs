@@ -107,3 +107,67 @@ public class RideTests : World
 		AssertNoErrors ();
 	}
 }
+
+public class FinishTests : World
+{
+	void Race (int level, int conditionIndex = 5)
+	{
+		Configs ();
+		RacePrefabs (level, new LevelConfig { ConditionIndex = conditionIndex, TypicalTime = 60 });
+		StartRace (level);
+		Go ();
+	}
+
+	[Fact]
+	public void J17_TheFinishLineRatesTheRunPaysAndUnlocksTheNextLevel ()
+	{
+		GameDataManger.SaveLevel (2, new LevelModel (1, 0));
+		GameDataManger.CurrentPlayerInfo.exp = 300;
+		int gold = GameDataManger.CurrentPlayerInfo.gold;
+		Race (3);
+		Engine.Run (30);
+		CrossFinishLine ();
+		Assert.Equal (GuiStatus.FINISHED, GUIController.GameStatus);
+		Assert.False (SceneManager.moto.GetComponent<Motorcycle_Controller> ().enableControl);
+		Engine.Run (3.6f);
+
+		Assert.True (finished.gameObject.activeSelf);
+		Assert.Equal (3, GameDataManger.GetCurrentLevel (3).lvStar);
+		Assert.InRange (GameDataManger.GetCurrentLevel (3).lvTime, 29000, 31000);
+		Assert.Equal (0, GameDataManger.GetCurrentLevel (4).lvStar);
+		Assert.Equal (gold + 100, GameDataManger.CurrentPlayerInfo.gold);
+		Assert.Equal (2, GameDataManger.CurrentPlayerInfo.level);
+		Assert.Equal (300 + 50 - 310, GameDataManger.CurrentPlayerInfo.exp);
+		Assert.Equal (GameConfig.MaxPower, GameDataManger.CurrentPlayerInfo.Power);
+		Assert.Equal (1, MissionController.MissionFinishTimes [(int)DailyMissionID.FinishAnyLevel]);
+		Assert.Equal (1, MissionController.MissionFinishTimes [(int)DailyMissionID.FinishLevelWithoutCrash]);
+		Engine.Run (4);
+		Assert.True (finished.stars.All (s => s.gameObject.activeSelf));
+		AssertNoErrors ();
+	}
+
+	[Fact]
+	public void J17_ASlowRunGetsFewerStarsAndKeepsTheBestTime ()
+	{
+		GameDataManger.SaveLevel (3, new LevelModel (3, 20000));
+		Race (3);
+		GUIController.retryCount = 0;
+		Engine.Run (70);
+		CrossFinishLine ();
+		Engine.Run (3.6f);
+		Assert.Equal (3, GameDataManger.GetCurrentLevel (3).lvStar);
+		Assert.Equal (20000, GameDataManger.GetCurrentLevel (3).lvTime);
+		Engine.Run (2);
+		Assert.Equal (1, finished.stars.Count (s => s.gameObject.activeSelf));
+	}
+
+	[Fact]
+	public void J17_AnUnmetTaskTurnsTheFinishIntoAFailure ()
+	{
+		Race (3, 0);
+		CrossFinishLine ();
+		Assert.True (failed.gameObject.activeSelf);
+		Assert.False (finished.gameObject.activeSelf);
+		Assert.Equal (-1, GameDataManger.GetCurrentLevel (4).lvStar);
+	}
+}

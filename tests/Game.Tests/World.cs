@@ -14,6 +14,8 @@ public class World : GameTest
 	protected PlayUI playUI;
 	protected GameObject camera;
 	protected SuggestUI suggest;
+	protected Finished finished;
+	protected Failed failed;
 
 	/// <summary>Config objects with 10 bikes, 9 riders, 7 pets of 5 levels and 80 levels.</summary>
 	protected static void Configs ()
@@ -67,6 +69,10 @@ public class World : GameTest
 		Child (lv, "scene1-start").transform.position = new Vector3 (0, 0, 0);
 		Child (lv, "scene2-end").transform.position = new Vector3 (0, 0, 400);
 		Child (lv, "RecordPoints");
+		GameObject finish = Child (lv, "Destination");
+		finish.AddComponent<BoxCollider> ().isTrigger = true;
+		finish.AddComponent<Destination> ();
+		finish.transform.position = new Vector3 (0, 0, 390);
 		Resources.Register ("Levels/Level" + level, lv);
 		Resources.Register ("Scenes/Scene1", new GameObject ("Scene1"));
 		for (int i = 1; i <= 9; i++) {
@@ -151,6 +157,8 @@ public class World : GameTest
 		sceneManagerObject = new GameObject ("Scene Manager");
 		sceneManagerObject.SetActive (false);
 		var fire = Make<FireWorkManager> ("FireWorks", sceneManagerObject);
+		fire.fireworks = Enumerable.Range (0, 5).Select (i => new GameObject ("Firework" + i)).ToArray ();
+		foreach (GameObject firework in fire.fireworks) Resources.Register ("fireworks/" + firework.name, firework);
 		fire.gameObject.SetActive (true);
 		Make<MultiPlayersName> ("Names", sceneManagerObject).gameObject.SetActive (true);
 		gui = sceneManagerObject.AddComponent<GUIController> ();
@@ -173,6 +181,16 @@ public class World : GameTest
 		Child<UILabel> (gui.creatGameInterface, "yourSprite/yourscore");
 		Child (gui.creatGameInterface, "yourSprite/yournotfinish");
 		gui.bossDialogInterface.AddComponent<BossDialogUI> ();
+		finished = gui.finishInterface.AddComponent<Finished> ();
+		finished.sceneManager = sceneManager;
+		Fill (finished);
+		finished.stars = new[] { Child<UISprite> (gui.finishInterface, "Star1"), Child<UISprite> (gui.finishInterface, "Star2"), Child<UISprite> (gui.finishInterface, "Star3") };
+		foreach (UISprite star in finished.stars) star.gameObject.SetActive (false);
+		failed = gui.failedInterface.AddComponent<Failed> ();
+		Fill (failed);
+		failed.zoneIdKey = ADCAdManager.PlaySceneAdZone;
+		gui.finishInterface.SetActive (true);
+		gui.failedInterface.SetActive (true);
 		playUI = gui.playInterface.AddComponent<PlayUI> ();
 		playUI.sceneManager = sceneManager;
 		Fill (playUI);
@@ -198,6 +216,13 @@ public class World : GameTest
 	{
 		if (suggest.gameObject.activeSelf) suggest.BtnClick (Button ("btnStart"));
 		Engine.Run (4.6f);
+	}
+
+	/// <summary>The bike's body crosses the level's finish line.</summary>
+	protected void CrossFinishLine ()
+	{
+		Destination line = sceneManager.scene.GetComponentInChildren<Destination> ();
+		line.SendMessage ("OnTriggerEnter", SceneManager.moto.transform.FindChild ("MotoBody").collider);
 	}
 
 	/// <summary>Starts a race the way the level dialog does: mode, level, Loading, then GamePlay.</summary>
