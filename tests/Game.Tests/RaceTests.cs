@@ -171,3 +171,122 @@ public class FinishTests : World
 		Assert.Equal (-1, GameDataManger.GetCurrentLevel (4).lvStar);
 	}
 }
+
+public class FailTests : World
+{
+	void Race ()
+	{
+		Configs ();
+		RacePrefabs (3);
+		StartRace (3);
+		Go ();
+	}
+
+	[Fact]
+	public void J18_ADeathSpendsARetryThenRevivesForGoldThenJewelsAndTheFailedPanelEndsIt ()
+	{
+		GameDataManger.CurrentPlayerInfo.gold = 250;
+		GameDataManger.CurrentPlayerInfo.jewels = 10;
+		Race ();
+		int retries = GUIController.retryCount;
+		Assert.True (retries > 0);
+		Engine.Run (5);
+		Crash ();
+		Assert.Equal (retries - 1, GUIController.retryCount);
+		Frames ();
+		Assert.Equal ("GamePlay", Application.loadedLevelName);
+		Assert.True (SceneManager.LastDeadPostionZ > 0);
+
+		GUIController.retryCount = 0;
+		Go ();
+		Crash ();
+		Assert.True (gui.savemeInterface.activeSelf);
+		Assert.Equal ("200", gui.savemeInterface.transform.FindChild ("price").GetComponent<UILabel> ().text);
+		Assert.Equal ("coin", gui.savemeInterface.transform.FindChild ("Jewel").GetComponent<UISprite> ().spriteName);
+		gui.SaveMe ();
+		Assert.Equal (50, GameDataManger.CurrentPlayerInfo.gold);
+		Frames ();
+
+		Go ();
+		Crash ();
+		Assert.Equal ("50", gui.savemeInterface.transform.FindChild ("price").GetComponent<UILabel> ().text);
+		gui.SaveMe ();
+		Assert.True (gui.storeUI.activeSelf);
+		Assert.Equal (10, GameDataManger.CurrentPlayerInfo.jewels);
+
+		gui.NotSaveMe ();
+		Assert.True (failed.gameObject.activeSelf);
+		Assert.True (Failed.failedFlag);
+		Assert.Contains (AndroidJavaObject.CallsOf ("TrackEvent"), c => (string)c [1] == "game_failed");
+		AssertNoErrors ();
+	}
+
+	[Fact]
+	public void J18_AReplayAfterAFinishCostsPower ()
+	{
+		GameDataManger.CurrentPlayerInfo.Power = 1;
+		Race ();
+		CrossFinishLine ();
+		gui.Replay ();
+		Assert.True (gui.buyPowerInterface.activeSelf);
+		Assert.Equal (1, GameDataManger.CurrentPlayerInfo.Power);
+		GameDataManger.CurrentPlayerInfo.Power = 5;
+		gui.Replay ();
+		Assert.Equal (3, GameDataManger.CurrentPlayerInfo.Power);
+		Frames ();
+		Assert.False (Finished.finishFlag);
+		Assert.Equal ("GamePlay", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void J19_PauseStopsTheClockAndEscapeResumesIt ()
+	{
+		Race ();
+		double start = PlayTime.ts.TotalSeconds;
+		Engine.Run (2);
+		Assert.InRange (PlayTime.ts.TotalSeconds - start, 1.9, 2.1);
+		Input.PressKey (KeyCode.Escape);
+		Frames ();
+		Assert.Equal (0, Time.timeScale);
+		Assert.True (AudioListener.pause);
+		Assert.True (GUIController.Instance.GetComponent<PlayTime> ().pauseInterface.activeSelf);
+		double paused = PlayTime.ts.TotalSeconds;
+		Engine.Run (3);
+		Assert.Equal (paused, PlayTime.ts.TotalSeconds);
+		GUIController.Instance.GetComponent<PlayTime> ().pauseInterface.GetComponent<PauseUI> ().BtnClick (Button ("btnResume"));
+		Assert.Equal (1, Time.timeScale);
+		Assert.False (AudioListener.pause);
+		Engine.Run (1);
+		Assert.InRange (PlayTime.ts.TotalSeconds, paused + 0.9, paused + 1.1);
+	}
+
+	[Fact]
+	public void J20_NitroAndHeartsAreBoughtWithJewelsOrTheStoreOpens ()
+	{
+		GameDataManger.CurrentPlayerInfo.gas = 0;
+		GameDataManger.CurrentPlayerInfo.jewels = 150;
+		GameDataManger.CurrentPlayerInfo.Power = 10;
+		Race ();
+		gui.UseGas ();
+		Frames ();
+		Assert.True (gui.buyGasInterface.activeSelf);
+		Assert.Equal (0, Time.timeScale);
+		gui.buyGasInterface.GetComponent<BuyGas> ().ButtonClick (Button ("btnBuy"));
+		Assert.Equal (50, GameDataManger.CurrentPlayerInfo.jewels);
+		Assert.Equal (10, GameDataManger.CurrentPlayerInfo.gas);
+		Assert.Equal ("x10", gui.GasCount.text);
+		Assert.Equal (1, Time.timeScale);
+
+		GameDataManger.CurrentPlayerInfo.jewels = 30;
+		gui.DialogShow (PlayGameDialogType.BuyPower);
+		Frames ();
+		gui.buyPowerInterface.GetComponent<BuyPower> ().ButtonClick (Button ("btnBuy"));
+		Assert.True (gui.storeUI.activeSelf);
+		Assert.Equal (10, GameDataManger.CurrentPlayerInfo.Power);
+		GameDataManger.CurrentPlayerInfo.jewels = 40;
+		gui.buyPowerInterface.GetComponent<BuyPower> ().ButtonClick (Button ("btnBuy"));
+		Assert.Equal (30, GameDataManger.CurrentPlayerInfo.Power);
+		Assert.Equal (0, GameDataManger.CurrentPlayerInfo.jewels);
+		AssertNoErrors ();
+	}
+}

@@ -189,6 +189,9 @@ public class World : GameTest
 		failed = gui.failedInterface.AddComponent<Failed> ();
 		Fill (failed);
 		failed.zoneIdKey = ADCAdManager.PlaySceneAdZone;
+		Fill (gui.buyGasInterface.AddComponent<BuyGas> ());
+		Fill (gui.buyPowerInterface.AddComponent<BuyPower> ());
+		time.pauseInterface.AddComponent<PauseUI> ();
 		gui.finishInterface.SetActive (true);
 		gui.failedInterface.SetActive (true);
 		playUI = gui.playInterface.AddComponent<PlayUI> ();
@@ -216,6 +219,14 @@ public class World : GameTest
 	{
 		if (suggest.gameObject.activeSelf) suggest.BtnClick (Button ("btnStart"));
 		Engine.Run (4.6f);
+	}
+
+	/// <summary>The bike's body hits a rock hard; the crash plays for 1.5 s, then the race fails.</summary>
+	protected void Crash ()
+	{
+		var rock = new GameObject ("Rock").AddComponent<BoxCollider> ();
+		SceneManager.moto.transform.FindChild ("MotoBody").SendMessage ("OnCollisionEnter", new Collision (rock, new Vector3 (0, -8, 0)));
+		Engine.Run (1.6f);
 	}
 
 	/// <summary>The bike's body crosses the level's finish line.</summary>
