@@ -160,7 +160,10 @@ public class World : GameTest
 		fire.fireworks = Enumerable.Range (0, 5).Select (i => new GameObject ("Firework" + i)).ToArray ();
 		foreach (GameObject firework in fire.fireworks) Resources.Register ("fireworks/" + firework.name, firework);
 		fire.gameObject.SetActive (true);
-		Make<MultiPlayersName> ("Names", sceneManagerObject).gameObject.SetActive (true);
+		MultiPlayersName names = Make<MultiPlayersName> ("Names", sceneManagerObject);
+		Fill (Child<FollowPlayer> (names.gameObject, "Player1"));
+		Fill (Child<FollowPlayer> (names.gameObject, "Player2"));
+		names.gameObject.SetActive (true);
 		gui = sceneManagerObject.AddComponent<GUIController> ();
 		sceneManager = sceneManagerObject.AddComponent<SceneManager> ();
 		PlayTime time = sceneManagerObject.AddComponent<PlayTime> ();
@@ -192,6 +195,7 @@ public class World : GameTest
 		Fill (gui.buyGasInterface.AddComponent<BuyGas> ());
 		Fill (gui.buyPowerInterface.AddComponent<BuyPower> ());
 		time.pauseInterface.AddComponent<PauseUI> ();
+		Fill (gui.replayFinishInterface.AddComponent<ReplayFinishUI> ());
 		gui.finishInterface.SetActive (true);
 		gui.failedInterface.SetActive (true);
 		playUI = gui.playInterface.AddComponent<PlayUI> ();
@@ -219,6 +223,33 @@ public class World : GameTest
 	{
 		if (suggest.gameObject.activeSelf) suggest.BtnClick (Button ("btnStart"));
 		Engine.Run (4.6f);
+	}
+
+	/// <summary>A recording as TransformRec writes it: the body moves 5 units a second along z from
+	/// z = 10, the wheels with it, and the rider jumps at one second.</summary>
+	protected static void WriteRecording (string path, int score, int moto = 2, int rider = 3, float seconds = 4)
+	{
+		var rec = new PlayRecDataModel.PlayRecData ();
+		rec.HeadInfo.version = 2;
+		rec.HeadInfo.moto_id = (short)moto;
+		rec.HeadInfo.rider_id = (short)rider;
+		rec.HeadInfo.score = score;
+		for (float t = 0; t <= seconds + 1e-3f; t += 0.5f) {
+			var pose = new PlayRecDataModel.Vector3S (new Vector3 (0, 0, 5 * t));
+			var turn = new PlayRecDataModel.QuaternionS (Quaternion.Euler (-10 * t, 0, 0));
+			rec.MotoBody.Add (new PlayRecDataModel.TransformInfo (t, pose, turn));
+			rec.FrontWheel.Add (new PlayRecDataModel.TransformInfo (t, new PlayRecDataModel.Vector3S (new Vector3 (0, 0, 5 * t + 1)), turn));
+			rec.RearWheel.Add (new PlayRecDataModel.TransformInfo (t, new PlayRecDataModel.Vector3S (new Vector3 (0, 0, 5 * t - 1)), turn));
+		}
+		rec.RecordAction (1, RiderActionType.Jump);
+		System.IO.Directory.CreateDirectory (System.IO.Path.GetDirectoryName (path));
+		System.IO.File.WriteAllBytes (path, HybridCompress.Compress (rec.ToArray ()));
+	}
+
+	/// <summary>The level's sample run, as the game ships it in streaming assets.</summary>
+	protected static void SampleRun (int level, int score)
+	{
+		WriteRecording (Application.streamingAssetsPath + "/SampleRecord/L" + level, score);
 	}
 
 	/// <summary>The bike's body hits a rock hard; the crash plays for 1.5 s, then the race fails.</summary>
