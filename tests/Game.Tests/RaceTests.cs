@@ -290,3 +290,38 @@ public class FailTests : World
 		AssertNoErrors ();
 	}
 }
+
+public class BossTests : World
+{
+	[Fact]
+	public void J21_EveryTenthLevelRacesTheSampleRunWithTheBossDialogBeforeAndAfter ()
+	{
+		Configs ();
+		RacePrefabs (10, new LevelConfig { ConditionIndex = 5, TypicalTime = 60 });
+		SampleRun (10, 30000);
+		StartRace (10);
+		BossDialogUI boss = gui.bossDialogInterface.GetComponent<BossDialogUI> ();
+		Assert.True (boss.gameObject.activeSelf);
+		Assert.Equal ("BossStart", boss.dialog.text);
+		Assert.Equal (1, MissionController.MissionFinishTimes [(int)DailyMissionID.JoinBossBattle]);
+		Assert.Equal (30000, GUIController.recDataScore);
+		TransformPlay ghost = Object.FindObjectOfType<TransformPlay> ();
+		Assert.Equal ("Moto2(Clone)", ghost.name);
+
+		suggest.BtnClick (Button ("btnStart"));
+		Engine.Run (1);
+		Assert.False (SceneManager.isGameStarted);
+		boss.btnNextClick ();
+		Engine.Run (4.6f);
+		Assert.True (SceneManager.isGameStarted);
+		Engine.Run (1);
+		Assert.True (ghost.transform.FindChild ("MotoBody").localPosition.z > 0);
+
+		CrossFinishLine ();
+		Engine.Run (3.6f);
+		Assert.True (boss.gameObject.activeSelf);
+		Assert.Equal (1, boss.status);
+		Assert.Equal ("BossFinish", boss.dialog.text);
+		AssertNoErrors ();
+	}
+}

@@ -183,7 +183,10 @@ public class World : GameTest
 		Child<UILabel> (gui.payFailedInterface, "message");
 		Child<UILabel> (gui.creatGameInterface, "yourSprite/yourscore");
 		Child (gui.creatGameInterface, "yourSprite/yournotfinish");
-		gui.bossDialogInterface.AddComponent<BossDialogUI> ();
+		BossDialogUI boss = gui.bossDialogInterface.AddComponent<BossDialogUI> ();
+		boss.gui = gui;
+		Fill (boss);
+		boss.Bosses = new[] { Child (boss.gameObject, "Boss0", false) };
 		finished = gui.finishInterface.AddComponent<Finished> ();
 		finished.sceneManager = sceneManager;
 		Fill (finished);
