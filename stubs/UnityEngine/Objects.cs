@@ -163,8 +163,10 @@ namespace UnityEngine
 		public void SendMessage (string methodName) { SendMessage (methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage (string methodName, object value) { SendMessage (methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage (string methodName, SendMessageOptions options) { SendMessage (methodName, null, options); }
+		/// <summary>As in Unity, an inactive object receives no messages.</summary>
 		public void SendMessage (string methodName, object value, SendMessageOptions options)
 		{
+			if (!activeInHierarchy) return;
 			bool received = false;
 			foreach (Component c in components.ToArray ())
 				if (c is MonoBehaviour && !c.destroyed) received |= Engine.Call (c, methodName, value);

@@ -52,7 +52,7 @@ public class World : GameTest
 	}
 
 	/// <summary>The level, backdrop, bike, rider and pet prefabs of a race, as Resources holds them.</summary>
-	protected static void RacePrefabs (int level, LevelConfig config = null)
+	protected static void RacePrefabs (int level, LevelConfig config = null, System.Action<GameObject> track = null)
 	{
 		var lv = new GameObject ("Level" + level);
 		lv.SetActive (false);
@@ -73,6 +73,7 @@ public class World : GameTest
 		finish.AddComponent<BoxCollider> ().isTrigger = true;
 		finish.AddComponent<Destination> ();
 		finish.transform.position = new Vector3 (0, 0, 390);
+		if (track != null) track (lv);
 		Resources.Register ("Levels/Level" + level, lv);
 		Resources.Register ("Scenes/Scene1", new GameObject ("Scene1"));
 		for (int i = 1; i <= 9; i++) {
@@ -100,7 +101,9 @@ public class World : GameTest
 		var moto = new GameObject ("Moto" + index);
 		moto.SetActive (false);
 		moto.AddComponent<AudioSource> ();
+		moto.tag = "MotoRoot";
 		GameObject body = Part (moto, "MotoBody", typeof(BoxCollider));
+		body.tag = "Moto";
 		body.AddComponent<BodyCollision> ();
 		Child (body, "MotoFire", false);
 		GameObject front = Part (moto, "FrontWheel", typeof(SphereCollider));
@@ -109,7 +112,10 @@ public class World : GameTest
 		rear.AddComponent<WheelCollision> ();
 		GameObject frontFork = Part (moto, "FrontFork", typeof(WheelCollider));
 		GameObject rearFork = Part (moto, "RearFork", typeof(WheelCollider));
+		Part (moto, "FrontAbsorber", typeof(BoxCollider));
+		Part (moto, "RearAbsorber", typeof(BoxCollider));
 		GameObject playerCollider = Child (moto, "PlayerCollider");
+		playerCollider.tag = "Player";
 		playerCollider.AddComponent<CapsuleCollider> ();
 		var mc = moto.AddComponent<Motorcycle_Controller> ();
 		mc.body = body.rigidbody;
@@ -204,6 +210,8 @@ public class World : GameTest
 		playUI = gui.playInterface.AddComponent<PlayUI> ();
 		playUI.sceneManager = sceneManager;
 		Fill (playUI);
+		playUI.TaskStatusEnd.gameObject.AddComponent<TweenAlpha> ().enabled = false;
+		playUI.TaskStatusEnd.gameObject.AddComponent<TweenScale> ().enabled = false;
 		Child<UISprite> (playUI.btnJump, "jump");
 		Child (playUI.btnJump, "BG");
 		Child<UIButton> (gui.playInterface, "Gas Button");
@@ -262,6 +270,14 @@ public class World : GameTest
 		SceneManager.moto.transform.FindChild ("MotoBody").SendMessage ("OnCollisionEnter", new Collision (rock, new Vector3 (0, -8, 0)));
 		Engine.Run (1.6f);
 	}
+
+	protected Collider MotoBody { get { return SceneManager.moto.transform.FindChild ("MotoBody").collider; } }
+	protected Collider PlayerCollider { get { return SceneManager.moto.transform.FindChild ("PlayerCollider").collider; } }
+
+	/// <summary>What the physics engine reports when the collider enters the trigger.</summary>
+	protected static void Enter (Component trigger, Collider col) { trigger.SendMessage ("OnTriggerEnter", col); }
+	protected static void Stay (Component trigger, Collider col) { trigger.SendMessage ("OnTriggerStay", col); }
+	protected static void Exit (Component trigger, Collider col) { trigger.SendMessage ("OnTriggerExit", col); }
 
 	/// <summary>The bike's body crosses the level's finish line.</summary>
 	protected void CrossFinishLine ()
