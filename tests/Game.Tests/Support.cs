@@ -84,13 +84,13 @@ public abstract class GameTest : IDisposable
 
 	/// <summary>A behaviour on a new inactive object, its null public GameObject and Component
 	/// fields filled with blank inactive children as a scene would; SetActive(true) wakes it.</summary>
-	protected static T Make<T> (string name = null, GameObject parent = null) where T : Component
+	protected static T Make<T> (string name = null, GameObject parent = null, bool fill = true) where T : Component
 	{
 		var go = new GameObject (name ?? typeof(T).Name);
 		go.SetActive (false);
 		if (parent != null) go.transform.parent = parent.transform;
 		T behaviour = go.AddComponent<T> ();
-		Fill (behaviour);
+		if (fill) Fill (behaviour);
 		return behaviour;
 	}
 

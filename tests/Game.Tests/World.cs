@@ -275,7 +275,11 @@ public class World : GameTest
 	protected Collider PlayerCollider { get { return SceneManager.moto.transform.FindChild ("PlayerCollider").collider; } }
 
 	/// <summary>What the physics engine reports when the collider enters the trigger.</summary>
-	protected static void Enter (Component trigger, Collider col) { trigger.SendMessage ("OnTriggerEnter", col); }
+	protected static void Enter (Component trigger, Collider col)
+	{
+		Collider own = trigger.GetComponent<Collider> ();
+		if (own == null || own.enabled) trigger.SendMessage ("OnTriggerEnter", col);
+	}
 	protected static void Stay (Component trigger, Collider col) { trigger.SendMessage ("OnTriggerStay", col); }
 	protected static void Exit (Component trigger, Collider col) { trigger.SendMessage ("OnTriggerExit", col); }
 
