@@ -393,17 +393,49 @@ public static class NGUITools
 	public static AudioSource PlaySound (AudioClip clip) { return null; }
 }
 
-/// <summary>Localized strings by key from the dictionary that was loaded; a missing key is its own text, as in NGUI.</summary>
+/// <summary>Localized strings by key, read from the "Localization" text asset (CSV: KEY, then a
+/// column per language); a missing key is its own text, as in NGUI.</summary>
 public static class Localization
 {
-	static readonly Dictionary<string, Dictionary<string, string>> languages = new Dictionary<string, Dictionary<string, string>> ();
+	static Dictionary<string, Dictionary<string, string>> languages;
 	public static string language = "English";
-	public static void Set (string lang, Dictionary<string, string> dictionary) { languages [lang] = dictionary; }
+	public static void Set (string lang, Dictionary<string, string> dictionary) { Load (); languages [lang] = dictionary; }
 	public static string Get (string key)
 	{
+		Load ();
 		Dictionary<string, string> d;
 		string v;
 		return languages.TryGetValue (language, out d) && d.TryGetValue (key, out v) ? v : key;
+	}
+
+	static void Load ()
+	{
+		if (languages != null) return;
+		languages = new Dictionary<string, Dictionary<string, string>> ();
+		var asset = Resources.Load ("Localization") as TextAsset;
+		if (asset == null) return;
+		string[] lines = asset.text.Split (new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+		List<string> header = Fields (lines [0]);
+		for (int i = 1; i < header.Count; i++) languages [header [i]] = new Dictionary<string, string> ();
+		foreach (string line in lines.Skip (1)) {
+			List<string> f = Fields (line);
+			for (int i = 1; i < header.Count && i < f.Count; i++) languages [header [i]] [f [0]] = f [i];
+		}
+	}
+
+	/// <summary>The fields of a CSV line; a quoted field may hold commas.</summary>
+	static List<string> Fields (string line)
+	{
+		var fields = new List<string> ();
+		var current = new System.Text.StringBuilder ();
+		bool quoted = false;
+		foreach (char c in line.TrimEnd ('\r')) {
+			if (c == '"') quoted = !quoted;
+			else if (c == ',' && !quoted) { fields.Add (current.ToString ()); current.Clear (); }
+			else current.Append (c);
+		}
+		fields.Add (current.ToString ());
+		return fields;
 	}
 	public static bool Exists (string key) { Dictionary<string, string> d; return languages.TryGetValue (language, out d) && d.ContainsKey (key); }
 }

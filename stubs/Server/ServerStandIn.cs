@@ -190,8 +190,10 @@ namespace ServerStandIn
 				return Reply (0, new Dictionary<string, object> { { "game_id", m.Id }, { "creater_file", m.CreatorFile }, { "create_time", Time (now) } });
 			case "GameList": {
 					int player = num ("player_id"), count = num ("count");
-					var list = matches.Values.Where (x => x.Status == 2 && x.CreatorId != player && x.Difficulty == num ("difficulty")
-						&& x.SceneId == num ("scene_id") && x.Bet >= num ("bet_min") && x.Bet <= num ("bet_max"))
+					// -1 for difficulty, site or the top bet means any.
+					var list = matches.Values.Where (x => x.Status == 2 && x.CreatorId != player
+						&& (num ("difficulty") < 0 || x.Difficulty == num ("difficulty")) && (num ("scene_id") < 0 || x.SceneId == num ("scene_id"))
+						&& x.Bet >= num ("bet_min") && (num ("bet_max") < 0 || x.Bet <= num ("bet_max")))
 						.OrderByDescending (x => x.Created).Take (count > 0 ? count : 50)
 						.Select (x => new Dictionary<string, object> {
 							{ "game_id", x.Id }, { "create_time", Time (x.Created) }, { "creater_image", x.CreatorImage }, { "creater_name", x.CreatorName },

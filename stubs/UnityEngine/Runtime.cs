@@ -224,12 +224,27 @@ namespace UnityEngine
 			var go = asset as GameObject;
 			if (go != null) Engine.MakePrefab (go);
 		}
-		public static Object Load (string path) { Object o; return assets.TryGetValue (path, out o) && o ? o : null; }
+		/// <summary>A registered asset, else a text asset from the game's Resources folder (next to
+		/// the program), as Unity finds Assets/Resources/path.txt.</summary>
+		public static Object Load (string path)
+		{
+			Object o;
+			if (assets.TryGetValue (path, out o)) return o ? o : null;
+			string file = System.IO.Path.Combine (AppContext.BaseDirectory, "Resources", path + ".txt");
+			return File.Exists (file) ? new TextAsset (File.ReadAllBytes (file)) { name = System.IO.Path.GetFileName (path) } : null;
+		}
 		public static Object Load (string path, Type type) { Object o = Load (path); return type.IsInstanceOfType (o) ? o : null; }
 		public static T Load<T> (string path) where T : Object { return Load (path) as T; }
 		public static Object[] LoadAll (string path) { return assets.Where (a => a.Key.StartsWith (path)).Select (a => a.Value).ToArray (); }
 		public static AsyncOperation UnloadUnusedAssets () { return new AsyncOperation { isDone = true }; }
 		public static void UnloadAsset (Object o) { }
+	}
+
+	public class TextAsset : Object
+	{
+		public TextAsset (byte[] bytes) { this.bytes = bytes; }
+		public byte[] bytes { get; private set; }
+		public string text { get { return System.Text.Encoding.UTF8.GetString (bytes); } }
 	}
 
 	public struct LayerMask

@@ -32,6 +32,36 @@ public abstract class GameTest : IDisposable
 	public virtual void Dispose ()
 	{
 		if (server != null) server.Dispose ();
+		Environment.SetEnvironmentVariable ("UNITY_DEVICE_ID", null);
+	}
+
+	string device = "A";
+	readonly string devices = Path.Combine (Path.GetTempPath (), "devices-" + Guid.NewGuid ().ToString ("N"));
+
+	/// <summary>Puts this device's save folder aside and goes on as another device (a new player,
+	/// or one used before), restarted as at launch; the server stays.</summary>
+	protected void UseDevice (string name)
+	{
+		string data = Application.persistentDataPath;
+		Move (data, Path.Combine (devices, device));
+		Move (Path.Combine (devices, name), data);
+		device = name;
+		Environment.SetEnvironmentVariable ("UNITY_DEVICE_ID", "device-" + name);
+		Engine.Reset ();
+		AdColony.Ads.Reset ();
+		ResetStatics ();
+	}
+
+	static void Move (string from, string to)
+	{
+		Directory.CreateDirectory (to);
+		if (!Directory.Exists (from)) return;
+		foreach (string file in Directory.GetFiles (from, "*", SearchOption.AllDirectories)) {
+			string target = Path.Combine (to, Path.GetRelativePath (from, file));
+			Directory.CreateDirectory (Path.GetDirectoryName (target));
+			File.Move (file, target, true);
+		}
+		foreach (string dir in Directory.GetDirectories (from)) Directory.Delete (dir, true);
 	}
 
 	/// <summary>Starts the server stand-in and points the game's addresses at it.</summary>

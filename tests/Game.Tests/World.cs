@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -224,6 +225,90 @@ public class World : GameTest
 		suggest.gameObject.SetActive (true);
 		camera.SetActive (true);
 		sceneManagerObject.SetActive (true);
+	}
+
+	protected HomePageUI home;
+	protected DialogUI dialog;
+
+	/// <summary>Registers the HomePage scene: the home menu with its dialogs and tips, and the
+	/// multiplayer hub with its create, join and message panels; more panels are added by the
+	/// tests that use them.</summary>
+	protected void RegisterHomePage (Action<GameObject> panels = null)
+	{
+		Engine.RegisterScene ("HomePage", () => {
+			var root = new GameObject ("UI Root");
+			root.SetActive (false);
+			home = root.AddComponent<HomePageUI> ();
+			DialogManger manager = root.AddComponent<DialogManger> ();
+			Fill (home);
+			Child<UISprite> (home.multiplayers, "MsgCount");
+			Child<UILabel> (home.multiplayers, "MsgCount/Label");
+			Child (home.dailyReward, "Tips");
+			Child (home.challenge, "Tips");
+			dialog = Make<DialogUI> ("Dialogs", root);
+			foreach (GameObject d in new[] { dialog.waitDialog, dialog.failedDialog, dialog.confimDialog, dialog.noMoneyDialog })
+				Child<UILabel> (d, "Label");
+			dialog.gameObject.SetActive (true);
+			manager.dialog = dialog;
+			TipsUI tips = Make<TipsUI> ("Tips", root);
+			Child<UISprite> (tips.tips, "Icon");
+			Child<UILabel> (tips.tips, "Value");
+			Resources.Register ("prefab/tip", tips.tips);
+			tips.gameObject.SetActive (true);
+
+			GameObject multi = home.multiPlayerPlane;
+			var hub = multi.AddComponent<MultiPlayersUI> ();
+			hub.homepagePlane = root;
+			Fill (hub);
+			var create = hub.cratePlane.AddComponent<CreateGameUI> ();
+			create.dialog = dialog;
+			Fill (create);
+			create.difficultyConfig = new[] {
+				new CreateGameUI.DifficultyConfig { difficulty = CreateGameUI.Difficulty.Easy, minValue = 100, maxValue = 1000, stepNumber = 9, initStep = 1 },
+				new CreateGameUI.DifficultyConfig { difficulty = CreateGameUI.Difficulty.Normal, minValue = 500, maxValue = 5000, stepNumber = 9, initStep = 0 },
+				new CreateGameUI.DifficultyConfig { difficulty = CreateGameUI.Difficulty.Hard, minValue = 1000, maxValue = 10000, stepNumber = 9, initStep = 0 }
+			};
+			foreach (string d in new[] { "Easy", "Normal", "Hard" }) Child<UIToggle> (create.gameObject, "Difficulty/" + d);
+			var join = hub.joinPlane.AddComponent<JoinGameUI> ();
+			join.dialog = dialog;
+			Fill (join);
+			join.site.items.AddRange (new[] { "", "", "" });
+			join.difficulty.items.AddRange (new[] { "", "", "", "" });
+			join.roomList.transform.parent = Child (join.gameObject, "Scroll/Panel").transform;
+			join.roomList.AddComponent<UIGrid> ();
+			join.roomList.SetActive (true);
+			RoomUI room = Make<RoomUI> ("Room");
+			Child<UIButton> (room.gameObject, "Challenge");
+			room.gameObject.SetActive (true);
+			Resources.Register ("prefab/room", room.gameObject);
+			join.room = room.gameObject;
+			var message = hub.messagePlane.AddComponent<GameMessageUI> ();
+			message.dialog = dialog;
+			GameObject lists = Child (message.gameObject, "Lists");
+			Child (lists, "Coins");
+			Child (message.gameObject, "Coins/CoinIcon");
+			message.room = ResultRow (Child (lists, "Panel1/List1"), "Row");
+			message.room2 = ResultRow (Child (lists, "Panel2/List2"), "Row2");
+			Fill (message);
+			if (panels != null) panels (root);
+			root.SetActive (true);
+		});
+	}
+
+	static GameObject ResultRow (GameObject list, string name)
+	{
+		list.AddComponent<UIGrid> ();
+		var row = Make<GameResultUI> (name, list);
+		row.coins.transform.parent = Child<UIWidget> (row.gameObject, "CoinGroup").transform;
+		row.replay.gameObject.AddComponent<TweenColor> ().enabled = false;
+		row.gameObject.SetActive (true);
+		return row.gameObject;
+	}
+
+	protected void LoadHomePage ()
+	{
+		Application.LoadLevel ("HomePage");
+		Frames (2);
 	}
 
 	/// <summary>A click on a button of a panel whose handler dispatches on the button's name.</summary>

@@ -1,0 +1,122 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Wager matches between two devices through the server stand-in.</summary>
+public class OnlineTests : World
+{
+	void Scenes (int level = 1)
+	{
+		Assert.NotNull (Server);
+		Configs ();
+		RacePrefabs (level, new LevelConfig { ConditionIndex = 5, TypicalTime = 60 });
+		RegisterHomePage ();
+		RegisterGamePlay ();
+	}
+
+	CreateGameUI CreatePanel { get { return home.multiPlayerPlane.GetComponent<MultiPlayersUI> ().cratePlane.GetComponent<CreateGameUI> (); } }
+	JoinGameUI JoinPanel { get { return home.multiPlayerPlane.GetComponent<MultiPlayersUI> ().joinPlane.GetComponent<JoinGameUI> (); } }
+	GameMessageUI MessagePanel { get { return home.multiPlayerPlane.GetComponent<MultiPlayersUI> ().messagePlane.GetComponent<GameMessageUI> (); } }
+
+	/// <summary>Device A creates an easy match for 200 gold and races it in the given seconds.</summary>
+	int CreateAndRace (float seconds)
+	{
+		GameDataManger.CurrentPlayerInfo.gold = 1000;
+		GameDataManger.CurrentPlayerInfo.name = "Ann";
+		Scenes ();
+		LoadHomePage ();
+		GameData.SetBool (GameKey.NewbieStatus.ToString (), false);
+		home.ButtonClick ("MultiPlayers");
+		Engine.Run (0.3f);
+		MultiPlayersUI hub = home.multiPlayerPlane.GetComponent<MultiPlayersUI> ();
+		hub.ButtonClick (Button ("Create"));
+		Frames ();
+		GameObject easy = CreatePanel.transform.FindChild ("Difficulty/Easy").gameObject;
+		UICamera.Click (easy);
+		Assert.Equal ("200", CreatePanel.betLabel.text);
+		CreatePanel.BtnClick (Button ("World1"));
+		Frames (3);
+		Assert.Equal ("GamePlay", Application.loadedLevelName);
+		Assert.Equal (SceneMode.CreatGame, SceneManager.gameMode);
+		Assert.Equal (800, GameDataManger.CurrentPlayerInfo.gold);
+		Go ();
+		Engine.Run (seconds);
+		CrossFinishLine ();
+		Engine.Run (3.6f);
+		return GameConfig.currMultiGameId;
+	}
+
+	[Fact]
+	public void J24_CreatingAMatchTakesTheBetRecordsTheRunAndUploadsItWithTheScore ()
+	{
+		int game = CreateAndRace (20);
+		MultiPlayerModel model = MultiPlayersGame.MultiPlayerModels [game.ToString ()];
+		Assert.Equal (MultiGameStatus.CREATER_FINISHED, model.status);
+		Assert.InRange (model.creater_score, 19500, 20500);
+		Assert.True (gui.creatGameInterface.activeSelf);
+		Assert.NotNull (Server.GetFile (model.creater_file));
+		Assert.True (MultiPlayersGame.HasRegisted ());
+		Assert.Equal (1, MissionController.MissionFinishTimes [(int)DailyMissionID.CreateMultiGame]);
+		AssertNoErrors ();
+	}
+
+	[Fact]
+	public void J25_AnotherPlayerJoinsDownloadsTheRecordingAndRacesIt ()
+	{
+		int game = CreateAndRace (20);
+		UseDevice ("B");
+		GameDataManger.CurrentPlayerInfo.gold = 500;
+		GameDataManger.CurrentPlayerInfo.Power = 10;
+		GameData.SetBool (GameKey.NewbieStatus.ToString (), false);
+		Scenes ();
+		LoadHomePage ();
+		home.ButtonClick ("MultiPlayers");
+		Engine.Run (0.3f);
+		home.multiPlayerPlane.GetComponent<MultiPlayersUI> ().ButtonClick (Button ("Join"));
+		Frames ();
+		RoomUI room = JoinPanel.roomList.GetComponentsInChildren<RoomUI> ().Single ();
+		Assert.Equal ("Ann", room.name.text);
+		Assert.Equal ("200", room.coins.text);
+
+		room.BtnClick (room.transform.FindChild ("Challenge").gameObject);
+		Assert.Equal (300, GameDataManger.CurrentPlayerInfo.gold);
+		Assert.Equal (5, GameDataManger.CurrentPlayerInfo.Power);
+		Assert.True (File.Exists (MultiPlayersGame.GetFilePath (MultiPlayersGame.MultiPlayerModels [game.ToString ()].creater_file)));
+		Frames (3);
+		Assert.Equal (SceneMode.MultipleGame, SceneManager.gameMode);
+		Assert.NotNull (Object.FindObjectOfType<TransformPlay> ());
+		Go ();
+		Engine.Run (15);
+		CrossFinishLine ();
+		Engine.Run (3.6f);
+		MultiPlayerModel model = MultiPlayersGame.MultiPlayerModels [game.ToString ()];
+		Assert.Equal (MultiGameStatus.CHALLENGER_FINISHED, model.status);
+		Assert.True (gui.multipleResultInterface.activeSelf);
+		Assert.NotNull (Server.GetFile (model.challenger_file));
+		AssertNoErrors ();
+	}
+
+	[Fact]
+	public void J25_JoiningNeedsTheBetAndTheHearts ()
+	{
+		CreateAndRace (20);
+		UseDevice ("B");
+		GameDataManger.CurrentPlayerInfo.gold = 100;
+		GameData.SetBool (GameKey.NewbieStatus.ToString (), false);
+		Scenes ();
+		LoadHomePage ();
+		home.multiPlayerPlane.SetActive (true);
+		home.multiPlayerPlane.GetComponent<MultiPlayersUI> ().ButtonClick (Button ("Join"));
+		Frames ();
+		RoomUI room = JoinPanel.roomList.GetComponentInChildren<RoomUI> ();
+		room.BtnClick (room.transform.FindChild ("Challenge").gameObject);
+		Assert.True (dialog.confimDialog.activeSelf);
+		GameDataManger.CurrentPlayerInfo.gold = 1000;
+		GameDataManger.CurrentPlayerInfo.Power = 2;
+		room.BtnClick (room.transform.FindChild ("Challenge").gameObject);
+		Assert.True (dialog.addheartDialog.activeSelf);
+		Assert.Equal (1000, GameDataManger.CurrentPlayerInfo.gold);
+		Assert.Equal ("HomePage", Application.loadedLevelName);
+	}
+}
