@@ -119,4 +119,94 @@ public class OnlineTests : World
 		Assert.Equal (1000, GameDataManger.CurrentPlayerInfo.gold);
 		Assert.Equal ("HomePage", Application.loadedLevelName);
 	}
+
+	/// <summary>A creates and races in 15 s, B joins and races in 20 s, then A is back at home.</summary>
+	int PlayMatch ()
+	{
+		int game = CreateAndRace (15);
+		UseDevice ("B");
+		GameDataManger.CurrentPlayerInfo.gold = 500;
+		GameData.SetBool (GameKey.NewbieStatus.ToString (), false);
+		Scenes ();
+		LoadHomePage ();
+		home.multiPlayerPlane.SetActive (true);
+		home.multiPlayerPlane.GetComponent<MultiPlayersUI> ().ButtonClick (Button ("Join"));
+		Frames ();
+		RoomUI room = JoinPanel.roomList.GetComponentInChildren<RoomUI> ();
+		room.BtnClick (room.transform.FindChild ("Challenge").gameObject);
+		Frames (3);
+		Go ();
+		Engine.Run (20);
+		CrossFinishLine ();
+		Engine.Run (3.6f);
+		MultipleResultUI result = gui.multipleResultInterface.GetComponent<MultipleResultUI> ();
+		Assert.True (result.BGLOSE.activeSelf);
+		Assert.Equal ("-200", result.gold.text);
+		Assert.Equal (300, GameDataManger.CurrentPlayerInfo.gold);
+
+		UseDevice ("A");
+		Scenes ();
+		LoadHomePage ();
+		return game;
+	}
+
+	[Fact]
+	public void J26_TheCreatorSeesTheResultIsPaidOnceReplaysBothRunsAndDeletesTheMatch ()
+	{
+		int game = PlayMatch ();
+		Assert.Equal ("1", home.multiplayers.transform.FindChild ("MsgCount/Label").GetComponent<UILabel> ().text);
+		Assert.Equal (MultiGameStatus.CHALLENGER_FINISHED, MultiPlayersGame.MultiPlayerModels [game.ToString ()].status);
+
+		home.ButtonClick ("MultiPlayers");
+		Engine.Run (0.6f);
+		GameMessageUI messages = MessagePanel;
+		Assert.True (messages.gameObject.activeSelf);
+		messages.played.value = true;
+		messages.BtnClick (Button ("Played"));
+		GameResultUI row = messages.room.transform.parent.GetComponentsInChildren<GameResultUI> ().First (r => r.gameObject.activeSelf);
+		Assert.Equal ("Won", row.resultLabel.text);
+		Assert.Equal (800, GameDataManger.CurrentPlayerInfo.gold);
+		Engine.Run (2.5f);
+		Assert.Equal (1200, GameDataManger.CurrentPlayerInfo.gold);
+		messages.BtnClick (Button ("Played"));
+		Engine.Run (2.5f);
+		Assert.Equal (1200, GameDataManger.CurrentPlayerInfo.gold);
+
+		row.BtnClick (Button ("Replay"));
+		Frames (3);
+		Assert.Equal (SceneMode.ReplayNoTouch, SceneManager.gameMode);
+		Assert.Equal (2, Object.FindObjectsOfType (typeof(TransformPlay)).Length);
+		Engine.Run (4.6f + 22);
+		Assert.True (gui.replayFinishInterface.activeSelf);
+		AssertNoErrors ();
+	}
+
+	[Fact]
+	public void J26_AFinishedMatchIsDeletedWithItsFiles ()
+	{
+		int game = PlayMatch ();
+		MultiPlayerModel model = MultiPlayersGame.MultiPlayerModels [game.ToString ()];
+		home.multiPlayerPlane.SetActive (true);
+		MultiPlayersUI hub = home.multiPlayerPlane.GetComponent<MultiPlayersUI> ();
+		hub.ButtonClick (Button ("Message"));
+		Frames ();
+		MessagePanel.played.value = true;
+		MessagePanel.BtnClick (Button ("Played"));
+		GameResultUI row = MessagePanel.room.transform.parent.GetComponentsInChildren<GameResultUI> ().First (r => r.gameObject.activeSelf);
+		Assert.True (row.delete.isEnabled);
+		row.BtnClick (Button ("Delete"));
+		Yes (dialog.confimDialog);
+		Assert.False (MultiPlayersGame.MultiPlayerModels.ContainsKey (game.ToString ()));
+		Assert.False (MultiPlayersGame.FileExists (model.creater_file));
+	}
+
+	[Fact]
+	public void J26_AFailedQueryLeavesTheBadgeAndTheModels ()
+	{
+		int game = CreateAndRace (15);
+		Server.Dispose ();
+		LoadHomePage ();
+		Assert.Equal (MultiGameStatus.CREATER_FINISHED, MultiPlayersGame.MultiPlayerModels [game.ToString ()].status);
+		Assert.False (home.multiplayers.transform.FindChild ("MsgCount").gameObject.activeSelf);
+	}
 }

@@ -206,6 +206,7 @@ public class World : GameTest
 		Fill (gui.buyPowerInterface.AddComponent<BuyPower> ());
 		time.pauseInterface.AddComponent<PauseUI> ();
 		Fill (gui.replayFinishInterface.AddComponent<ReplayFinishUI> ());
+		Fill (gui.multipleResultInterface.AddComponent<MultipleResultUI> ());
 		gui.finishInterface.SetActive (true);
 		gui.failedInterface.SetActive (true);
 		playUI = gui.playInterface.AddComponent<PlayUI> ();
@@ -303,6 +304,13 @@ public class World : GameTest
 		row.replay.gameObject.AddComponent<TweenColor> ().enabled = false;
 		row.gameObject.SetActive (true);
 		return row.gameObject;
+	}
+
+	/// <summary>The Yes button of an open home-page dialog.</summary>
+	protected void Yes (GameObject openDialog)
+	{
+		dialog.BtnClick (Child (openDialog, "Yes"));
+		Engine.Run (0.3f);
 	}
 
 	protected void LoadHomePage ()
