@@ -209,4 +209,55 @@ public class OnlineTests : World
 		Assert.Equal (MultiGameStatus.CREATER_FINISHED, MultiPlayersGame.MultiPlayerModels [game.ToString ()].status);
 		Assert.False (home.multiplayers.transform.FindChild ("MsgCount").gameObject.activeSelf);
 	}
+
+	[Fact]
+	public void J27_ALevelRecordIsCreatedUploadedConfirmedAndCachedFromTheQuery ()
+	{
+		Assert.NotNull (Server);
+		int registered = -1, recordId = 0, dropped = 0, confirmed = -1, uploaded = -1, changed = -1;
+		string fileId = null;
+		MultiPlayersGame.RegPlayer (e => registered = e);
+		Assert.Equal (0, registered);
+		WriteRecording (MultiPlayersGame.GetFilePath ("record.kwrec"), 42000);
+		MultiPlayersGame.CreateRecord (5, MultiPlayersGame.ver_code, new MultiPlayerInfo (2, 3, 1, 1), 42000, (e, id, file) => { recordId = id; fileId = file; });
+		MultiPlayersGame.UploadFile (fileId, "record.kwrec", e => uploaded = e);
+		MultiPlayersGame.ConfirmRecord (recordId, uploaded == 0, e => confirmed = e);
+		MultiPlayersGame.CreateRecord (5, MultiPlayersGame.ver_code, new MultiPlayerInfo (), 30000, (e, id, file) => dropped = id);
+		MultiPlayersGame.ConfirmRecord (dropped, false, null);
+		Assert.Equal (0, uploaded);
+		Assert.Equal (0, confirmed);
+
+		Assert.False (SampleGameManager.Instance.ExistLevelId (5));
+		MultiPlayersGame.QueryRecord (5, MultiPlayersGame.ver_code, (e, count) => changed = count);
+		Assert.Equal (1, changed);
+		Assert.True (SampleGameManager.Instance.ExistLevelId (5));
+		QueryRecordResult record = SampleGameManager.Instance.GetByLevelId (5).Single ();
+		Assert.Equal (42000, record.player_score);
+		Assert.Equal (2, SampleGameManager.Instance.GetPlayerInfo (record).moto_id);
+		Assert.True (SampleGameManager.Instance.CanUpload (5, 6000));
+		Assert.False (SampleGameManager.Instance.CanUpload (5, 5000));
+		Assert.False (SampleGameManager.Instance.CanUpload (6, 6000));
+
+		MultiPlayersGame.DownloadFile (record.player_file, e => uploaded = e + 100);
+		Assert.Equal (100, uploaded);
+		Assert.True (SampleGameManager.Instance.IsRecordExist (record.player_file));
+
+		UseDevice ("A");
+		Assert.True (SampleGameManager.Instance.ExistLevelId (5));
+		Assert.Equal (42000, SampleGameManager.Instance.GetByLevelId (5).Single ().player_score);
+		AssertNoErrors ();
+	}
+
+	[Fact]
+	public void J27_AServerErrorIsRetriedThenReported ()
+	{
+		Assert.NotNull (Server);
+		int result = 0;
+		MultiPlayersGame.ConfirmRecord (999, true, e => result = e);
+		Assert.Equal (1, result);
+		Assert.Equal (3, Server.Requests.Count (r => r.EndsWith ("ConfirmRecord")));
+		Server.Dispose ();
+		MultiPlayersGame.ConfirmRecord (999, true, e => result = e);
+		Assert.Equal (RacingNetworkHelper.OPERATE_RESPONSE_ERROR, result);
+	}
 }
