@@ -274,6 +274,10 @@ namespace UnityEngine
 
 		internal static void MakePrefab (GameObject go)
 		{
+			if (go.transform._parent != null) {
+				go.transform._parent.children.Remove (go.transform);
+				go.transform._parent = null;
+			}
 			foreach (Transform t in go.transform.Walk ()) {
 				t.gameObject.isAsset = true;
 				Objects.Remove (t.gameObject);

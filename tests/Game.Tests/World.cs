@@ -242,6 +242,14 @@ public class World : GameTest
 			home = root.AddComponent<HomePageUI> ();
 			DialogManger manager = root.AddComponent<DialogManger> ();
 			Fill (home);
+			home.singlePlayer.name = "SinglePlayer";
+			home.multiplayers.name = "MultiPlayers";
+			home.dailyReward.name = "DailyReward";
+			home.rateUs.name = "RateUs";
+			foreach (GameObject b in new[] { home.store, home.mission, home.challenge, home.setting, home.character, home.pet, home.moto })
+				b.name = char.ToUpper (b.name [0]) + b.name.Substring (1);
+			foreach (GameObject b in new[] { home.singlePlayer, home.multiplayers, home.dailyReward, home.rateUs, home.store, home.mission, home.challenge, home.setting, home.character, home.pet, home.moto })
+				b.SetActive (true);
 			Child<UISprite> (home.multiplayers, "MsgCount");
 			Child<UILabel> (home.multiplayers, "MsgCount/Label");
 			Child (home.dailyReward, "Tips");
