@@ -18,7 +18,7 @@ public class RaceTests : World
 		Assert.Equal ("GamePlay", Application.loadedLevelName);
 		Assert.Equal ("Scene1(Clone)", sceneManager.scene.transform.parent.name);
 		Assert.NotNull (sceneManager.scene.GetComponent<LevelConfig> ());
-		Assert.Equal ("Player1(Clone)", SceneManager.moto.transform.FindChild ("MotoBody").GetChild (1).name);
+		Assert.NotNull (SceneManager.moto.transform.FindChild ("MotoBody/Player1(Clone)"));
 		PetController pet = Object.FindObjectOfType<PetController> ();
 		Assert.Equal ("pet2_3(Clone)", pet.petAnimator.transform.GetChild (0).name);
 		Assert.Equal (-1, GUIController.GameStatus);

@@ -115,7 +115,7 @@ public class World : GameTest
 		GameObject rearFork = Part (moto, "RearFork", typeof(WheelCollider));
 		Part (moto, "FrontAbsorber", typeof(BoxCollider));
 		Part (moto, "RearAbsorber", typeof(BoxCollider));
-		GameObject playerCollider = Child (moto, "PlayerCollider");
+		GameObject playerCollider = Child (body, "PlayerCollider");
 		playerCollider.tag = "Player";
 		playerCollider.AddComponent<CapsuleCollider> ();
 		var mc = moto.AddComponent<Motorcycle_Controller> ();
@@ -259,6 +259,7 @@ public class World : GameTest
 				Child<UILabel> (d, "Label");
 			dialog.gameObject.SetActive (true);
 			manager.dialog = dialog;
+			home.singlePlayerPlane.transform.SetAsLastSibling ();
 			TipsUI tips = Make<TipsUI> ("Tips", root);
 			Child<UISprite> (tips.tips, "Icon");
 			Child<UILabel> (tips.tips, "Value");
@@ -302,6 +303,64 @@ public class World : GameTest
 			if (panels != null) panels (root);
 			root.SetActive (true);
 		});
+	}
+
+	protected SinglePlayerUI map;
+	protected SceneSelectUI worlds;
+
+	/// <summary>The world picker and the single-player map: 80 level buttons on a line, the bike
+	/// marker, the bosses, the level dialog and the jewel-unlock dialog.</summary>
+	protected void SinglePlayerPanels (GameObject root)
+	{
+		Make<HomepageSoundManager> ("Music", root).gameObject.SetActive (true);
+		worlds = Make<SceneSelectUI> ("Worlds", root);
+		worlds.homepagePlane = root;
+		worlds.lvGroup = new[] { Child (worlds.gameObject, "Group1", false), Child (worlds.gameObject, "Group2", false), Child (worlds.gameObject, "Group3", false) };
+		worlds.title.gameObject.AddComponent<UISprite> ();
+		Child (worlds.scene2.gameObject, "Lock");
+		map = home.singlePlayerPlane.AddComponent<SinglePlayerUI> ();
+		map.homepagePlane = root;
+		Fill (map);
+		map.mapCamera.transform.position = new Vector3 (0, 30, -10);
+		map.mapCamera.gameObject.SetActive (true);
+		map.map1Vector = Enumerable.Range (0, 80).Select (i => new Vector3 (4 * i, 0, 0)).ToArray ();
+		map.map1Rote = new Vector3[80];
+		map.map1ReverseVector = map.map1Vector;
+		map.map1ReverseRote = map.map1Rote;
+		map.bossRac = Enumerable.Range (0, 8).Select (i => {
+			var boss = Make<BossRac> ("Boss" + i, map.gameObject);
+			boss.gameObject.AddComponent<Animator> ();
+			boss.bossIndex = i;
+			boss.bossMaterial = new Material (Shader.Find ("Diffuse"));
+			boss.gameObject.SetActive (true);
+			return boss;
+		}).ToArray ();
+		Child (map.cgPlane.AddComponent<CGUI> ().gameObject, "BlackBg");
+		map.cgPlane.transform.parent = root.transform;
+		home.cgPlane = map.cgPlane;
+		map.cgPlane.SetActive (true);
+		map.ufoMove = new AnimationClip { length = 1 };
+		Child (map.gameObject, "Map");
+		foreach (GameObject buttons in new[] { map.mapBtn1, map.mapBtn2 }) {
+			buttons.transform.parent = Child (map.gameObject, "Map/Scroll/Panel").transform;
+			buttons.SetActive (true);
+		}
+		for (int i = 1; i <= 80; i++) {
+			GameObject level = Child (i <= 40 ? map.mapBtn1 : map.mapBtn2, "Level" + i, false);
+			Child<UIButton> (level, "Button");
+			Child<UILabel> (level, "Button/LvNum");
+			Child<UISprite> (level, "Button/Background");
+			for (int s = 1; s <= 3; s++) Child<UISprite> (level, "Button/Star/Star" + s);
+			level.AddComponent<LevelUI> ();
+			level.SetActive (true);
+		}
+		var detail = map.detail.AddComponent<LevelDetailUI> ();
+		Fill (detail);
+		var unlock = map.unlock.AddComponent<LevelUnlockUI> ();
+		unlock.levelDetail = map.detail;
+		unlock.dialog = dialog;
+		Fill (unlock);
+		Fill (unlock.playerInfo);
 	}
 
 	static GameObject ResultRow (GameObject list, string name)
@@ -373,7 +432,7 @@ public class World : GameTest
 	}
 
 	protected Collider MotoBody { get { return SceneManager.moto.transform.FindChild ("MotoBody").collider; } }
-	protected Collider PlayerCollider { get { return SceneManager.moto.transform.FindChild ("PlayerCollider").collider; } }
+	protected Collider PlayerCollider { get { return SceneManager.moto.transform.FindChild ("MotoBody/PlayerCollider").collider; } }
 
 	/// <summary>What the physics engine reports when the collider enters the trigger.</summary>
 	protected static void Enter (Component trigger, Collider col)
