@@ -30,13 +30,19 @@ namespace UnityEngine
 	public class WWW : IDisposable
 	{
 		static HttpClient client;
+		static bool viaStandIn;
 
 		/// <summary>Reads STANDIN_SERVER and points the game's HTTP at it (or straight out when unset).</summary>
 		public static void ApplySettings ()
 		{
 			string server = Environment.GetEnvironmentVariable ("STANDIN_SERVER");
-			var handler = new HttpClientHandler ();
-			if (!string.IsNullOrEmpty (server)) {
+			var handler = new HttpClientHandler { UseProxy = false };
+			HttpClient.DefaultProxy = new WebProxy ();
+#pragma warning disable SYSLIB0014
+			WebRequest.DefaultWebProxy = null;
+#pragma warning restore SYSLIB0014
+			viaStandIn = !string.IsNullOrEmpty (server);
+			if (viaStandIn) {
 				var proxy = new WebProxy (server);
 				handler.Proxy = proxy;
 				handler.UseProxy = true;
@@ -83,7 +89,7 @@ namespace UnityEngine
 		{
 			string target = url;
 			// The stand-in serves plain HTTP; a secure address goes to it unencrypted.
-			if (HttpClient.DefaultProxy is WebProxy && target.StartsWith ("https://")) target = "http://" + target.Substring (8);
+			if (viaStandIn && target.StartsWith ("https://")) target = "http://" + target.Substring (8);
 			var request = new HttpRequestMessage (postData == null ? HttpMethod.Get : HttpMethod.Post, target);
 			if (postData != null) {
 				request.Content = new ByteArrayContent (postData);

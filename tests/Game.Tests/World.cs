@@ -35,8 +35,8 @@ public class World : GameTest
 		var pet = root.AddComponent<PetConfig> ();
 		pet._petPropertys = Enumerable.Range (1, 7).Select (i => new PetProperty {
 			Name = "Pet" + i, GoldPrice = 800 * i, JewelsPrice = 80 * i, currencyType = i % 2, upgradeCostType = i % 2,
-			upgradePriceInc = new[] { 100, 200, 300, 400 },
-			ability = Enumerable.Range (1, 5).Select (l => new PetAbility { Speed = l, AddGold = 0.1f * l, AddExp = 0.1f * l, AddLife = l / 3 }).ToList ()
+			upgradePriceInc = new[] { 100, 200 },
+			ability = Enumerable.Range (1, 3).Select (l => new PetAbility { Speed = l, AddLife = l / 3 }).ToList ()
 		}).ToList ();
 		var multi = root.AddComponent<MultiGameConfig> ();
 		multi.siteLevels = new[] {
@@ -91,7 +91,7 @@ public class World : GameTest
 		pc.petAnimator = Child<Animator> (pc.movable.gameObject, "PetAnimator");
 		Resources.Register ("Pets/pet", petRoot);
 		for (int i = 1; i <= 7; i++)
-			for (int l = 1; l <= 5; l++)
+			for (int l = 1; l <= 3; l++)
 				Resources.Register ("Pets/pet" + i + "_" + l, new GameObject ("pet" + i + "_" + l, typeof(MeshRenderer)));
 		var icon = new GameObject ("RecordPointIcon", typeof(UISprite));
 		Resources.Register ("others/RecordPointIcon", icon);
