@@ -254,7 +254,7 @@ public class World : GameTest
 			Child<UILabel> (home.multiplayers, "MsgCount/Label");
 			Child (home.dailyReward, "Tips");
 			Child (home.challenge, "Tips");
-			dialog = Make<DialogUI> ("Dialogs", root);
+			dialog = Make<DialogUI> ("Dialogs", Child (root, "Dialog Panel"));
 			foreach (GameObject d in new[] { dialog.waitDialog, dialog.failedDialog, dialog.confimDialog, dialog.noMoneyDialog })
 				Child<UILabel> (d, "Label");
 			dialog.gameObject.SetActive (true);
