@@ -43,6 +43,14 @@ public class World : GameTest
 			new SiteLevel { easyLevels = new[] { 1 }, normalLevels = new[] { 2 }, hardLevels = new[] { 3 } },
 			new SiteLevel { easyLevels = new[] { 41 }, normalLevels = new[] { 42 }, hardLevels = new[] { 43 } }
 		};
+		var bonus = root.AddComponent<BounsConfig> ();
+		bonus._bouns = Enumerable.Range (1, 7).Select (d => new BounsModel { rewardTyep = d % 2 == 0 ? 1 : 0, rewardNum = 100 * d, icon = "day" + d, futureIcon = "future" + d }).ToList ();
+		var challenges = root.AddComponent<ChallengeModel> ();
+		challenges.ChallengeItems = Enum.GetValues (typeof(ChallengeType)).Cast<ChallengeType> ().Select (t => new ChallengeItem { ChallengeType = t, Score = 5, icon = "icon_" + t }).ToList ();
+		challenges.levelConfig = new ChallengeConfig {
+			wildRider = new[] { 3 }, safeDrive = new[] { 3 },
+			talentOfSkills = new[] { new ChallengeLevel { level = 3, subType = ChallengeLevel.SubType.Back, count = 1 } }
+		};
 		var boss = root.AddComponent<BossDialogConfig> ();
 		boss._bossDialogs = Enumerable.Range (0, 8).Select (i => new BossDialog {
 			StartBossIndex = new List<int> { 0 }, StartWords = new List<string> { "BossStart" },
@@ -230,6 +238,7 @@ public class World : GameTest
 
 	protected HomePageUI home;
 	protected DialogUI dialog;
+	protected TipsUI tipsUI;
 
 	/// <summary>Registers the HomePage scene: the home menu with its dialogs and tips, and the
 	/// multiplayer hub with its create, join and message panels; more panels are added by the
@@ -260,7 +269,7 @@ public class World : GameTest
 			dialog.gameObject.SetActive (true);
 			manager.dialog = dialog;
 			home.singlePlayerPlane.transform.SetAsLastSibling ();
-			TipsUI tips = Make<TipsUI> ("Tips", root);
+			TipsUI tips = tipsUI = Make<TipsUI> ("Tips", root);
 			Child<UISprite> (tips.tips, "Icon");
 			Child<UILabel> (tips.tips, "Value");
 			Resources.Register ("prefab/tip", tips.tips);

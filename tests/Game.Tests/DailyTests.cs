@@ -1,0 +1,312 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class DailyTests : World
+{
+	BounsUI bonus;
+	DailyRewardUI calendar;
+	MissionUI missions;
+	ChallengeUI challenges;
+
+	static T Viewer3D<T> (GameObject parent, int count) where T : Component
+	{
+		T viewer = Make<T> (typeof(T).Name, parent);
+		GameObject[] items = Enumerable.Range (1, count).Select (i => Child (viewer.gameObject, "Item" + i, false)).ToArray ();
+		Material[] materials = Enumerable.Range (1, count).Select (i => new Material (Shader.Find ("Diffuse"))).ToArray ();
+		if (viewer is Pet3D) { ((Pet3D)(object)viewer).pet = items; ((Pet3D)(object)viewer).petMaterial = materials; }
+		else { ((Moto3D)(object)viewer).moto = items; ((Moto3D)(object)viewer).motoMaterial = materials; }
+		return viewer;
+	}
+
+	void Panels (GameObject root)
+	{
+		foreach (GameObject plane in new[] { home.bounsPlane, home.dailyRewardPlane, home.missionPlane, home.challengePlane }) {
+			plane.SetActive (false);
+		}
+		bonus = home.bounsPlane.AddComponent<BounsUI> ();
+		bonus.homepagePlane = root;
+		bonus.pet = Viewer3D<Pet3D> (root, 7);
+		bonus.moto = Viewer3D<Moto3D> (root, 10);
+		bonus.tips = tipsUI;
+		Fill (bonus);
+		Fill (bonus.playerInfo);
+		Child<UISprite> (bonus.unlockPage, "Item");
+		Child<UISprite> (bonus.unlockPage, "Title");
+
+		calendar = home.dailyRewardPlane.AddComponent<DailyRewardUI> ();
+		calendar.homepagePlane = root;
+		calendar.tips = tipsUI;
+		Fill (calendar);
+		Fill (calendar.playerInfo);
+		calendar.sign.AddComponent<UIButton> ();
+		for (int d = 1; d <= 15; d++) Child<UISprite> (calendar.dailyGroup.gameObject, "Day" + d);
+
+		missions = home.missionPlane.AddComponent<MissionUI> ();
+		missions.homepagePlane = root;
+		missions.tips = tipsUI;
+		Fill (missions);
+		Fill (missions.playerInfo);
+		Fill (missions.tt);
+		Fill (missions.tt.infoUI);
+		foreach (var id in Enum.GetValues (typeof(DailyMissionID)).Cast<DailyMissionID> ()) {
+			var row = Make<MissionChildUI> (id.ToString (), Child (missions.list, "Grid"));
+			row.missionId = id;
+			row.activitiesValue = 10;
+			row.totalTime = id == DailyMissionID.DailySign ? 1 : 2;
+			row.playBtn.name = "Play";
+			row.gameObject.SetActive (true);
+		}
+
+		challenges = home.challengePlane.AddComponent<ChallengeUI> ();
+		challenges.homepagePlane = root;
+		challenges.dialog = dialog;
+		challenges.tips = tipsUI;
+		Fill (challenges);
+		Fill (challenges.playerInfo);
+		Child<UILabel> (challenges.pointsExp.gameObject, "Value");
+		challenges.bottomColor = challenges.lineColor = Enumerable.Repeat (Color.white, 7).ToArray ();
+		challenges.missionObject = Enumerable.Range (0, 3).Select (i => {
+			GameObject m = Child (challenges.gameObject, "Type" + i);
+			foreach (string b in new[] { "Accept", "Challenge", "Completed", "Get" }) Child<UIButton> (m, b);
+			Child<UILabel> (m, "Title"); Child<UISprite> (m, "Icon"); Child<UILabel> (m, "Desc"); Child<UILabel> (m, "Point");
+			return m;
+		}).ToArray ();
+		challenges.pointsObject = Enumerable.Range (0, 4).Select (i => {
+			GameObject p = Child (challenges.gameObject, "Point" + i);
+			foreach (string c in new[] { "Point", "PointValue", "Completed", "GetReward" }) Child (p, c);
+			return p;
+		}).ToArray ();
+		Child<UIButton> (challenges.gameObject, "Refresh");
+		Child<UIButton> (challenges.gameObject, "GiveUp");
+	}
+
+	void Home ()
+	{
+		Server.Clock = () => DateTime.Now.ToUniversalTime ();
+		Configs ();
+		GameData.SetBool (GameKey.NewbieStatus.ToString (), false);
+		RegisterHomePage (Panels);
+		RegisterGamePlay ();
+		RacePrefabs (3, new LevelConfig { ConditionIndex = 5, TypicalTime = 60 });
+		LoadHomePage ();
+	}
+
+	[Fact]
+	public void J34_TheLoginBonusIsPaidOnceADayAndDays3And7UnlockThePetAndTheBike ()
+	{
+		Home ();
+		Engine.Run (0.3f);
+		Assert.True (bonus.gameObject.activeSelf);
+		Assert.Equal ("x 100", bonus.rewardNum.text);
+		bonus.GetBouns ();
+		Assert.Equal (100, GameDataManger.CurrentPlayerInfo.gold);
+		Assert.Equal (2, GameData.GetInt (GameKey.BounsTimes.ToString ()));
+		Assert.False (bonus.getBtn.isEnabled);
+		Engine.Run (2);
+		Assert.False (bonus.gameObject.activeSelf);
+
+		LoadHomePage ();
+		Engine.Run (0.3f);
+		Assert.False (bonus.gameObject.activeSelf);
+
+		GameData.SetInt (GameKey.BounsDate.ToString (), DateTime.Now.DayOfYear - 1);
+		GameData.SetInt (GameKey.BounsTimes.ToString (), 3);
+		LoadHomePage ();
+		Engine.Run (0.3f);
+		bonus.GetBouns ();
+		Assert.Equal (1, GameDataManger.GetPetStatus (7).status);
+		Assert.Equal (7, GameDataManger.GetPetIndex ());
+		Assert.Equal (400, GameDataManger.CurrentPlayerInfo.gold);
+		Assert.True (bonus.unlockPage.activeSelf);
+
+		GameData.SetInt (GameKey.BounsDate.ToString (), DateTime.Now.DayOfYear - 1);
+		GameData.SetInt (GameKey.BounsTimes.ToString (), 7);
+		LoadHomePage ();
+		Engine.Run (0.3f);
+		bonus.GetBouns ();
+		Assert.Equal (1, GameDataManger.GetMotoStatus (2).motoStatus);
+		Assert.Equal (400, GameDataManger.CurrentPlayerInfo.gold);
+		Assert.Equal (99, GameData.GetInt (GameKey.BounsTimes.ToString ()));
+		GameData.SetInt (GameKey.BounsDate.ToString (), DateTime.Now.DayOfYear - 1);
+		LoadHomePage ();
+		Engine.Run (0.3f);
+		Assert.False (bonus.gameObject.activeSelf);
+		AssertNoErrors ();
+	}
+
+	[Fact]
+	public void J34_BonusTilesGrantTheirItems ()
+	{
+		var tile = Make<DailyBonusItem> ();
+		tile.gameObject.AddComponent<UISprite> ();
+		tile.itemAmount = 30;
+		tile.gameObject.SetActive (true);
+		var saves = Make<DailyBonusItem> ();
+		saves.gameObject.AddComponent<UISprite> ();
+		saves.itemType = DailyBonusItem.DailyBonusItems.FixedSave;
+		saves.itemAmount = 2;
+		saves.gameObject.SetActive (true);
+		Frames ();
+		tile.SendMessage ("GetBonus");
+		saves.SendMessage ("GetBonus");
+		Assert.Equal ("x30", tile.amountLabel.text);
+		Assert.Equal ("landing_save", saves.GetComponent<UISprite> ().spriteName);
+		Assert.Equal (30, GameDataManger.GetCurrencyAmount ());
+		Assert.Equal (2, GameDataManger.GetFixedSaveCnt ());
+		var panel = new GameObject ("Bonus").AddComponent<DailyBonusUI> ();
+		panel.CloseUI ();
+		Engine.Run (0.2f);
+		Assert.Equal (Vector3.zero, panel.transform.localScale);
+		panel.ShowUI ();
+		Assert.Equal (Vector3.one, panel.transform.localScale);
+	}
+
+	[Fact]
+	public void J35_TheCalendarSignsInOnceADayAndPaysTheDay ()
+	{
+		Home ();
+		UICamera.Click (home.dailyReward);
+		Frames ();
+		Assert.True (calendar.gameObject.activeSelf);
+		Assert.True (calendar.sign.GetComponent<UIButton> ().isEnabled);
+		calendar.AddDays ();
+		Assert.Equal (550, GameDataManger.CurrentPlayerInfo.gold);
+		Assert.False (calendar.sign.GetComponent<UIButton> ().isEnabled);
+		Assert.Equal (1, MissionController.MissionFinishTimes [(int)DailyMissionID.DailySign]);
+		calendar.AddDays ();
+		Assert.Equal (550, GameDataManger.CurrentPlayerInfo.gold);
+		Assert.False (home.dailyReward.transform.FindChild ("Tips").gameObject.activeSelf);
+
+		GameData.SetInt (GameKey.DailySignDate.ToString (), DateTime.Now.DayOfYear - 1);
+		GameData.SetInt (GameKey.DailySignDays.ToString (), 4);
+		calendar.AddDays ();
+		Assert.Equal (550 + 750, GameDataManger.CurrentPlayerInfo.gold);
+		Assert.Equal (50, GameDataManger.CurrentPlayerInfo.jewels);
+
+		GameData.SetInt (GameKey.DailySignDate.ToString (), DateTime.Now.DayOfYear - 1);
+		GameData.SetInt (GameKey.DailySignDays.ToString (), 15);
+		Engine.Run (2);
+		calendar.gameObject.SetActive (true);
+		Assert.Equal (0, GameData.GetInt (GameKey.DailySignDays.ToString ()));
+		Assert.Equal ("DailySignNo", calendar.desc.text);
+		AssertNoErrors ();
+	}
+
+	[Fact]
+	public void J36_MissionsCountTheDaysEventsAndTheChestsPayOnce ()
+	{
+		Home ();
+		MissionController.DailySign ();
+		MissionController.UpgrageMoto ();
+		MissionController.UpgrageMoto ();
+		MissionController.JoinBossBattle ();
+		MissionController.JoinBossBattle ();
+		Assert.Equal (new[] { 1, 0, 2, 0, 2 }, MissionController.MissionFinishTimes.Take (5));
+		UICamera.Click (home.mission);
+		Engine.Run (0.3f);
+		Assert.Equal ("30", missions.currentAct.text);
+		Assert.True (missions.reward1.isEnabled);
+		Assert.False (missions.reward2.isEnabled);
+		int gold = GameDataManger.CurrentPlayerInfo.gold;
+		missions.BtnClick (Button ("GetBtn1"));
+		missions.BtnClick (Button ("GetBtn1"));
+		Assert.Equal (gold + 100, GameDataManger.CurrentPlayerInfo.gold);
+		Assert.Equal ("2#0#0#0", GameData.GetString (GameKey.DailyMissionReward.ToString ()));
+
+		missions.BtnClick (missions.list.transform.FindChild ("Grid/JoinMultiGame/Play").gameObject);
+		Engine.Run (0.6f);
+		Assert.True (home.multiPlayerPlane.activeSelf);
+		Assert.False (missions.gameObject.activeSelf);
+
+		GameData.SetInt (GameKey.DailyMissionDay.ToString (), DateTime.Now.DayOfYear - 1);
+		Assert.Equal (new int[12], MissionController.MissionFinishTimes);
+		Assert.Equal ("0#0#0#0", GameData.GetString (GameKey.DailyMissionReward.ToString ()));
+	}
+
+	[Fact]
+	public void J37_ChallengesAreAcceptedWonByARaceAndTheirPointsPaid ()
+	{
+		GameDataManger.SaveLevel (2, new LevelModel (1, 0));
+		Home ();
+		UICamera.Click (home.challenge);
+		Frames ();
+		Assert.Equal (3, ChallengeModel.TodayChallenge.Count (c => c != null && c.Status == ChallengeStatus.Accept));
+		Assert.Equal (3, ChallengeModel.TodayChallenge.Select (c => c.ChallengeType).Distinct ().Count ());
+		Assert.Equal (5, GameData.GetInt (GameKey.TodayChallengeTimes.ToString ()));
+
+		challenges.BtnClick (Button ("Refresh"));
+		Assert.False (GameData.GetBool (GameKey.ChallengeFree.ToString (), true));
+		Assert.True (challenges.otherRefresh.activeSelf);
+		challenges.BtnClick (Button ("Refresh"));
+		Assert.True (dialog.noMoneyDialog.activeSelf);
+		GameDataManger.CurrentPlayerInfo.jewels = 25;
+		challenges.BtnClick (Button ("Refresh"));
+		Assert.Equal (5, GameDataManger.CurrentPlayerInfo.jewels);
+
+		ChallengeModel.TodayChallenge [0] = new ChallengeItemData (ChallengeType.WildRider);
+		challenges.BtnClick (challenges.missionObject [0].transform.FindChild ("Accept").gameObject);
+		Assert.Equal (ChallengeStatus.Challenge, ChallengeModel.TodayChallenge [0].Status);
+		Assert.True (challenges.transform.FindChild ("GiveUp").gameObject.activeSelf);
+		challenges.BtnClick (Button ("GiveUp"));
+		Assert.Equal (ChallengeStatus.Accept, ChallengeModel.TodayChallenge [0].Status);
+		challenges.BtnClick (challenges.missionObject [0].transform.FindChild ("Accept").gameObject);
+
+		GameDataManger.CurrentPlayerInfo.Power = 10;
+		challenges.BtnClick (challenges.missionObject [0].transform.FindChild ("Challenge").gameObject);
+		Assert.Equal (1, MissionController.MissionFinishTimes [(int)DailyMissionID.JoinChallengeGame]);
+		Frames (2);
+		Assert.Equal ("GamePlay", Application.loadedLevelName);
+		Go ();
+		Engine.Run (10);
+		CrossFinishLine ();
+		Engine.Run (3.6f);
+		Assert.Equal (ChallengeStatus.Get, ChallengeModel.TodayChallenge [0].Status);
+
+		gui.ToHome ();
+		Frames (2);
+		Assert.True (home.challenge.transform.FindChild ("Tips").gameObject.activeSelf);
+		UICamera.Click (home.challenge);
+		Frames ();
+		challenges.BtnClick (challenges.missionObject [0].transform.FindChild ("Get").gameObject);
+		Assert.Equal (ChallengeStatus.Completed, ChallengeModel.TodayChallenge [0].Status);
+		Assert.Equal (5, GameData.GetInt (GameKey.TodayChallengePoints.ToString ()));
+		Assert.Equal (4, GameData.GetInt (GameKey.TodayChallengeTimes.ToString ()));
+		Assert.True (challenges.pointsObject [0].transform.FindChild ("GetReward").gameObject.activeSelf);
+		int gold = GameDataManger.CurrentPlayerInfo.gold;
+		challenges.BtnClick (challenges.pointsObject [0].transform.FindChild ("GetReward").gameObject);
+		Assert.Equal (gold + 150, GameDataManger.CurrentPlayerInfo.gold);
+		Assert.True (challenges.pointsObject [0].transform.FindChild ("Completed").gameObject.activeSelf);
+		AssertNoErrors ();
+	}
+
+	[Fact]
+	public void J37_AChallengeRaceIsReplayedOrLeftFromItsResult ()
+	{
+		Configs ();
+		RacePrefabs (3);
+		StartRace (3);
+		var result = Make<ChallengeResultUI> ();
+		result.sceneManager = sceneManagerObject;
+		result.gameObject.SetActive (true);
+		Frames ();
+		GameDataManger.CurrentPlayerInfo.Power = 1;
+		result.BtnClick (Button ("btnReplay"));
+		Assert.True (gui.buyPowerInterface.activeSelf);
+		GameDataManger.CurrentPlayerInfo.Power = 5;
+		result.BtnClick (Button ("btnReplay"));
+		Assert.Equal (3, GameDataManger.CurrentPlayerInfo.Power);
+		Frames ();
+		Assert.Equal ("GamePlay", Application.loadedLevelName);
+
+		var prompt = Make<ChallengeBonusPrompt> ();
+		prompt.gameObject.SetActive (true);
+		prompt.ShowTip ("ChallengeDone", new GameObject ("Cup"));
+		Assert.True (prompt.tip.activeSelf);
+		Assert.Equal ("ChallengeDone", prompt.msgLabel.text);
+		Engine.Run (2.6f);
+		Assert.False (prompt.tip.activeSelf);
+		Assert.Equal (0, prompt.icon.childCount);
+	}
+}
