@@ -149,7 +149,17 @@ namespace UnityEngine
 		public byte[] EncodedData;
 		public Texture2D (int width, int height) { this.width = width; this.height = height; }
 		public Texture2D (int width, int height, TextureFormat format, bool mipmap) : this (width, height) { }
-		public bool LoadImage (byte[] data) { EncodedData = data; return data != null && data.Length > 0; }
+		/// <summary>Keeps the bytes; a PNG sets the texture's size from its header.</summary>
+		public bool LoadImage (byte[] data)
+		{
+			EncodedData = data;
+			if (data == null || data.Length == 0) return false;
+			if (data.Length >= 24 && data [1] == 'P' && data [2] == 'N' && data [3] == 'G') {
+				width = data [16] << 24 | data [17] << 16 | data [18] << 8 | data [19];
+				height = data [20] << 24 | data [21] << 16 | data [22] << 8 | data [23];
+			}
+			return true;
+		}
 		public byte[] EncodeToPNG () { return EncodedData ?? new byte[0]; }
 		public void Apply () { }
 	}

@@ -269,6 +269,7 @@ public class World : GameTest
 			dialog.gameObject.SetActive (true);
 			manager.dialog = dialog;
 			home.singlePlayerPlane.transform.SetAsLastSibling ();
+			Fill (home.playerInfo.AddComponent<PlayerInfoUI> ());
 			TipsUI tips = tipsUI = Make<TipsUI> ("Tips", root);
 			Child<UISprite> (tips.tips, "Icon");
 			Child<UILabel> (tips.tips, "Value");

@@ -1,0 +1,229 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Rewarded videos, ads, analytics, the update check and cross-promotion.</summary>
+public class ServiceTests : World
+{
+	RewardUI reward;
+
+	void Home (Action<GameObject> more = null)
+	{
+		Assert.NotNull (Server);
+		Configs ();
+		GameData.SetBool (GameKey.NewbieStatus.ToString (), false);
+		RegisterHomePage (root => {
+			reward = Make<RewardUI> ("Reward", root);
+			reward.dialog = dialog;
+			reward.btnBg.transform.parent = Child<UIButton> (reward.gameObject, "Bonus").transform;
+			reward.gameObject.SetActive (true);
+			tipsUI.rewardUi = reward;
+			if (more != null) more (root);
+		});
+		LoadHomePage ();
+	}
+
+	static bool Wait (Func<bool> condition)
+	{
+		for (int i = 0; i < 500 && !condition (); i++) {
+			Thread.Sleep (10);
+			Engine.Step ();
+		}
+		return condition ();
+	}
+
+	[Fact]
+	public void J40_AnAvailableVideoIsWatchedAndPaysUpTo20ADay ()
+	{
+		Home ();
+		UIButton bonus = reward.btnBg.transform.parent.GetComponent<UIButton> ();
+		Assert.False (bonus.isEnabled);
+		reward.GetReward ();
+		Assert.Equal ("DialogAdWarning", dialog.failedDialog.transform.FindChild ("Label").GetComponent<UILabel> ().text);
+		Assert.Empty (AdColony.Ads.Shown);
+
+		AdColony.Ads.SetAvailable (ADCAdManager.GetZoneIdByKey (ADCAdManager.HomePageAdZone), true);
+		Assert.True (bonus.isEnabled);
+		reward.BtnClick (Button ("Bonus"));
+		Assert.True (dialog.videoDialog.activeSelf);
+		int wealth = GameDataManger.CurrentPlayerInfo.gold + GameDataManger.CurrentPlayerInfo.jewels;
+		reward.GetReward ();
+		Assert.Equal (1, GameData.GetInt (ADCAdManager.HomePageAdZone));
+		Engine.Run (0.6f);
+		Assert.True (GameDataManger.CurrentPlayerInfo.gold + GameDataManger.CurrentPlayerInfo.jewels > wealth);
+		Assert.Contains (tipsUI.transform.Cast<Transform> (), t => t.name == "tips(Clone)");
+
+		GameData.SetInt (ADCAdManager.HomePageAdZone, 19);
+		reward.GetReward ();
+		Engine.Run (0.6f);
+		Assert.Equal (20, GameData.GetInt (ADCAdManager.HomePageAdZone));
+		Assert.False (bonus.isEnabled);
+		AssertNoErrors ();
+	}
+
+	[Fact]
+	public void J40_InARaceTheReviveVideoFollowsThePlaySceneZone ()
+	{
+		Configs ();
+		RacePrefabs (3);
+		RegisterGamePlay ();
+		GameConfig.currentLevel = 3;
+		LoadingSceneManager.LoadGamePlay (0);
+		Frames ();
+		Frames ();
+		SaveMeUI saveMe = gui.savemeInterface.AddComponent<SaveMeUI> ();
+		Fill (saveMe);
+		AskPlayAdsUI ask = gui.askPlayAdsInterface.AddComponent<AskPlayAdsUI> ();
+		ask.guiController = gui;
+		ask.zoneIdKey = ADCAdManager.PlaySceneAdZone;
+		Go ();
+		GUIController.retryCount = 0;
+		Crash ();
+		Frames ();
+		Assert.False (saveMe.btnPlayAds.isEnabled);
+		AdColony.Ads.SetAvailable (ADCAdManager.GetZoneIdByKey (ADCAdManager.HomePageAdZone), true);
+		Assert.False (saveMe.btnPlayAds.isEnabled);
+		AdColony.Ads.SetAvailable (ADCAdManager.GetZoneIdByKey (ADCAdManager.PlaySceneAdZone), true);
+		Assert.True (saveMe.btnPlayAds.isEnabled);
+
+		gui.AskIfPlayAds (Button ("btnRevive"));
+		Engine.Run (0.3f);
+		ask.BtnClick (Button ("btnYes"));
+		Assert.Equal (new[] { "vz-playscene" }, AdColony.Ads.Shown);
+		Engine.Run (0.3f);
+		Assert.True (gui.savemeInterface.activeSelf);
+		Assert.False (gui.askPlayAdsInterface.activeSelf);
+
+		GameData.SetInt (ADCAdManager.PlaySceneAdZone, 20);
+		gui.savemeInterface.SetActive (false);
+		gui.savemeInterface.SetActive (true);
+		Assert.False (saveMe.btnPlayAds.isEnabled);
+	}
+
+	[Fact]
+	public void J41_TheRaceAsksForTheBannerAndInterstitials ()
+	{
+		Configs ();
+		RacePrefabs (3, new LevelConfig { ConditionIndex = 5, TypicalTime = 60 });
+		StartRace (3);
+		Assert.Single (AndroidJavaObject.CallsOf ("RequestInterstital"));
+		Go ();
+		Assert.Single (AndroidJavaObject.CallsOf ("DisplayBanner"));
+		CrossFinishLine ();
+		Engine.Run (3.6f);
+		Assert.Single (AndroidJavaObject.CallsOf ("RemoveBanner"));
+		Assert.Equal (20f, AndroidJavaObject.CallsOf ("DisplayInterstitial").Single () [1]);
+	}
+
+	[Fact]
+	public void J42_AnalyticsEventsReachTheAndroidSideWithTheirParameters ()
+	{
+		UmengInterface.TrackEvent (UmengEvent.mission_page);
+		UmengInterface.TrackEvent (UmengEvent.levelup, new System.Collections.Generic.Dictionary<string, string> { { "Level", "2" }, { "Moto", "3" } });
+		UmengInterface.TrackEvent (UmengEvent.game_win, new System.Collections.Generic.Dictionary<string, string> { { "Level", "1 - 2" } }, 42000);
+		object[][] calls = AndroidJavaObject.CallsOf ("TrackEvent").ToArray ();
+		Assert.Equal (new object[] { "TrackEvent", "mission_page" }, calls [0]);
+		Assert.Equal (new object[] { "TrackEvent", "levelup", "Level=2\nMoto=3" }, calls [1]);
+		Assert.Equal (new object[] { "TrackEvent", "game_win", "Level=1 - 2", 42000 }, calls [2]);
+		UmengInterface.TrackEvent (UmengEvent.levelup, new System.Collections.Generic.Dictionary<string, string> { { "Level", "a=b" } });
+		Assert.Single (Engine.Errors);
+	}
+
+	[Fact]
+	public void J43_TheUpdateFileIsCheckedOnceADayAndANewerVersionOffersTheLink ()
+	{
+		Server.UpdateVersion = "1.2.0";
+		UpdateUI update = null;
+		Home (root => {
+			update = root.AddComponent<UpdateUI> ();
+			update.dialog = dialog;
+		});
+		Assert.True (Wait (() => dialog.confimDialog.activeSelf));
+		Assert.Equal ("Version 1.2.0 is out.\nV1.2.0", dialog.confimDialog.transform.FindChild ("Label").GetComponent<UILabel> ().text);
+		Yes (dialog.confimDialog);
+		Assert.Contains (Server.UpdateLink, Application.OpenedUrls);
+		Assert.Equal (DateTime.Now.DayOfYear, GameData.Get<int> (GameKey.LastCheckUpdateDay.ToString ()));
+
+		LoadHomePage ();
+		Thread.Sleep (200);
+		Frames ();
+		Assert.Single (Server.Requests.Where (r => r.StartsWith ("updates.example")));
+		UpdateUI.GotoMarket ();
+		Assert.Equal ("market://details?id=com.melrarel.games.mastermoto2", Application.OpenedUrls.Last ());
+	}
+
+	[Fact]
+	public void J43_AnEqualVersionShowsNothing ()
+	{
+		Server.UpdateVersion = CurrentBundleVersion.version;
+		Home (root => root.AddComponent<UpdateUI> ().dialog = dialog);
+		Assert.True (Wait (() => Server.Requests.Any (r => r.StartsWith ("updates.example"))));
+		Thread.Sleep (200);
+		Frames (3);
+		Assert.False (dialog.confimDialog.activeSelf);
+	}
+
+	static byte[] Png (int width, int height)
+	{
+		var png = new byte[32];
+		new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R' }.CopyTo (png, 0);
+		png [18] = (byte)(width >> 8); png [19] = (byte)width;
+		png [22] = (byte)(height >> 8); png [23] = (byte)height;
+		return png;
+	}
+
+	[Fact]
+	public void J44_ThePromoListIsDownloadedCachedAndShownWithoutThisGame ()
+	{
+		Assert.NotNull (Server);
+		Server.AddPromo ("Master Moto 2", "com.melrarel.games.mastermoto2", "market://self", Png (1, 1), Png (1, 1));
+		Server.AddPromo ("../escape", "com.other.escape", "market://escape", Png (1, 1), Png (1, 1));
+		Server.AddPromo ("Racing Car", "com.other.racing", "market://racing", Png (165, 225), Png (346, 200));
+		Recommendation shown = null;
+		Configs ();
+		RegisterHomePage (root => {
+			root.AddComponent<RecommendModel> ();
+			shown = Make<Recommendation> ("Recommendation", root);
+			shown.gameObject.SetActive (true);
+		});
+		LoadHomePage ();
+		Assert.True (Wait (() => shown.OnQuitIcon.mainTexture != null));
+		Assert.Equal (346, shown.OnQuitIcon.width);
+		string folder = Application.persistentDataPath + "/recommend";
+		Assert.Equal (new[] { "Racing Car.png", "Racing Car2.png", "RecommendConfig.xml" }, Directory.GetFiles (folder).Select (Path.GetFileName).OrderBy (n => n));
+		Assert.False (File.Exists (Application.persistentDataPath + "/escape.png"));
+
+		Input.PressKey (KeyCode.Escape);
+		Frames ();
+		Assert.Equal (400, shown.quitUI.transform.localPosition.y);
+		shown.SendMessage ("OpenRecommendation");
+		Assert.Equal ("market://racing", Application.OpenedUrls.Last ());
+
+		Server.Dispose ();
+		Texture2D banner = null, quitIcon = null;
+		RecommendModel.Init ((a, b) => { banner = a; quitIcon = b; });
+		LoadHomePage ();
+		Assert.Equal (new[] { 165, 346 }, new[] { banner.width, quitIcon.width });
+	}
+
+	[Fact]
+	public void J44_AFailedDownloadShowsTheQuitDialogWithoutPromo ()
+	{
+		Recommendation shown = null;
+		Configs ();
+		RegisterHomePage (root => {
+			root.AddComponent<RecommendModel> ();
+			shown = Make<Recommendation> ("Recommendation", root);
+			shown.gameObject.SetActive (true);
+		});
+		LoadHomePage ();
+		Thread.Sleep (300);
+		Input.PressKey (KeyCode.Escape);
+		Frames ();
+		Assert.Equal (400, shown.quitUINoNetWork.transform.localPosition.y);
+		Assert.Null (shown.OnQuitIcon.mainTexture);
+	}
+}
