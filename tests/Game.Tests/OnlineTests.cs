@@ -101,16 +101,7 @@ public class OnlineTests : World
 	public void J25_JoiningNeedsTheBetAndTheHearts ()
 	{
 		CreateAndRace (20);
-		UseDevice ("B");
-		GameDataManger.CurrentPlayerInfo.gold = 100;
-		GameData.SetBool (GameKey.NewbieStatus.ToString (), false);
-		Scenes ();
-		LoadHomePage ();
-		home.multiPlayerPlane.SetActive (true);
-		home.multiPlayerPlane.GetComponent<MultiPlayersUI> ().ButtonClick (Button ("Join"));
-		Frames ();
-		RoomUI room = JoinPanel.roomList.GetComponentInChildren<RoomUI> ();
-		room.BtnClick (room.transform.FindChild ("Challenge").gameObject);
+		RoomUI room = JoinAsB (100);
 		Assert.True (dialog.confimDialog.activeSelf);
 		GameDataManger.CurrentPlayerInfo.gold = 1000;
 		GameDataManger.CurrentPlayerInfo.Power = 2;
@@ -120,12 +111,11 @@ public class OnlineTests : World
 		Assert.Equal ("HomePage", Application.loadedLevelName);
 	}
 
-	/// <summary>A creates and races in 15 s, B joins and races in 20 s, then A is back at home.</summary>
-	int PlayMatch ()
+	/// <summary>Device B, with the gold, opens the match list and challenges the first room.</summary>
+	RoomUI JoinAsB (int gold)
 	{
-		int game = CreateAndRace (15);
 		UseDevice ("B");
-		GameDataManger.CurrentPlayerInfo.gold = 500;
+		GameDataManger.CurrentPlayerInfo.gold = gold;
 		GameData.SetBool (GameKey.NewbieStatus.ToString (), false);
 		Scenes ();
 		LoadHomePage ();
@@ -134,6 +124,14 @@ public class OnlineTests : World
 		Frames ();
 		RoomUI room = JoinPanel.roomList.GetComponentInChildren<RoomUI> ();
 		room.BtnClick (room.transform.FindChild ("Challenge").gameObject);
+		return room;
+	}
+
+	/// <summary>A creates and races in 15 s, B joins and races in 20 s, then A is back at home.</summary>
+	int PlayMatch ()
+	{
+		int game = CreateAndRace (15);
+		JoinAsB (500);
 		Frames (3);
 		Go ();
 		Engine.Run (20);

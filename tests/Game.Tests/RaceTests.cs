@@ -49,14 +49,6 @@ public class RideTests : World
 {
 	Motorcycle_Controller Bike { get { return SceneManager.moto.GetComponent<Motorcycle_Controller> (); } }
 
-	void Race ()
-	{
-		Configs ();
-		RacePrefabs (3);
-		StartRace (3);
-		Go ();
-	}
-
 	[Fact]
 	public void J12_ButtonsDriveTheBikeNitroIsSpentFlipsAreCountedAndACrashFailsTheRace ()
 	{
@@ -174,14 +166,6 @@ public class FinishTests : World
 
 public class FailTests : World
 {
-	void Race ()
-	{
-		Configs ();
-		RacePrefabs (3);
-		StartRace (3);
-		Go ();
-	}
-
 	[Fact]
 	public void J18_ADeathSpendsARetryThenRevivesForGoldThenJewelsAndTheFailedPanelEndsIt ()
 	{

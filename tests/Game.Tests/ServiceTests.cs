@@ -175,13 +175,9 @@ public class ServiceTests : World
 		return png;
 	}
 
-	[Fact]
-	public void J44_ThePromoListIsDownloadedCachedAndShownWithoutThisGame ()
+	/// <summary>The home page with the promo list model and the promo banner and quit dialog.</summary>
+	Recommendation Promo ()
 	{
-		Assert.NotNull (Server);
-		Server.AddPromo ("Master Moto 2", "com.melrarel.games.mastermoto2", "market://self", Png (1, 1), Png (1, 1));
-		Server.AddPromo ("../escape", "com.other.escape", "market://escape", Png (1, 1), Png (1, 1));
-		Server.AddPromo ("Racing Car", "com.other.racing", "market://racing", Png (165, 225), Png (346, 200));
 		Recommendation shown = null;
 		Configs ();
 		RegisterHomePage (root => {
@@ -190,6 +186,17 @@ public class ServiceTests : World
 			shown.gameObject.SetActive (true);
 		});
 		LoadHomePage ();
+		return shown;
+	}
+
+	[Fact]
+	public void J44_ThePromoListIsDownloadedCachedAndShownWithoutThisGame ()
+	{
+		Assert.NotNull (Server);
+		Server.AddPromo ("Master Moto 2", "com.melrarel.games.mastermoto2", "market://self", Png (1, 1), Png (1, 1));
+		Server.AddPromo ("../escape", "com.other.escape", "market://escape", Png (1, 1), Png (1, 1));
+		Server.AddPromo ("Racing Car", "com.other.racing", "market://racing", Png (165, 225), Png (346, 200));
+		Recommendation shown = Promo ();
 		Assert.True (Wait (() => shown.OnQuitIcon.mainTexture != null));
 		Assert.Equal (346, shown.OnQuitIcon.width);
 		string folder = Application.persistentDataPath + "/recommend";
@@ -212,14 +219,7 @@ public class ServiceTests : World
 	[Fact]
 	public void J44_AFailedDownloadShowsTheQuitDialogWithoutPromo ()
 	{
-		Recommendation shown = null;
-		Configs ();
-		RegisterHomePage (root => {
-			root.AddComponent<RecommendModel> ();
-			shown = Make<Recommendation> ("Recommendation", root);
-			shown.gameObject.SetActive (true);
-		});
-		LoadHomePage ();
+		Recommendation shown = Promo ();
 		Thread.Sleep (300);
 		Input.PressKey (KeyCode.Escape);
 		Frames ();

@@ -460,6 +460,15 @@ public class World : GameTest
 		line.SendMessage ("OnTriggerEnter", SceneManager.moto.transform.FindChild ("MotoBody").collider);
 	}
 
+	/// <summary>A race on level 3 past its countdown.</summary>
+	protected void Race ()
+	{
+		Configs ();
+		RacePrefabs (3);
+		StartRace (3);
+		Go ();
+	}
+
 	/// <summary>Starts a race the way the level dialog does: mode, level, Loading, then GamePlay.</summary>
 	protected void StartRace (int level, int mode = 0)
 	{
