@@ -73,6 +73,7 @@ public class GarageTests : World
 		Picker (0);
 		Assert.True (Moto (1).Selected.gameObject.activeSelf);
 		Assert.True (Moto (2).lockImg.gameObject.activeSelf);
+		Assert.False (Moto (2).btnSelect.gameObject.activeSelf);
 		Assert.True (Moto (2).btnGold.gameObject.activeSelf);
 		Assert.Equal ("2000", Moto (2).goldPrice.text);
 
