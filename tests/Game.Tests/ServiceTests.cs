@@ -175,10 +175,12 @@ public class ServiceTests : World
 		return png;
 	}
 
-	/// <summary>The home page with the promo list model and the promo banner and quit dialog.</summary>
-	Recommendation Promo ()
+	Recommendation shown;
+
+	/// <summary>The home page with the promo list model and the promo banner and quit dialog; each
+	/// load starts the model's download thread.</summary>
+	void Promo ()
 	{
-		Recommendation shown = null;
 		Configs ();
 		RegisterHomePage (root => {
 			root.AddComponent<RecommendModel> ();
@@ -186,7 +188,6 @@ public class ServiceTests : World
 			shown.gameObject.SetActive (true);
 		});
 		LoadHomePage ();
-		return shown;
 	}
 
 	[Fact]
@@ -196,7 +197,7 @@ public class ServiceTests : World
 		Server.AddPromo ("Master Moto 2", "com.melrarel.games.mastermoto2", "market://self", Png (1, 1), Png (1, 1));
 		Server.AddPromo ("../escape", "com.other.escape", "market://escape", Png (1, 1), Png (1, 1));
 		Server.AddPromo ("Racing Car", "com.other.racing", "market://racing", Png (165, 225), Png (346, 200));
-		Recommendation shown = Promo ();
+		Promo ();
 		Assert.True (Wait (() => shown.OnQuitIcon.mainTexture != null));
 		Assert.Equal (346, shown.OnQuitIcon.width);
 		string folder = Application.persistentDataPath + "/recommend";
@@ -214,13 +215,20 @@ public class ServiceTests : World
 		RecommendModel.Init ((a, b) => { banner = a; quitIcon = b; });
 		LoadHomePage ();
 		Assert.Equal (new[] { 165, 346 }, new[] { banner.width, quitIcon.width });
+		// The new download thread fails to fetch the list, keeps the cached one and ends by handing it on.
+		Assert.True (Wait (() => shown.OnQuitIcon.mainTexture != null));
 	}
 
 	[Fact]
 	public void J44_AFailedDownloadShowsTheQuitDialogWithoutPromo ()
 	{
-		Recommendation shown = Promo ();
-		Thread.Sleep (300);
+		Server.Promos.Add (new System.Collections.Generic.Dictionary<string, string> {
+			{ "name", "Racing Car" }, { "id", "com.other.racing" }, { "url", "market://racing" },
+			{ "icon", "http://www.publisher.example/recommend/gone.png" }, { "icon2", "http://www.publisher.example/recommend/gone2.png" }
+		});
+		Promo ();
+		// The thread's last steps are the two failed image downloads.
+		Assert.True (Wait (() => Engine.Errors.ToArray ().Count (e => e.StartsWith ("DownloadWebImage")) == 2));
 		Input.PressKey (KeyCode.Escape);
 		Frames ();
 		Assert.Equal (400, shown.quitUINoNetWork.transform.localPosition.y);
