@@ -5,89 +5,11 @@ using Xunit;
 
 public class DailyTests : World
 {
-	BounsUI bonus;
-	DailyRewardUI calendar;
-	MissionUI missions;
-	ChallengeUI challenges;
-
-	static T Viewer3D<T> (GameObject parent, int count) where T : Component
-	{
-		T viewer = Make<T> (typeof(T).Name, parent);
-		GameObject[] items = Enumerable.Range (1, count).Select (i => Child (viewer.gameObject, "Item" + i, false)).ToArray ();
-		Material[] materials = Enumerable.Range (1, count).Select (i => new Material (Shader.Find ("Diffuse"))).ToArray ();
-		if (viewer is Pet3D) { ((Pet3D)(object)viewer).pet = items; ((Pet3D)(object)viewer).petMaterial = materials; }
-		else { ((Moto3D)(object)viewer).moto = items; ((Moto3D)(object)viewer).motoMaterial = materials; }
-		return viewer;
-	}
-
-	void Panels (GameObject root)
-	{
-		foreach (GameObject plane in new[] { home.bounsPlane, home.dailyRewardPlane, home.missionPlane, home.challengePlane }) {
-			plane.SetActive (false);
-		}
-		bonus = home.bounsPlane.AddComponent<BounsUI> ();
-		bonus.homepagePlane = root;
-		bonus.pet = Viewer3D<Pet3D> (root, 7);
-		bonus.moto = Viewer3D<Moto3D> (root, 10);
-		bonus.tips = tipsUI;
-		Fill (bonus);
-		Fill (bonus.playerInfo);
-		Child<UISprite> (bonus.unlockPage, "Item");
-		Child<UISprite> (bonus.unlockPage, "Title");
-
-		calendar = home.dailyRewardPlane.AddComponent<DailyRewardUI> ();
-		calendar.homepagePlane = root;
-		calendar.tips = tipsUI;
-		Fill (calendar);
-		Fill (calendar.playerInfo);
-		calendar.sign.AddComponent<UIButton> ();
-		for (int d = 1; d <= 15; d++) Child<UISprite> (calendar.dailyGroup.gameObject, "Day" + d);
-
-		missions = home.missionPlane.AddComponent<MissionUI> ();
-		missions.homepagePlane = root;
-		missions.tips = tipsUI;
-		Fill (missions);
-		Fill (missions.playerInfo);
-		Fill (missions.tt);
-		Fill (missions.tt.infoUI);
-		foreach (var id in Enum.GetValues (typeof(DailyMissionID)).Cast<DailyMissionID> ()) {
-			var row = Make<MissionChildUI> (id.ToString (), Child (missions.list, "Grid"));
-			row.missionId = id;
-			row.activitiesValue = 10;
-			row.totalTime = id == DailyMissionID.DailySign ? 1 : 2;
-			row.playBtn.name = "Play";
-			row.gameObject.SetActive (true);
-		}
-
-		challenges = home.challengePlane.AddComponent<ChallengeUI> ();
-		challenges.homepagePlane = root;
-		challenges.dialog = dialog;
-		challenges.tips = tipsUI;
-		Fill (challenges);
-		Fill (challenges.playerInfo);
-		Child<UILabel> (challenges.pointsExp.gameObject, "Value");
-		challenges.bottomColor = challenges.lineColor = Enumerable.Repeat (Color.white, 7).ToArray ();
-		challenges.missionObject = Enumerable.Range (0, 3).Select (i => {
-			GameObject m = Child (challenges.gameObject, "Type" + i);
-			foreach (string b in new[] { "Accept", "Challenge", "Completed", "Get" }) Child<UIButton> (m, b);
-			Child<UILabel> (m, "Title"); Child<UISprite> (m, "Icon"); Child<UILabel> (m, "Desc"); Child<UILabel> (m, "Point");
-			return m;
-		}).ToArray ();
-		challenges.pointsObject = Enumerable.Range (0, 4).Select (i => {
-			GameObject p = Child (challenges.gameObject, "Point" + i);
-			foreach (string c in new[] { "Point", "PointValue", "Completed", "GetReward" }) Child (p, c);
-			return p;
-		}).ToArray ();
-		Child<UIButton> (challenges.gameObject, "Refresh");
-		Child<UIButton> (challenges.gameObject, "GiveUp");
-	}
-
 	void Home ()
 	{
 		Server.Clock = () => DateTime.Now.ToUniversalTime ();
-		Configs ();
 		GameData.SetBool (GameKey.NewbieStatus.ToString (), false);
-		RegisterHomePage (Panels);
+		RegisterHomePage ();
 		RegisterGamePlay ();
 		RacePrefabs (3, new LevelConfig { ConditionIndex = 5, TypicalTime = 60 });
 		LoadHomePage ();

@@ -6,35 +6,7 @@ using Xunit;
 /// <summary>The bike, rider and pet pickers of the race's result panels, and the pet in a race.</summary>
 public class GarageTests : World
 {
-	SimpleSelectUIManager picker;
-
-	static T Manager<T> (GameObject host, int count, Func<int, GameObject> item) where T : SelectManager
-	{
-		T manager = host.AddComponent<T> ();
-		Fill (manager);
-		manager.scrollView.AddComponent<UIScrollView> ();
-		Child<UICenterOnChild> (manager.scrollView, "UIGrid");
-		Child (manager.modeButton, "bg1");
-		Child (manager.modeButton, "bg2");
-		manager.modeButton.AddComponent<TweenScale> ().enabled = false;
-		manager.Items = Enumerable.Range (0, count).Select (item).ToArray ();
-		foreach (GameObject i in manager.Items) {
-			Child<UILabel> (i, "Name");
-			i.transform.parent = manager.scrollView.transform.FindChild ("UIGrid");
-			i.SetActive (true);
-		}
-		return manager;
-	}
-
-	T Item<T> (int index) where T : Component
-	{
-		T item = Make<T> (typeof(T).Name + index);
-		typeof(T).GetField ("index").SetValue (item, index);
-		typeof(T).GetField ("manager").SetValue (item, picker.gameObject);
-		return item;
-	}
-
-	/// <summary>A race, and its picker of bikes, riders and pets opened on the given list.</summary>
+	/// <summary>A race, and its result panel's picker opened on bikes (0), riders (1) or pets (2).</summary>
 	void Picker (int mode)
 	{
 		Configs ();
@@ -42,26 +14,8 @@ public class GarageTests : World
 		GameDataManger.SetRiderStatus (1, new RiderModel (1));
 		RacePrefabs (3);
 		StartRace (3);
-		var host = new GameObject ("Select");
-		host.SetActive (false);
-		picker = host.AddComponent<SimpleSelectUIManager> ();
-		Fill (picker);
-		Manager<SelectRiderManager> (host, 9, i => Item<SelectRiderItem> (i).gameObject);
-		Manager<SelectPetManager> (host, 7, i => {
-			var pet = Item<SelectPetItem> (i);
-			foreach (GameObject row in new[] { pet.jump, pet.speed, pet.skillful }) { Child<UILabel> (row, "Label"); Child<UISprite> (row, "Sprite"); }
-			return pet.gameObject;
-		});
-		Manager<SelectMotoManager> (host, 10, i => {
-			var moto = Item<SelectMotoItem> (i);
-			moto.remainTime1.transform.parent = Child (moto.gameObject, "Remain").transform;
-			moto.jewelsTips.transform.parent = Child (moto.gameObject, "Tips").transform;
-			return moto.gameObject;
-		});
-		picker.curSelectManager = mode == 0 ? (SelectManager)host.GetComponent<SelectMotoManager> () : mode == 1 ? host.GetComponent<SelectRiderManager> () : host.GetComponent<SelectPetManager> ();
-		picker.InitRiderIcon = finished.InitRiderIcon;
-		finished.selectInterface = host;
-		host.SetActive (true);
+		finished.BtnClick (Button (mode == 1 ? "SelRider" : "SelMoto"));
+		if (mode == 2) picker.BtnClick (Button ("petMode"));
 		Frames ();
 	}
 
@@ -137,6 +91,8 @@ public class GarageTests : World
 	public void J30_PetsAreBoughtAndInARaceTheOwnedPetFollowsTheBikeWithItsAbilities ()
 	{
 		Picker (2);
+		Assert.True (picker.GetComponent<SelectPetManager> ().scrollView.activeSelf);
+		Assert.False (picker.GetComponent<SelectMotoManager> ().scrollView.activeSelf);
 		SelectPetItem pet = picker.GetComponent<SelectPetManager> ().Items [2].GetComponent<SelectPetItem> ();
 		Assert.True (pet.lockImg.gameObject.activeSelf);
 		GameDataManger.CurrentPlayerInfo.gold = 3000;
@@ -163,67 +119,17 @@ public class GarageTests : World
 		AssertNoErrors ();
 	}
 
-	SelectUI select;
-
-	static GameObject[] Items3D<T> (GameObject parent, int count) where T : Component
-	{
-		return Enumerable.Range (0, count).Select (i => {
-			T item = Make<T> (typeof(T).Name + i, parent);
-			typeof(T).GetField ("index").SetValue (item, i);
-			foreach (var f in typeof(T).GetFields ().Where (f => f.FieldType == typeof(GameObject))) {
-				var go = (GameObject)f.GetValue (item);
-				Child<UILabel> (go, "UnlcokValue");
-				Child<UILabel> (go, "Value");
-				Child<UISprite> (go, "Icon");
-				for (int l = 1; l <= 3; l++) Child<UISprite> (go, "Lv" + l);
-			}
-			var petLevel = typeof(T).GetField ("petLevel");
-			if (petLevel != null) petLevel.SetValue (item, Enumerable.Range (1, 5).Select (l => Child (item.gameObject, "Level" + l, false)).ToArray ());
-			item.gameObject.AddComponent<Animator> ();
-			item.gameObject.AddComponent<MoveRotate> ();
-			return item.gameObject;
-		}).ToArray ();
-	}
-
-	void Garage (GameObject root)
-	{
-		select = home.selectPlane.AddComponent<SelectUI> ();
-		select.homepagePlane = root;
-		select.dialog = dialog;
-		Fill (select);
-		Fill (select.playerInfoUi);
-		foreach (GameObject b in new[] { select.selectMotoBtn, select.selectPlayerBtn, select.selectPetBtn }) Child (b, "Block");
-		Child (select.unlockPage, "Item");
-		Child<UISprite> (select.unlockPage, "Title");
-		var smoke = new GameObject ("Smoke");
-		Resources.Register ("fx/smoke", smoke);
-		Func<int, Material[]> materials = n => Enumerable.Range (0, n).Select (i => new Material (Shader.Find ("Diffuse"))).ToArray ();
-		var motos = select.moto3D.AddComponent<Moto3D> ();
-		motos.smoke = smoke;
-		motos.moto = Items3D<MotoItemUI> (motos.gameObject, 10);
-		motos.motoMaterial = materials (10);
-		var riders = select.player3D.AddComponent<Player3D> ();
-		riders.smoke = smoke;
-		riders.player = Items3D<PlayerItemUI> (riders.gameObject, 9);
-		riders.playerMaterial = materials (9);
-		var pets = select.pet3D.AddComponent<Pet3D> ();
-		pets.smoke = smoke;
-		pets.pet = Items3D<PetItemUI> (pets.gameObject, 7);
-		pets.petMaterial = materials (7);
-	}
-
 	[Fact]
 	public void J28_J30_UpgradesArePaidLevelByLevelUpToTheLast ()
 	{
 		Assert.NotNull (Server);
-		Configs ();
 		GameDataManger.SetMotoStatus (1, new MotoModel (1, 0, 1));
 		GameDataManger.SetRiderStatus (1, new RiderModel (1));
 		GameDataManger.SetPetStatus (2, new PetModel (1, 1));
 		GameDataManger.SetPetIndex (2);
 		GameConfig.petIndex = 2;
 		GameData.SetBool (GameKey.NewbieStatus.ToString (), false);
-		RegisterHomePage (Garage);
+		RegisterHomePage ();
 		LoadHomePage ();
 		home.ButtonClick ("Moto");
 		Engine.Run (0.6f);

@@ -5,23 +5,18 @@ using Xunit;
 
 public class HomeTests : World
 {
-	void Home (Action<GameObject> panels = null)
+	void Home ()
 	{
-		Configs ();
-		RegisterHomePage (panels);
+		Assert.NotNull (Server);
+		RegisterHomePage ();
 		LoadHomePage ();
 	}
 
 	[Fact]
 	public void J3_HomeButtonsOpenTheirPanelsAndTheBackKeyClosesThemThenAsksToQuit ()
 	{
-		SettingUI setting = null;
-		Home (root => {
-			setting = home.settingPlane.AddComponent<SettingUI> ();
-			setting.homepagePlane = root;
-			Fill (setting);
-		});
 		GameData.SetBool (GameKey.NewbieStatus.ToString (), false);
+		Home ();
 		foreach (var pair in new[] { ("Store", home.storePlane), ("Mission", home.missionPlane), ("Challenge", home.challengePlane), ("DailyReward", home.dailyRewardPlane) }) {
 			UICamera.Click (pair.Item1 == "Store" ? home.store : pair.Item1 == "Mission" ? home.mission : pair.Item1 == "Challenge" ? home.challenge : home.dailyReward);
 			Frames ();
@@ -87,21 +82,7 @@ public class HomeTests : World
 	[Fact]
 	public void J4_TheTutorialRunsItsStepsOnAFirstRunAndIsSavedWhenDone ()
 	{
-		NewbieUI newbie = null;
-		Home (root => {
-			newbie = Make<NewbieUI> ("Newbie", root);
-			newbie.homePage = home;
-			Fill (newbie);
-			newbie.step = new[] { Child (newbie.gameObject, "Step1", false), Child (newbie.gameObject, "Step2", false) };
-			newbie.playerDesc.AddComponent<UILabel> ().gameObject.AddComponent<TypewriterEffect> ();
-			newbie.npcDesc.AddComponent<UILabel> ().gameObject.AddComponent<TypewriterEffect> ();
-			newbie.playerName.AddComponent<UILabel> ();
-			newbie.singlePlayer.detail = Child (newbie.singlePlayer.gameObject, "Detail", false);
-			newbie.singlePlayer.detail.AddComponent<LevelDetailUI> ();
-			newbie.reward.btnBg = Child<UISprite> (Child<UIButton> (newbie.reward.gameObject, "Btn").gameObject, "Bg");
-			Fill (newbie.reward);
-			newbie.gameObject.SetActive (true);
-		});
+		Home ();
 		Engine.Run (2.1f);
 		Assert.True (newbie.talk.activeSelf);
 		Assert.True (newbie.npc.activeSelf);
@@ -136,17 +117,7 @@ public class HomeTests : World
 	[Fact]
 	public void J5_SettingsAreToggledSavedAndApplied ()
 	{
-		SettingUI setting = null;
-		HomepageSoundManager sounds = null;
-		Home (root => {
-			sounds = Make<HomepageSoundManager> ("Sounds", root);
-			sounds.asHome.gameObject.AddComponent<AudioSource> ();
-			setting = home.settingPlane.AddComponent<SettingUI> ();
-			setting.homepagePlane = root;
-			Fill (setting);
-			sounds.gameObject.SetActive (true);
-		});
-		sounds.asHome = sounds.asHome ?? sounds.GetComponent<AudioSource> ();
+		Home ();
 		setting.gameObject.SetActive (true);
 		Assert.Equal ("on", setting.musicBtn.normalSprite);
 		setting.ButtonClick (Button ("MusicOn"));

@@ -7,14 +7,13 @@ public class MapTests : World
 	void Map ()
 	{
 		Assert.NotNull (Server);
-		Configs ();
 		RacePrefabs (4);
 		GameDataManger.SaveLevel (1, new LevelModel (3, 30000));
 		GameDataManger.SaveLevel (2, new LevelModel (2, 40000));
 		GameDataManger.SaveLevel (3, new LevelModel (1, 62345));
 		GameDataManger.SaveLevel (11, new LevelModel (0, 0));
 		GameData.SetBool (GameKey.NewbieStatus.ToString (), false);
-		RegisterHomePage (SinglePlayerPanels);
+		RegisterHomePage ();
 		RegisterGamePlay ();
 		LoadHomePage ();
 	}
@@ -68,6 +67,7 @@ public class MapTests : World
 		Engine.Run (5);
 		Assert.Equal (12, GameConfig.currentLevel);
 		Assert.Equal (map.map1Vector [11], bike.transform.localPosition);
+		Assert.Equal (new Vector3 (map.map1Vector [11].x, 40, map.map1Vector [11].z), map.ufo.transform.position);
 		Assert.True (map.detail.activeSelf);
 		AssertNoErrors ();
 	}
@@ -91,6 +91,7 @@ public class MapTests : World
 	public void J8_TheLevelDialogShowsTheResultAndGoSpendsHeartsAndLoadsTheRace ()
 	{
 		Map ();
+		RacePrefabs (3);
 		OpenMap ();
 		UICamera.Click (Level (3).transform.FindChild ("Button").gameObject);
 		Engine.Run (2);
@@ -111,6 +112,15 @@ public class MapTests : World
 		Frames ();
 		Assert.Equal ("GamePlay", Application.loadedLevelName);
 		Assert.Equal (SceneMode.HighScoreSingle, SceneManager.gameMode);
+
+		Go ();
+		gui.ToSelectLevelUI ();
+		Frames (3);
+		Assert.Equal ("HomePage", Application.loadedLevelName);
+		Engine.Run (0.5f);
+		Assert.True (map.gameObject.activeSelf);
+		Assert.Null (Camera.main);
+		AssertNoErrors ();
 	}
 
 	[Fact]

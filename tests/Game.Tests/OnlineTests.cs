@@ -9,7 +9,6 @@ public class OnlineTests : World
 	void Scenes (int level = 1)
 	{
 		Assert.NotNull (Server);
-		Configs ();
 		RacePrefabs (level, new LevelConfig { ConditionIndex = 5, TypicalTime = 60 });
 		RegisterHomePage ();
 		RegisterGamePlay ();

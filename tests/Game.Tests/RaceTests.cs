@@ -78,6 +78,7 @@ public class RideTests : World
 		Assert.False (gui.useGasBtn.isEnabled);
 		Engine.Run (GameConfig.gasLiftTime + 0.1f);
 		Assert.Equal (speed, Bike.GetSpeed ());
+		Assert.True (gui.useGasBtn.isEnabled);
 
 		// A back flip in the air: the wheels leave the ground and the body turns over backwards.
 		Bike.frontFork.GetComponent<WheelCollider> ().isGrounded = false;
@@ -307,5 +308,22 @@ public class BossTests : World
 		Assert.Equal (1, boss.status);
 		Assert.Equal ("BossFinish", boss.dialog.text);
 		AssertNoErrors ();
+	}
+
+	[Fact]
+	public void J21_ABossRaceLostToTheSampleRunShowsTheFailedPanel ()
+	{
+		Configs ();
+		RacePrefabs (10, new LevelConfig { ConditionIndex = 4, TypicalTime = 60 });
+		SampleRun (10, 3000);
+		StartRace (10);
+		Assert.True (playUI.gameObject.activeSelf);
+		suggest.BtnClick (Button ("btnStart"));
+		gui.bossDialogInterface.GetComponent<BossDialogUI> ().btnNextClick ();
+		Engine.Run (4.6f + 5);
+		CrossFinishLine ();
+		Assert.True (failed.gameObject.activeSelf);
+		Assert.False (failed.TaskIcon.transform.parent.gameObject.activeSelf);
+		Assert.False (finished.gameObject.activeSelf);
 	}
 }

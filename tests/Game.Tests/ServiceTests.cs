@@ -8,21 +8,11 @@ using Xunit;
 /// <summary>Rewarded videos, ads, analytics, the update check and cross-promotion.</summary>
 public class ServiceTests : World
 {
-	RewardUI reward;
-
 	void Home (Action<GameObject> more = null)
 	{
 		Assert.NotNull (Server);
-		Configs ();
 		GameData.SetBool (GameKey.NewbieStatus.ToString (), false);
-		RegisterHomePage (root => {
-			reward = Make<RewardUI> ("Reward", root);
-			reward.dialog = dialog;
-			reward.btnBg.transform.parent = Child<UIButton> (reward.gameObject, "Bonus").transform;
-			reward.gameObject.SetActive (true);
-			tipsUI.rewardUi = reward;
-			if (more != null) more (root);
-		});
+		RegisterHomePage (more);
 		LoadHomePage ();
 	}
 
@@ -181,7 +171,6 @@ public class ServiceTests : World
 	/// load starts the model's download thread.</summary>
 	void Promo ()
 	{
-		Configs ();
 		RegisterHomePage (root => {
 			root.AddComponent<RecommendModel> ();
 			shown = Make<Recommendation> ("Recommendation", root);

@@ -9,34 +9,19 @@ public class StartTests : GameTest
 {
 	static string SaveFile { get { return Path.Combine (Application.persistentDataPath, "GameData.txt"); } }
 
-	/// <summary>Forgets what GameData holds in memory, as a new start of the game would.</summary>
-	static void Restart ()
+	/// <summary>A launch: the scenes are registered and HomePage is loaded.</summary>
+	static void Launch ()
 	{
-		typeof(GameData).GetField ("isLoaded", BindingFlags.Static | BindingFlags.NonPublic).SetValue (null, false);
-		typeof(GameData).GetField ("hasChanged", BindingFlags.Static | BindingFlags.NonPublic).SetValue (null, false);
-		((System.Collections.Hashtable)typeof(GameData).GetField ("mapGameData", BindingFlags.Static | BindingFlags.NonPublic).GetValue (null)).Clear ();
-		typeof(GameDataManger).GetField ("_CurrentPlayerInfo", BindingFlags.Static | BindingFlags.NonPublic).SetValue (null, null);
-	}
-
-	static TitleUI LoadHomePage ()
-	{
-		TitleUI title = null;
-		Engine.RegisterScene ("HomePage", () => {
-			title = Make<TitleUI> ();
-			title.homepage.transform.parent = null;
-			title.model3d.transform.parent = null;
-			title.gameObject.SetActive (true);
-		});
+		RegisterHomePage ();
 		Application.LoadLevel ("HomePage");
 		Frames ();
-		return title;
 	}
 
 	[Fact]
 	public void J1_StartSeedsTheFirstRunAsksTheServerTimeAndShowsTheHomePage ()
 	{
 		Server.Clock = () => new DateTime (2026, 5, 1, 12, 0, 0);
-		TitleUI title = LoadHomePage ();
+		Launch ();
 
 		Assert.True (File.Exists (SaveFile));
 		Assert.True (GameData.GetBool (GameKey.GameInit.ToString ()));
@@ -46,8 +31,9 @@ public class StartTests : GameTest
 
 		Engine.Run (4);
 		Assert.True (title.logo.activeSelf && title.pet4.activeSelf);
-		title.StartGame ();
-		Assert.True (title.homepage.activeSelf && title.model3d.activeSelf);
+		Assert.False (home.gameObject.activeSelf);
+		UICamera.Click (startButton);
+		Assert.True (home.gameObject.activeSelf && title.model3d.activeSelf);
 		Assert.False (title.gameObject.activeSelf);
 		AssertNoErrors ();
 	}
@@ -55,16 +41,15 @@ public class StartTests : GameTest
 	[Fact]
 	public void J1_ASecondStartFindsTheSaveAndSeedsNothing ()
 	{
-		LoadHomePage ();
+		Launch ();
 		GameData.Set (GameKey.RiderStatus.ToString () + 1, new RiderModel (0));
 		GameData.Save ();
 		Restart ();
-		GameConfig.gameFirstLoad = false;
 
-		TitleUI title = LoadHomePage ();
+		Launch ();
 		Assert.Equal (0, GameDataManger.GetRiderStatus (1).status);
-		Assert.False (title.gameObject.activeSelf);
-		Assert.True (title.homepage.activeSelf);
+		Assert.True (title.gameObject.activeSelf);
+		Assert.False (home.gameObject.activeSelf);
 	}
 
 	[Fact]
@@ -74,6 +59,7 @@ public class StartTests : GameTest
 		GameDataManger.CurrentPlayerInfo.jewels = 56;
 		GameDataManger.SavePlayerInfo ();
 		GameDataManger.UnlockMoto (3, new MotoModel (1, 2, 3), "Jewel");
+		Assert.Equal ("unlock_moto", AndroidJavaObject.CallsOf ("TrackEvent").First () [1]);
 		GameDataManger.SetPetIndex (2);
 		GameDataManger.SaveLevel (1, new LevelModel (3, 4200));
 		GameData.SetFloat ("f", 1.5f);
@@ -95,7 +81,6 @@ public class StartTests : GameTest
 		Assert.Equal (1L << 40, GameData.Get<long> ("l"));
 		Assert.Equal (2.25, GameData.Get<double> ("d"));
 		Assert.Equal ("text", GameData.GetString ("s"));
-		Assert.Equal ("unlock_moto", AndroidJavaObject.CallsOf ("TrackEvent").First () [1]);
 	}
 
 	[Fact]

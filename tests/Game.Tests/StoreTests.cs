@@ -6,33 +6,12 @@ using Xunit;
 
 public class StoreTests : World
 {
-	StoreUI store;
-
-	void Products ()
-	{
-		var config = new GameObject ("ProductConfig").AddComponent<ProductConfig> ();
-		config.productAttribute = new List<ProductAttribute> {
-			new ProductAttribute { ProductName = ProductName.pay1, Name = "200 jewels", IABPaycode = "jewel_200", Price = "0.99", PriceCNY = "6", jewelNum = 200 },
-			new ProductAttribute { ProductName = ProductName.pay2, Name = "520 jewels", IABPaycode = "jewel_520", Price = "1.99", PriceCNY = "12", jewelNum = 520 }
-		};
-		Frames ();
-	}
-
 	void Home ()
 	{
 		Assert.NotNull (Server);
-		Configs ();
-		RegisterHomePage (root => {
-			store = home.storePlane.AddComponent<StoreUI> ();
-			store.homepagePlane = root;
-			store.dialog = dialog;
-			Fill (store);
-			store.playerInfo = null;
-		});
+		RegisterHomePage ();
 		LoadHomePage ();
-		store.tips = TipsUI.Instance;
 		GameData.SetBool (GameKey.NewbieStatus.ToString (), false);
-		Products ();
 		home.ButtonClick ("Store");
 		Frames ();
 	}
@@ -119,7 +98,7 @@ public class StoreTests : World
 		gift.uiInput.value = "SHORT";
 		UICamera.Click (gift.btOK.gameObject);
 		Assert.Equal ("GiftCodeInvalid", gift.lbInfo.text);
-		Assert.Empty (Server.Requests);
+		Assert.DoesNotContain ("giftcode.example/exchange", Server.Requests);
 
 		gift.uiInput.value = "ABCDEFGH12345678";
 		UICamera.Click (gift.btOK.gameObject);

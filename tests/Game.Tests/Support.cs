@@ -12,9 +12,10 @@ using Xunit;
 
 /// <summary>
 /// Each test starts from a fresh engine stand-in, an empty save folder and the game's static
-/// state as at launch; a test that needs the server gets its own stand-in.
+/// state as at launch; a test that needs the server gets its own stand-in. Scenes and prefabs
+/// come from the host's builders.
 /// </summary>
-public abstract class GameTest : IDisposable
+public abstract class GameTest : Scenes, IDisposable
 {
 	GameServer server;
 
@@ -24,6 +25,13 @@ public abstract class GameTest : IDisposable
 		foreach (string entry in Directory.GetFileSystemEntries (Application.persistentDataPath)) {
 			if (Directory.Exists (entry)) Directory.Delete (entry, true); else File.Delete (entry);
 		}
+		Restart ();
+	}
+
+	/// <summary>Quits and launches the game again on this device: the engine, the game's static
+	/// state and what it held in memory are gone; the save folder stays.</summary>
+	protected static void Restart ()
+	{
 		Engine.Reset ();
 		AdColony.Ads.Reset ();
 		ResetStatics ();
@@ -47,9 +55,9 @@ public abstract class GameTest : IDisposable
 		Move (Path.Combine (devices, name), data);
 		device = name;
 		Environment.SetEnvironmentVariable ("UNITY_DEVICE_ID", "device-" + name);
-		Engine.Reset ();
-		AdColony.Ads.Reset ();
-		ResetStatics ();
+		Restart ();
+		// The title loads the save first; what the test sets next goes on top of it.
+		GameData.Load ();
 	}
 
 	static void Move (string from, string to)
@@ -110,56 +118,6 @@ public abstract class GameTest : IDisposable
 			return copy;
 		}
 		return memberwiseClone.Invoke (value, null);
-	}
-
-	/// <summary>A behaviour on a new inactive object, its null public GameObject and Component
-	/// fields filled with blank inactive children as a scene would; SetActive(true) wakes it.</summary>
-	protected static T Make<T> (string name = null, GameObject parent = null, bool fill = true) where T : Component
-	{
-		var go = new GameObject (name ?? typeof(T).Name);
-		go.SetActive (false);
-		if (parent != null) go.transform.parent = parent.transform;
-		T behaviour = go.AddComponent<T> ();
-		if (fill) Fill (behaviour);
-		return behaviour;
-	}
-
-	/// <summary>Fills the behaviour's null public GameObject and Component fields with blank children.</summary>
-	protected static void Fill (Component behaviour)
-	{
-		foreach (FieldInfo f in behaviour.GetType ().GetFields (BindingFlags.Instance | BindingFlags.Public)) {
-			if (f.GetValue (behaviour) is UnityEngine.Object o && o) continue;
-			if (f.FieldType == typeof(GameObject)) {
-				f.SetValue (behaviour, Child (behaviour.gameObject, f.Name, false));
-			} else if (typeof(Component).IsAssignableFrom (f.FieldType) && !f.FieldType.IsAbstract) {
-				GameObject child = Child (behaviour.gameObject, f.Name, false);
-				f.SetValue (behaviour, f.FieldType == typeof(Transform) ? child.transform : child.AddComponent (f.FieldType));
-			}
-		}
-	}
-
-	/// <summary>The named child at a path under the object, made where missing.</summary>
-	protected static GameObject Child (GameObject parent, string path, bool active = true)
-	{
-		Transform t = parent.transform;
-		foreach (string name in path.Split ('/')) {
-			Transform next = t.Find (name);
-			if (next == null) {
-				var go = new GameObject (name);
-				go.SetActive (active);
-				go.transform.parent = t;
-				next = go.transform;
-			}
-			t = next;
-		}
-		return t.gameObject;
-	}
-
-	/// <summary>A child at the path carrying the component.</summary>
-	protected static T Child<T> (GameObject parent, string path) where T : Component
-	{
-		GameObject go = Child (parent, path);
-		return go.GetComponent<T> () ?? go.AddComponent<T> ();
 	}
 
 	protected static void Frames (int n = 1) { for (int i = 0; i < n; i++) Engine.Step (); }

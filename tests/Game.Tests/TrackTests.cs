@@ -106,6 +106,9 @@ public class TrackTests : World
 
 		Engine.Run (5);
 		MotoBody.transform.position = new Vector3 (0, 3, 150);
+		Frames ();
+		Assert.Equal (150f / 400, playUI.ProgressSlider.value, 3);
+		Assert.Equal (150, playUI.riderSprite.localPosition.x, 1);
 		TimeSpan clock = PlayTime.ts;
 		Crash ();
 		Frames ();

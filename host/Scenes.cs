@@ -1,0 +1,722 @@
+// The engine's part: the game's scenes (HomePage, Loading, GamePlay), its config objects and the
+// prefabs that Resources holds, built in code as the editor would have saved them. Only the objects
+// that the game's classes look up or are wired to (their inspector fields) are made; Fill gives a
+// behaviour's null public GameObject and Component fields blank inactive children, as a scene would.
+// Missing art is a blank placeholder. The start and the tests build their scenes here.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+public class Scenes
+{
+	// The HomePage scene's objects, as last built.
+	public static TitleUI title;
+	public static GameObject startButton;
+	public static HomePageUI home;
+	public static DialogUI dialog;
+	public static TipsUI tipsUI;
+	public static RankingLabelUI rank;
+	public static SceneSelectUI worlds;
+	public static SinglePlayerUI map;
+	public static SettingUI setting;
+	public static HomepageSoundManager sounds;
+	public static NewbieUI newbie;
+	public static RewardUI reward;
+	public static StoreUI store;
+	public static SelectUI select;
+	public static BounsUI bonus;
+	public static DailyRewardUI calendar;
+	public static MissionUI missions;
+	public static ChallengeUI challenges;
+
+	// The GamePlay scene's objects, as last built.
+	public static GameObject camera;
+	public static GameObject sceneManagerObject;
+	public static SceneManager sceneManager;
+	public static GUIController gui;
+	public static PlayUI playUI;
+	public static SuggestUI suggest;
+	public static Finished finished;
+	public static Failed failed;
+	public static SimpleSelectUIManager picker;
+
+	/// <summary>Registers every scene of the build and the prefabs of all 80 levels.</summary>
+	public static void Register ()
+	{
+		RegisterHomePage ();
+		RegisterGamePlay ();
+		for (int level = 1; level < 80; level++) Level (level);
+		RacePrefabs (80);
+	}
+
+	/// <summary>Config objects with 10 bikes, 9 riders, 7 pets of 5 levels, 80 levels and two jewel packs.</summary>
+	public static void Configs ()
+	{
+		var root = new GameObject ("Configs");
+		root.SetActive (false);
+		var moto = root.AddComponent<MotoConfig> ();
+		moto._motoPropertys = Enumerable.Range (1, 10).Select (i => new MotoProperty {
+			Name = "Moto" + i, GoldPrice = 1000 * i, JewelsPrice = 100 * i, BadgePrice = 10 * i, CanTryOut = i % 2,
+			upgradeCostType = i % 2, upgradePriceInc = new[] { 100, 200, 300, 400 }
+		}).ToList ();
+		var rider = root.AddComponent<RiderConfig> ();
+		rider._riderPropertys = Enumerable.Range (1, 9).Select (i => new RiderProperty {
+			Name = "Rider" + i, speed = 1, GoldPrice = 500 * i, JewelsPrice = 50 * i, currencyType = i % 2
+		}).ToList ();
+		var pet = root.AddComponent<PetConfig> ();
+		pet._petPropertys = Enumerable.Range (1, 7).Select (i => new PetProperty {
+			Name = "Pet" + i, GoldPrice = 800 * i, JewelsPrice = 80 * i, currencyType = i % 2, upgradeCostType = i % 2,
+			upgradePriceInc = new[] { 100, 200 },
+			ability = Enumerable.Range (1, 3).Select (l => new PetAbility { Speed = l, AddLife = l / 3 }).ToList ()
+		}).ToList ();
+		var multi = root.AddComponent<MultiGameConfig> ();
+		multi.siteLevels = new[] {
+			new SiteLevel { easyLevels = new[] { 1 }, normalLevels = new[] { 2 }, hardLevels = new[] { 3 } },
+			new SiteLevel { easyLevels = new[] { 41 }, normalLevels = new[] { 42 }, hardLevels = new[] { 43 } }
+		};
+		var bonus = root.AddComponent<BounsConfig> ();
+		bonus._bouns = Enumerable.Range (1, 7).Select (d => new BounsModel { rewardTyep = d % 2 == 0 ? 1 : 0, rewardNum = 100 * d, icon = "day" + d, futureIcon = "future" + d }).ToList ();
+		var challenges = root.AddComponent<ChallengeModel> ();
+		challenges.ChallengeItems = Enum.GetValues (typeof(ChallengeType)).Cast<ChallengeType> ().Select (t => new ChallengeItem { ChallengeType = t, Score = 5, icon = "icon_" + t }).ToList ();
+		challenges.levelConfig = new ChallengeConfig {
+			wildRider = new[] { 3 }, safeDrive = new[] { 3 },
+			talentOfSkills = new[] { new ChallengeLevel { level = 3, subType = ChallengeLevel.SubType.Back, count = 1 } }
+		};
+		var boss = root.AddComponent<BossDialogConfig> ();
+		boss._bossDialogs = Enumerable.Range (0, 8).Select (i => new BossDialog {
+			StartBossIndex = new List<int> { 0 }, StartWords = new List<string> { "BossStart" },
+			FinishBossIndex = new List<int> { 0 }, FinishWords = new List<string> { "BossFinish" },
+			FailedBossIndex = new List<int> { 0 }, FailedWords = new List<string> { "BossFailed" }
+		}).ToList ();
+		root.SetActive (true);
+		var products = new GameObject ("ProductConfig").AddComponent<ProductConfig> ();
+		products.productAttribute = new List<ProductAttribute> {
+			new ProductAttribute { ProductName = ProductName.pay1, Name = "200 jewels", IABPaycode = "jewel_200", Price = "0.99", PriceCNY = "6", jewelNum = 200 },
+			new ProductAttribute { ProductName = ProductName.pay2, Name = "520 jewels", IABPaycode = "jewel_520", Price = "1.99", PriceCNY = "12", jewelNum = 520 }
+		};
+	}
+
+	/// <summary>The level prefab (start, end, checkpoints, finish line; a 60 s level paying 100 gold
+	/// and 50 exp), with the given task and track pieces.</summary>
+	static void Level (int level, LevelConfig config = null, Action<GameObject> track = null)
+	{
+		var lv = new GameObject ("Level" + level);
+		lv.SetActive (false);
+		LevelConfig lc = lv.AddComponent<LevelConfig> ();
+		lc.TypicalTime = 60;
+		lc.Gold = 100;
+		lc.Exp = 50;
+		lc.Conditions = new[] { 3, 5, 2, 2, 0, 2, 90 };
+		if (config != null) {
+			lc.ConditionIndex = config.ConditionIndex;
+			lc.Conditions = config.Conditions ?? lc.Conditions;
+			lc.TypicalTime = config.TypicalTime;
+		}
+		Child (lv, "scene1-start").transform.position = new Vector3 (0, 0, 0);
+		Child (lv, "scene2-end").transform.position = new Vector3 (0, 0, 400);
+		Child (lv, "RecordPoints");
+		GameObject finish = Child (lv, "Destination");
+		finish.AddComponent<BoxCollider> ().isTrigger = true;
+		finish.AddComponent<Destination> ();
+		finish.transform.position = new Vector3 (0, 0, 390);
+		if (track != null) track (lv);
+		Resources.Register ("Levels/Level" + level, lv);
+	}
+
+	/// <summary>The level, backdrop, bike, rider and pet prefabs of a race, as Resources holds them.</summary>
+	public static void RacePrefabs (int level, LevelConfig config = null, Action<GameObject> track = null)
+	{
+		Level (level, config, track);
+		Resources.Register ("Scenes/Scene1", new GameObject ("Scene1"));
+		for (int i = 1; i <= 9; i++) {
+			var rider = new GameObject ("Player" + i, typeof(Animator));
+			Child<MeshRenderer> (rider, "Player");
+			Resources.Register ("Charactors/Player" + i, rider);
+		}
+		for (int i = 1; i <= 10; i++) Resources.Register ("Moto/Moto" + i, Moto (i));
+		var petRoot = new GameObject ("pet");
+		petRoot.SetActive (false);
+		PetController pc = petRoot.AddComponent<PetController> ();
+		pc.movable = Child (petRoot, "Movable").transform;
+		pc.rootAnimator = petRoot.AddComponent<Animator> ();
+		pc.petAnimator = Child<Animator> (pc.movable.gameObject, "PetAnimator");
+		Resources.Register ("Pets/pet", petRoot);
+		for (int i = 1; i <= 7; i++)
+			for (int l = 1; l <= 3; l++)
+				Resources.Register ("Pets/pet" + i + "_" + l, new GameObject ("pet" + i + "_" + l, typeof(MeshRenderer)));
+		var icon = new GameObject ("RecordPointIcon", typeof(UISprite));
+		Resources.Register ("others/RecordPointIcon", icon);
+	}
+
+	static GameObject Moto (int index)
+	{
+		var moto = new GameObject ("Moto" + index);
+		moto.SetActive (false);
+		moto.AddComponent<AudioSource> ();
+		moto.tag = "MotoRoot";
+		GameObject body = Part (moto, "MotoBody", typeof(BoxCollider));
+		body.tag = "Moto";
+		body.AddComponent<BodyCollision> ();
+		Child (body, "MotoFire", false);
+		GameObject front = Part (moto, "FrontWheel", typeof(SphereCollider));
+		front.AddComponent<WheelCollision> ();
+		GameObject rear = Part (moto, "RearWheel", typeof(SphereCollider));
+		rear.AddComponent<WheelCollision> ();
+		GameObject frontFork = Part (moto, "FrontFork", typeof(WheelCollider));
+		GameObject rearFork = Part (moto, "RearFork", typeof(WheelCollider));
+		Part (moto, "FrontAbsorber", typeof(BoxCollider));
+		Part (moto, "RearAbsorber", typeof(BoxCollider));
+		GameObject playerCollider = Child (body, "PlayerCollider");
+		playerCollider.tag = "Player";
+		playerCollider.AddComponent<CapsuleCollider> ();
+		var mc = moto.AddComponent<Motorcycle_Controller> ();
+		mc.body = body.rigidbody;
+		mc.frontWheel = front.transform;
+		mc.rearWheel = rear.transform;
+		mc.frontFork = frontFork.transform;
+		mc.rearFork = rearFork.transform;
+		mc.PlayerCollider = playerCollider.transform;
+		moto.AddComponent<TransformRec> ();
+		moto.transform.position = new Vector3 (0, 0.5f, 10);
+		return moto;
+	}
+
+	static GameObject Part (GameObject moto, string name, Type collider)
+	{
+		GameObject part = Child (moto, name);
+		part.AddComponent<Rigidbody> ();
+		part.AddComponent (collider);
+		part.AddComponent<MeshRenderer> ();
+		return part;
+	}
+
+	/// <summary>Registers the GamePlay scene (and Loading): the camera with its sound manager, and
+	/// the Scene Manager object with SceneManager, GUIController, PlayTime and their panels.</summary>
+	public static void RegisterGamePlay ()
+	{
+		Engine.RegisterScene ("Loading", () => {
+			var loading = Make<LoadingSceneManager> ();
+			loading.rider = new[] { Child (loading.gameObject, "r0", false), Child (loading.gameObject, "r1", false), Child (loading.gameObject, "r2", false) };
+			loading.shaderColor = new[] { Color.red, Color.green, Color.blue };
+			loading.BGB.material = new Material (Shader.Find ("Unlit"));
+			loading.gameObject.SetActive (true);
+		});
+		Engine.RegisterScene ("GamePlay", BuildGamePlay);
+	}
+
+	static void BuildGamePlay ()
+	{
+		camera = new GameObject ("Main Camera", typeof(Camera), typeof(Skybox)) { tag = "MainCamera" };
+		camera.SetActive (false);
+		camera.AddComponent<SmoothFollow> ();
+		MotoSoundManager sound = Make<MotoSoundManager> ("Sound Manager", camera);
+		sound.gameObject.SetActive (true);
+
+		sceneManagerObject = new GameObject ("Scene Manager");
+		sceneManagerObject.SetActive (false);
+		var fire = Make<FireWorkManager> ("FireWorks", sceneManagerObject);
+		fire.fireworks = Enumerable.Range (0, 5).Select (i => new GameObject ("Firework" + i)).ToArray ();
+		foreach (GameObject firework in fire.fireworks) Resources.Register ("fireworks/" + firework.name, firework);
+		fire.gameObject.SetActive (true);
+		MultiPlayersName names = Make<MultiPlayersName> ("Names", sceneManagerObject);
+		Fill (Child<FollowPlayer> (names.gameObject, "Player1"));
+		Fill (Child<FollowPlayer> (names.gameObject, "Player2"));
+		names.gameObject.SetActive (true);
+		gui = sceneManagerObject.AddComponent<GUIController> ();
+		sceneManager = sceneManagerObject.AddComponent<SceneManager> ();
+		PlayTime time = sceneManagerObject.AddComponent<PlayTime> ();
+		Fill (sceneManager);
+		sceneManager.skyboxes = new[] { new Material (Shader.Find ("Skybox")) };
+		sceneManager.soundManager = sound;
+		sceneManager.shadow.AddComponent<ChangeOrthographicSize> ();
+		sceneManager.shadow.AddComponent<Projector> ();
+		Fill (time);
+		gui.timeInterface = sceneManagerObject;
+		// The nitro button is the HUD's Gas Button, which the bike enables again after a boost.
+		gui.useGasBtn = Child<UIButton> (Child (sceneManagerObject, "playInterface", false), "Gas Button");
+		Fill (gui);
+		Child<UILabel> (gui.playInterface, "Life Bar/LifeCount");
+		Child (gui.playInterface, "Video Button");
+		Child<UISprite> (gui.useGasBtn.gameObject, "BackgroundImg");
+		Child<UILabel> (gui.savemeInterface, "price");
+		Child<UISprite> (gui.savemeInterface, "Jewel");
+		Child<UILabel> (gui.payFailedInterface, "message");
+		Child<UILabel> (gui.creatGameInterface, "yourSprite/yourscore");
+		Child (gui.creatGameInterface, "yourSprite/yournotfinish");
+		BossDialogUI boss = gui.bossDialogInterface.AddComponent<BossDialogUI> ();
+		boss.gui = gui;
+		Fill (boss);
+		boss.Bosses = new[] { Child (boss.gameObject, "Boss0", false) };
+		finished = gui.finishInterface.AddComponent<Finished> ();
+		finished.sceneManager = sceneManager;
+		Fill (finished);
+		finished.stars = new[] { Child<UISprite> (gui.finishInterface, "Star1"), Child<UISprite> (gui.finishInterface, "Star2"), Child<UISprite> (gui.finishInterface, "Star3") };
+		foreach (UISprite star in finished.stars) star.gameObject.SetActive (false);
+		failed = gui.failedInterface.AddComponent<Failed> ();
+		// Each panel shows its task icon in a row of its own, which the panel hides for a task it
+		// does not show.
+		failed.TaskIcon = Child<UISprite> (gui.failedInterface, "Task/TaskIcon");
+		Fill (failed);
+		failed.zoneIdKey = ADCAdManager.PlaySceneAdZone;
+		Fill (gui.buyGasInterface.AddComponent<BuyGas> ());
+		Fill (gui.buyPowerInterface.AddComponent<BuyPower> ());
+		time.pauseInterface.AddComponent<PauseUI> ();
+		Fill (gui.replayFinishInterface.AddComponent<ReplayFinishUI> ());
+		Fill (gui.multipleResultInterface.AddComponent<MultipleResultUI> ());
+		gui.finishInterface.SetActive (true);
+		gui.failedInterface.SetActive (true);
+		playUI = gui.playInterface.AddComponent<PlayUI> ();
+		playUI.sceneManager = sceneManager;
+		playUI.TaskIcon = Child<UISprite> (gui.playInterface, "Task/TaskIcon");
+		Fill (playUI);
+		playUI.end.localPosition = new Vector3 (400, 0, 0);
+		playUI.TaskStatusEnd.gameObject.AddComponent<TweenAlpha> ().enabled = false;
+		playUI.TaskStatusEnd.gameObject.AddComponent<TweenScale> ().enabled = false;
+		Child<UISprite> (playUI.btnJump, "jump");
+		Child (playUI.btnJump, "BG");
+		Child<UISprite> (gui.playInterface, "Gas Button/BackgroundImg");
+		gui.playInterface.SetActive (true);
+		suggest = Make<SuggestUI> ("Suggest", sceneManagerObject);
+		suggest.sceneManager = sceneManagerObject;
+		foreach (UILabel price in new[] { suggest.riderPrice, suggest.motoPrice, suggest.petPrice })
+			price.transform.parent = Child (suggest.gameObject, price.name + "Group").transform;
+		suggest.gameObject.SetActive (true);
+		Picker ();
+		camera.SetActive (true);
+		sceneManagerObject.SetActive (true);
+	}
+
+	/// <summary>The result panels' picker of bikes, riders and pets: one list each, with its own
+	/// scroll view, mode button and arrows.</summary>
+	static void Picker ()
+	{
+		var host = new GameObject ("Select");
+		host.SetActive (false);
+		host.transform.parent = sceneManagerObject.transform;
+		picker = host.AddComponent<SimpleSelectUIManager> ();
+		Fill (picker);
+		var motos = Manager<SelectMotoManager> (host, 0, 10, i => {
+			var moto = Item<SelectMotoItem> (i);
+			moto.remainTime1.transform.parent = Child (moto.gameObject, "Remain").transform;
+			moto.jewelsTips.transform.parent = Child (moto.gameObject, "Tips").transform;
+			return moto.gameObject;
+		});
+		Manager<SelectRiderManager> (host, 1, 9, i => Item<SelectRiderItem> (i).gameObject);
+		Manager<SelectPetManager> (host, 2, 7, i => {
+			var pet = Item<SelectPetItem> (i);
+			foreach (GameObject row in new[] { pet.jump, pet.speed, pet.skillful }) { Child<UILabel> (row, "Label"); Child<UISprite> (row, "Sprite"); }
+			return pet.gameObject;
+		});
+		picker.curSelectManager = motos;
+		picker.InitRiderIcon = finished.InitRiderIcon;
+		finished.selectInterface = host;
+		failed.selectInterface = host;
+	}
+
+	static T Manager<T> (GameObject host, int mode, int count, Func<int, GameObject> item) where T : SelectManager
+	{
+		T manager = host.AddComponent<T> ();
+		manager.mode = mode;
+		GameObject list = Child (host, typeof(T).Name);
+		foreach (string part in new[] { "scrollView", "btnNext", "btnPre", "modeButton" })
+			typeof(SelectManager).GetField (part).SetValue (manager, Child (list, part, false));
+		manager.scrollView.AddComponent<UIScrollView> ();
+		Child<UICenterOnChild> (manager.scrollView, "UIGrid");
+		Child (manager.modeButton, "bg1");
+		Child (manager.modeButton, "bg2");
+		manager.modeButton.AddComponent<TweenScale> ().enabled = false;
+		manager.Items = Enumerable.Range (0, count).Select (item).ToArray ();
+		foreach (GameObject i in manager.Items) {
+			Child<UILabel> (i, "Name");
+			i.transform.parent = manager.scrollView.transform.FindChild ("UIGrid");
+			i.SetActive (true);
+		}
+		return manager;
+	}
+
+	static T Item<T> (int index) where T : Component
+	{
+		T item = Make<T> (typeof(T).Name + index);
+		typeof(T).GetField ("index").SetValue (item, index);
+		typeof(T).GetField ("manager").SetValue (item, picker.gameObject);
+		return item;
+	}
+
+	/// <summary>Registers the HomePage scene: the title with its intro and Start button, the main
+	/// camera, the config objects and the home menu with every panel; a caller may add more objects
+	/// to the menu's root before the scene wakes.</summary>
+	public static void RegisterHomePage (Action<GameObject> panels = null)
+	{
+		Engine.RegisterScene ("HomePage", () => BuildHomePage (panels));
+	}
+
+	static void BuildHomePage (Action<GameObject> panels)
+	{
+		Configs ();
+		var mainCamera = new GameObject ("Main Camera", typeof(Camera)) { tag = "MainCamera" };
+		var root = new GameObject ("UI Root");
+		root.SetActive (false);
+		home = root.AddComponent<HomePageUI> ();
+		DialogManger manager = root.AddComponent<DialogManger> ();
+		Fill (home);
+		home.singlePlayer.name = "SinglePlayer";
+		home.multiplayers.name = "MultiPlayers";
+		home.dailyReward.name = "DailyReward";
+		home.rateUs.name = "RateUs";
+		foreach (GameObject b in new[] { home.store, home.mission, home.challenge, home.setting, home.character, home.pet, home.moto })
+			b.name = char.ToUpper (b.name [0]) + b.name.Substring (1);
+		foreach (GameObject b in new[] { home.singlePlayer, home.multiplayers, home.dailyReward, home.rateUs, home.store, home.mission, home.challenge, home.setting, home.character, home.pet, home.moto })
+			b.SetActive (true);
+		Child<UISprite> (home.multiplayers, "MsgCount");
+		Child<UILabel> (home.multiplayers, "MsgCount/Label");
+		Child (home.dailyReward, "Tips");
+		Child (home.challenge, "Tips");
+		dialog = Make<DialogUI> ("Dialogs", Child (root, "Dialog Panel"));
+		foreach (GameObject d in new[] { dialog.waitDialog, dialog.failedDialog, dialog.confimDialog, dialog.noMoneyDialog })
+			Child<UILabel> (d, "Label");
+		dialog.gameObject.SetActive (true);
+		manager.dialog = dialog;
+		home.singlePlayerPlane.transform.SetAsLastSibling ();
+		PlayerInfoUI header = home.playerInfo.AddComponent<PlayerInfoUI> ();
+		Fill (header);
+		foreach (Component shown in new Component[] { header.name, header.coins, header.jewel, header.heart, header.level, header.playerIcon, header.exp })
+			shown.gameObject.SetActive (true);
+		rank = Make<RankingLabelUI> ("Ranking", home.playerInfo);
+		rank.gameObject.SetActive (true);
+		root.AddComponent<Ranking> ();
+		TipsUI tips = tipsUI = Make<TipsUI> ("Tips", root);
+		Child<UISprite> (tips.tips, "Icon");
+		Child<UILabel> (tips.tips, "Value");
+		Resources.Register ("prefab/tip", tips.tips);
+		tips.gameObject.SetActive (true);
+
+		MultiPlayerPanels (root);
+		SinglePlayerPanels (root);
+		map.mainCamera = mainCamera.GetComponent<Camera> ();
+		HomePanels (root);
+		Garage (root);
+		DailyPanels (root);
+		if (panels != null) panels (root);
+
+		title = Make<TitleUI> (fill: false);
+		title.homepage = root;
+		title.model3d = home.Model3D;
+		Fill (title);
+		startButton = Child (title.gameObject, "Start");
+		EventDelegate.Set (startButton.AddComponent<UIButton> ().onClick, title.StartGame);
+		title.gameObject.SetActive (true);
+	}
+
+	/// <summary>The multiplayer hub with its create, join and message panels.</summary>
+	static void MultiPlayerPanels (GameObject root)
+	{
+		GameObject multi = home.multiPlayerPlane;
+		var hub = multi.AddComponent<MultiPlayersUI> ();
+		hub.homepagePlane = root;
+		Fill (hub);
+		var create = hub.cratePlane.AddComponent<CreateGameUI> ();
+		create.dialog = dialog;
+		Fill (create);
+		create.difficultyConfig = new[] {
+			new CreateGameUI.DifficultyConfig { difficulty = CreateGameUI.Difficulty.Easy, minValue = 100, maxValue = 1000, stepNumber = 9, initStep = 1 },
+			new CreateGameUI.DifficultyConfig { difficulty = CreateGameUI.Difficulty.Normal, minValue = 500, maxValue = 5000, stepNumber = 9, initStep = 0 },
+			new CreateGameUI.DifficultyConfig { difficulty = CreateGameUI.Difficulty.Hard, minValue = 1000, maxValue = 10000, stepNumber = 9, initStep = 0 }
+		};
+		foreach (string d in new[] { "Easy", "Normal", "Hard" }) Child<UIToggle> (create.gameObject, "Difficulty/" + d);
+		var join = hub.joinPlane.AddComponent<JoinGameUI> ();
+		join.dialog = dialog;
+		Fill (join);
+		join.site.items.AddRange (new[] { "", "", "" });
+		join.difficulty.items.AddRange (new[] { "", "", "", "" });
+		join.roomList.transform.parent = Child (join.gameObject, "Scroll/Panel").transform;
+		join.roomList.AddComponent<UIGrid> ();
+		join.roomList.SetActive (true);
+		RoomUI room = Make<RoomUI> ("Room");
+		Child<UIButton> (room.gameObject, "Challenge");
+		room.gameObject.SetActive (true);
+		Resources.Register ("prefab/room", room.gameObject);
+		join.room = room.gameObject;
+		var message = hub.messagePlane.AddComponent<GameMessageUI> ();
+		message.dialog = dialog;
+		GameObject lists = Child (message.gameObject, "Lists");
+		Child (lists, "Coins");
+		Child (message.gameObject, "Coins/CoinIcon");
+		message.room = ResultRow (Child (lists, "Panel1/List1"), "Row");
+		message.room2 = ResultRow (Child (lists, "Panel2/List2"), "Row2");
+		Fill (message);
+	}
+
+	static GameObject ResultRow (GameObject list, string name)
+	{
+		list.AddComponent<UIGrid> ();
+		var row = Make<GameResultUI> (name, list);
+		row.coins.transform.parent = Child<UIWidget> (row.gameObject, "CoinGroup").transform;
+		row.replay.gameObject.AddComponent<TweenColor> ().enabled = false;
+		row.gameObject.SetActive (true);
+		return row.gameObject;
+	}
+
+	/// <summary>The home music, the world picker and the single-player map: 80 level buttons on a
+	/// line, the bike marker, the UFO, the bosses, the level dialog and the jewel-unlock dialog.</summary>
+	static void SinglePlayerPanels (GameObject root)
+	{
+		sounds = Make<HomepageSoundManager> ("Music", root);
+		sounds.asHome.gameObject.AddComponent<AudioSource> ();
+		sounds.gameObject.SetActive (true);
+		worlds = Make<SceneSelectUI> ("Worlds", root);
+		worlds.homepagePlane = root;
+		worlds.lvGroup = new[] { Child (worlds.gameObject, "Group1", false), Child (worlds.gameObject, "Group2", false), Child (worlds.gameObject, "Group3", false) };
+		worlds.title.gameObject.AddComponent<UISprite> ();
+		Child (worlds.scene2.gameObject, "Lock");
+		map = home.singlePlayerPlane.AddComponent<SinglePlayerUI> ();
+		map.homepagePlane = root;
+		newbie = Make<NewbieUI> ("Newbie", root);
+		map.newbie = newbie;
+		Fill (map);
+		map.ufo.SetActive (true);
+		map.mapCamera.transform.position = new Vector3 (0, 30, -10);
+		map.mapCamera.gameObject.SetActive (true);
+		map.map1Vector = Enumerable.Range (0, 80).Select (i => new Vector3 (4 * i, 0, 0)).ToArray ();
+		map.map1Rote = new Vector3[80];
+		map.map1ReverseVector = map.map1Vector;
+		map.map1ReverseRote = map.map1Rote;
+		map.bossRac = Enumerable.Range (0, 8).Select (i => {
+			var boss = Make<BossRac> ("Boss" + i, map.gameObject);
+			boss.gameObject.AddComponent<Animator> ();
+			boss.bossIndex = i;
+			boss.bossMaterial = new Material (Shader.Find ("Diffuse"));
+			boss.gameObject.SetActive (true);
+			return boss;
+		}).ToArray ();
+		Child (map.cgPlane.AddComponent<CGUI> ().gameObject, "BlackBg");
+		map.cgPlane.transform.parent = root.transform;
+		home.cgPlane = map.cgPlane;
+		map.cgPlane.SetActive (true);
+		map.ufoMove = new AnimationClip { length = 1 };
+		Child (map.gameObject, "Map");
+		foreach (GameObject buttons in new[] { map.mapBtn1, map.mapBtn2 }) {
+			buttons.transform.parent = Child (map.gameObject, "Map/Scroll/Panel").transform;
+			buttons.SetActive (true);
+		}
+		for (int i = 1; i <= 80; i++) {
+			GameObject level = Child (i <= 40 ? map.mapBtn1 : map.mapBtn2, "Level" + i, false);
+			Child<UIButton> (level, "Button");
+			Child<UILabel> (level, "Button/LvNum");
+			Child<UISprite> (level, "Button/Background");
+			for (int s = 1; s <= 3; s++) Child<UISprite> (level, "Button/Star/Star" + s);
+			level.AddComponent<LevelUI> ();
+			level.SetActive (true);
+		}
+		var detail = map.detail.AddComponent<LevelDetailUI> ();
+		Fill (detail);
+		var unlock = map.unlock.AddComponent<LevelUnlockUI> ();
+		unlock.levelDetail = map.detail;
+		unlock.dialog = dialog;
+		Fill (unlock);
+		Fill (unlock.playerInfo);
+	}
+
+	/// <summary>Settings, the store, the video reward button and the first-run tutorial.</summary>
+	static void HomePanels (GameObject root)
+	{
+		setting = home.settingPlane.AddComponent<SettingUI> ();
+		setting.homepagePlane = root;
+		Fill (setting);
+
+		store = home.storePlane.AddComponent<StoreUI> ();
+		store.homepagePlane = root;
+		store.dialog = dialog;
+		store.playerInfo = home.playerInfo.GetComponent<PlayerInfoUI> ();
+		store.tips = tipsUI;
+		Fill (store);
+
+		reward = Make<RewardUI> ("Reward", root);
+		reward.dialog = dialog;
+		reward.btnBg.transform.parent = Child<UIButton> (reward.gameObject, "Bonus").transform;
+		reward.gameObject.SetActive (true);
+		tipsUI.rewardUi = reward;
+
+		newbie.homePage = home;
+		newbie.singlePlayer = map;
+		newbie.reward = reward;
+		Fill (newbie);
+		newbie.step = new[] { Child (newbie.gameObject, "Step1", false), Child (newbie.gameObject, "Step2", false) };
+		newbie.playerDesc.AddComponent<UILabel> ().gameObject.AddComponent<TypewriterEffect> ();
+		newbie.npcDesc.AddComponent<UILabel> ().gameObject.AddComponent<TypewriterEffect> ();
+		newbie.playerName.AddComponent<UILabel> ();
+		newbie.gameObject.SetActive (true);
+	}
+
+	static GameObject[] Items3D<T> (GameObject parent, int count) where T : Component
+	{
+		return Enumerable.Range (0, count).Select (i => {
+			T item = Make<T> (typeof(T).Name + i, parent);
+			typeof(T).GetField ("index").SetValue (item, i);
+			foreach (var f in typeof(T).GetFields ().Where (f => f.FieldType == typeof(GameObject))) {
+				var go = (GameObject)f.GetValue (item);
+				Child<UILabel> (go, "UnlcokValue");
+				Child<UILabel> (go, "Value");
+				Child<UISprite> (go, "Icon");
+				for (int l = 1; l <= 3; l++) Child<UISprite> (go, "Lv" + l);
+			}
+			var petLevel = typeof(T).GetField ("petLevel");
+			if (petLevel != null) petLevel.SetValue (item, Enumerable.Range (1, 5).Select (l => Child (item.gameObject, "Level" + l, false)).ToArray ());
+			item.gameObject.AddComponent<Animator> ();
+			item.gameObject.AddComponent<MoveRotate> ();
+			return item.gameObject;
+		}).ToArray ();
+	}
+
+	static Material[] Materials (int count)
+	{
+		return Enumerable.Range (0, count).Select (i => new Material (Shader.Find ("Diffuse"))).ToArray ();
+	}
+
+	/// <summary>The garage: the 3D bikes, riders and pets with their upgrade panels.</summary>
+	static void Garage (GameObject root)
+	{
+		select = home.selectPlane.AddComponent<SelectUI> ();
+		select.homepagePlane = root;
+		select.dialog = dialog;
+		Fill (select);
+		Fill (select.playerInfoUi);
+		foreach (GameObject b in new[] { select.selectMotoBtn, select.selectPlayerBtn, select.selectPetBtn }) Child (b, "Block");
+		Child (select.unlockPage, "Item");
+		Child<UISprite> (select.unlockPage, "Title");
+		var smoke = new GameObject ("Smoke");
+		Resources.Register ("fx/smoke", smoke);
+		var motos = select.moto3D.AddComponent<Moto3D> ();
+		motos.smoke = smoke;
+		motos.moto = Items3D<MotoItemUI> (motos.gameObject, 10);
+		motos.motoMaterial = Materials (10);
+		var riders = select.player3D.AddComponent<Player3D> ();
+		riders.smoke = smoke;
+		riders.player = Items3D<PlayerItemUI> (riders.gameObject, 9);
+		riders.playerMaterial = Materials (9);
+		var pets = select.pet3D.AddComponent<Pet3D> ();
+		pets.smoke = smoke;
+		pets.pet = Items3D<PetItemUI> (pets.gameObject, 7);
+		pets.petMaterial = Materials (7);
+	}
+
+	static T Viewer3D<T> (GameObject parent, int count) where T : Component
+	{
+		T viewer = Make<T> (typeof(T).Name, parent);
+		GameObject[] items = Enumerable.Range (1, count).Select (i => Child (viewer.gameObject, "Item" + i, false)).ToArray ();
+		if (viewer is Pet3D) { ((Pet3D)(object)viewer).pet = items; ((Pet3D)(object)viewer).petMaterial = Materials (count); }
+		else { ((Moto3D)(object)viewer).moto = items; ((Moto3D)(object)viewer).motoMaterial = Materials (count); }
+		return viewer;
+	}
+
+	/// <summary>The login bonus, the sign-in calendar, the daily missions and the challenges.</summary>
+	static void DailyPanels (GameObject root)
+	{
+		bonus = home.bounsPlane.AddComponent<BounsUI> ();
+		bonus.homepagePlane = root;
+		bonus.pet = Viewer3D<Pet3D> (root, 7);
+		bonus.moto = Viewer3D<Moto3D> (root, 10);
+		bonus.tips = tipsUI;
+		Fill (bonus);
+		Fill (bonus.playerInfo);
+		Child<UISprite> (bonus.unlockPage, "Item");
+		Child<UISprite> (bonus.unlockPage, "Title");
+
+		calendar = home.dailyRewardPlane.AddComponent<DailyRewardUI> ();
+		calendar.homepagePlane = root;
+		calendar.tips = tipsUI;
+		Fill (calendar);
+		Fill (calendar.playerInfo);
+		calendar.sign.AddComponent<UIButton> ();
+		for (int d = 1; d <= 15; d++) Child<UISprite> (calendar.dailyGroup.gameObject, "Day" + d);
+
+		missions = home.missionPlane.AddComponent<MissionUI> ();
+		missions.homepagePlane = root;
+		missions.tips = tipsUI;
+		Fill (missions);
+		Fill (missions.playerInfo);
+		Fill (missions.tt);
+		Fill (missions.tt.infoUI);
+		foreach (var id in Enum.GetValues (typeof(DailyMissionID)).Cast<DailyMissionID> ()) {
+			var row = Make<MissionChildUI> (id.ToString (), Child (missions.list, "Grid"));
+			row.missionId = id;
+			row.activitiesValue = 10;
+			row.totalTime = id == DailyMissionID.DailySign ? 1 : 2;
+			row.playBtn.name = "Play";
+			row.gameObject.SetActive (true);
+		}
+
+		challenges = home.challengePlane.AddComponent<ChallengeUI> ();
+		challenges.homepagePlane = root;
+		challenges.dialog = dialog;
+		challenges.tips = tipsUI;
+		Fill (challenges);
+		Fill (challenges.playerInfo);
+		Child<UILabel> (challenges.pointsExp.gameObject, "Value");
+		challenges.bottomColor = challenges.lineColor = Enumerable.Repeat (Color.white, 7).ToArray ();
+		challenges.missionObject = Enumerable.Range (0, 3).Select (i => {
+			GameObject m = Child (challenges.gameObject, "Type" + i);
+			foreach (string b in new[] { "Accept", "Challenge", "Completed", "Get" }) Child<UIButton> (m, b);
+			Child<UILabel> (m, "Title"); Child<UISprite> (m, "Icon"); Child<UILabel> (m, "Desc"); Child<UILabel> (m, "Point");
+			return m;
+		}).ToArray ();
+		challenges.pointsObject = Enumerable.Range (0, 4).Select (i => {
+			GameObject p = Child (challenges.gameObject, "Point" + i);
+			foreach (string c in new[] { "Point", "PointValue", "Completed", "GetReward" }) Child (p, c);
+			return p;
+		}).ToArray ();
+		Child<UIButton> (challenges.gameObject, "Refresh");
+		Child<UIButton> (challenges.gameObject, "GiveUp");
+	}
+
+	/// <summary>A behaviour on a new inactive object, its null public GameObject and Component
+	/// fields filled with blank inactive children as a scene would; SetActive(true) wakes it.</summary>
+	public static T Make<T> (string name = null, GameObject parent = null, bool fill = true) where T : Component
+	{
+		var go = new GameObject (name ?? typeof(T).Name);
+		go.SetActive (false);
+		if (parent != null) go.transform.parent = parent.transform;
+		T behaviour = go.AddComponent<T> ();
+		if (fill) Fill (behaviour);
+		return behaviour;
+	}
+
+	/// <summary>Fills the behaviour's null public GameObject and Component fields with blank children.</summary>
+	public static void Fill (Component behaviour)
+	{
+		foreach (FieldInfo f in behaviour.GetType ().GetFields (BindingFlags.Instance | BindingFlags.Public)) {
+			if (f.GetValue (behaviour) is UnityEngine.Object o && o) continue;
+			if (f.FieldType == typeof(GameObject)) {
+				f.SetValue (behaviour, Child (behaviour.gameObject, f.Name, false));
+			} else if (typeof(Component).IsAssignableFrom (f.FieldType) && !f.FieldType.IsAbstract) {
+				GameObject child = Child (behaviour.gameObject, f.Name, false);
+				f.SetValue (behaviour, f.FieldType == typeof(Transform) ? child.transform : child.AddComponent (f.FieldType));
+			}
+		}
+	}
+
+	/// <summary>The named child at a path under the object, made where missing.</summary>
+	public static GameObject Child (GameObject parent, string path, bool active = true)
+	{
+		Transform t = parent.transform;
+		foreach (string name in path.Split ('/')) {
+			Transform next = t.Find (name);
+			if (next == null) {
+				var go = new GameObject (name);
+				go.SetActive (active);
+				go.transform.parent = t;
+				next = go.transform;
+			}
+			t = next;
+		}
+		return t.gameObject;
+	}
+
+	/// <summary>A child at the path carrying the component.</summary>
+	public static T Child<T> (GameObject parent, string path) where T : Component
+	{
+		GameObject go = Child (parent, path);
+		return go.GetComponent<T> () ?? go.AddComponent<T> ();
+	}
+}
