@@ -324,8 +324,9 @@ namespace UnityEngine
 
 		static readonly MethodInfo memberwiseClone = typeof(object).GetMethod ("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
 
-		/// <summary>Instantiate: a copy of the object's tree and its components' fields, references
-		/// into the tree pointing at the copies; the copy wakes if the original is active.</summary>
+		/// <summary>Instantiate: a copy of the object's tree, each engine component with its state and
+		/// each script with the fields Unity serializes, references into the tree pointing at the
+		/// copies; the copy wakes if the original is active.</summary>
 		internal static Object Clone (Object original, Vector3? position, Quaternion? rotation)
 		{
 			GameObject source = original as GameObject ?? (original is Component ? ((Component)original).gameObject : null);
@@ -356,8 +357,20 @@ namespace UnityEngine
 			t.localRotation = st.localRotation;
 			t.localScale = st.localScale;
 			foreach (Component c in source.components.Skip (1).Where (c => !c.destroyed)) {
-				var copy = (Component)memberwiseClone.Invoke (c, null);
-				copy.Renew ();
+				Component copy;
+				if (c is MonoBehaviour) {
+					// A script's copy is a new instance given the fields Unity serializes; every other
+					// field keeps its initializer's value.
+					copy = (Component)Activator.CreateInstance (c.GetType (), true);
+					((Behaviour)copy)._enabled = ((Behaviour)c)._enabled;
+					for (Type type = c.GetType (); type != typeof(MonoBehaviour); type = type.BaseType)
+						foreach (FieldInfo f in type.GetFields (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+							if (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined (typeof(SerializeField), false)) && Serialized (f.FieldType))
+								f.SetValue (copy, f.GetValue (c));
+				} else {
+					copy = (Component)memberwiseClone.Invoke (c, null);
+					copy.Renew ();
+				}
 				copy.gameObject = go;
 				var b = copy as Behaviour;
 				if (b != null) b.awoken = b.started = b.isEnabledNow = false;
@@ -373,6 +386,16 @@ namespace UnityEngine
 			foreach (Transform child in st.children.Where (c => !c.destroyed).ToArray ())
 				CloneTree (child.gameObject, t, map, copies);
 			return go;
+		}
+
+		/// <summary>The field types Unity serializes: primitives, enums, strings, objects, the engine's
+		/// own types, [Serializable] classes and structs, and arrays and lists of them.</summary>
+		static bool Serialized (Type t)
+		{
+			if (t.IsArray) return Serialized (t.GetElementType ());
+			if (t.IsGenericType) return t.GetGenericTypeDefinition () == typeof(List<>) && Serialized (t.GetGenericArguments () [0]);
+			return t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom (t) || t.Assembly == typeof(Object).Assembly
+				|| t.IsSerializable && !typeof(Delegate).IsAssignableFrom (t) && t.Assembly != typeof(object).Assembly;
 		}
 
 		static void Remap (Component copy, Dictionary<Object, Object> map)

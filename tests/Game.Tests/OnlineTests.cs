@@ -18,8 +18,8 @@ public class OnlineTests : World
 	JoinGameUI JoinPanel { get { return home.multiPlayerPlane.GetComponent<MultiPlayersUI> ().joinPlane.GetComponent<JoinGameUI> (); } }
 	GameMessageUI MessagePanel { get { return home.multiPlayerPlane.GetComponent<MultiPlayersUI> ().messagePlane.GetComponent<GameMessageUI> (); } }
 
-	/// <summary>Device A creates an easy match for 200 gold and races it in the given seconds.</summary>
-	int CreateAndRace (float seconds)
+	/// <summary>Device A creates an easy match for 200 gold; its race (mode 2) is past the countdown.</summary>
+	void Create ()
 	{
 		GameDataManger.CurrentPlayerInfo.gold = 1000;
 		GameDataManger.CurrentPlayerInfo.name = "Ann";
@@ -40,6 +40,12 @@ public class OnlineTests : World
 		Assert.Equal (SceneMode.CreatGame, SceneManager.gameMode);
 		Assert.Equal (800, GameDataManger.CurrentPlayerInfo.gold);
 		Go ();
+	}
+
+	/// <summary>Device A creates an easy match for 200 gold and races it in the given seconds.</summary>
+	int CreateAndRace (float seconds)
+	{
+		Create ();
 		Engine.Run (seconds);
 		CrossFinishLine ();
 		Engine.Run (3.6f);
@@ -58,6 +64,31 @@ public class OnlineTests : World
 		Assert.True (MultiPlayersGame.HasRegisted ());
 		Assert.Equal (1, MissionController.MissionFinishTimes [(int)DailyMissionID.CreateMultiGame]);
 		AssertNoErrors ();
+	}
+
+	[Fact]
+	public void J22_ARetriedMatchUploadsTheRunThatGotFurthest ()
+	{
+		Create ();
+		GUIController.retryCount = 2;
+		GameObject bike = null;
+		foreach (float z in new[] { 180f, 50f, 32f }) {
+			if (z != 180) {
+				// The game reloaded the level for a retry, with a new bike made from the prefab.
+				Assert.True (bike == null && SceneManager.moto != null);
+				Go ();
+			}
+			bike = SceneManager.moto;
+			bike.GetComponent<Motorcycle_Controller> ().body.transform.localPosition = new Vector3 (0, 0, z);
+			Frames (5);
+			Crash ();
+		}
+		Assert.True (gui.savemeInterface.activeSelf);
+		gui.NotSaveMe ();
+		MultiPlayerModel model = MultiPlayersGame.MultiPlayerModels [GameConfig.currMultiGameId.ToString ()];
+		string path = MultiPlayersGame.GetFilePath (model.creater_file);
+		Assert.Equal (180, new PlayRecDataModel.PlayRecData (path).HeadInfo.FinishPosition, 1);
+		Assert.Equal (File.ReadAllBytes (path), Server.GetFile (model.creater_file));
 	}
 
 	[Fact]

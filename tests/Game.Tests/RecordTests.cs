@@ -43,41 +43,6 @@ public class RecordTests : World
 		AssertNoErrors ();
 	}
 
-	static TransformRec RecordedBike ()
-	{
-		var go = new GameObject ("Moto");
-		go.SetActive (false);
-		var mc = go.AddComponent<Motorcycle_Controller> ();
-		mc.body = Child<Rigidbody> (go, "MotoBody");
-		mc.frontWheel = Child (go, "FrontWheel").transform;
-		mc.rearWheel = Child (go, "RearWheel").transform;
-		var rec = go.AddComponent<TransformRec> ();
-		go.SetActive (true);
-		return rec;
-	}
-
-	static void Ride (TransformRec rec, float step, int score)
-	{
-		rec.StartRecord (1, 1, 0, 0, 9);
-		for (int i = 0; i < 10; i++) {
-			rec.transform.FindChild ("MotoBody").localPosition += Vector3.forward * step;
-			PlayTime.ts += System.TimeSpan.FromSeconds (0.1);
-			Frames ();
-		}
-		rec.StopRecord (score);
-	}
-
-	[Fact]
-	public void J22_ForAMatchTheRunThatGotFurtherIsKept ()
-	{
-		Engine.Run (2.1f);
-		Ride (RecordedBike (), 1, 5000);
-		TransformRec retry = RecordedBike ();
-		Ride (retry, 0.2f, 9000);
-		retry.SaveToFile ("j9");
-		Assert.Equal (5000, new PlayRecData (Application.persistentDataPath + "/GameRec/j9").HeadInfo.score);
-	}
-
 	[Fact]
 	public void J22_AFileThatIsNotARecordingReadsAsAnEmptyRun ()
 	{
