@@ -48,8 +48,8 @@ public class GameResultUI : MonoBehaviour
         tp.to = coinsRoot.transform.InverseTransformPoint(coinsRoot.parent.parent.FindChild("Coins/CoinIcon").transform.position);
         tp.SetOnFinished(delegate {
             Destroy(newCoin);
-            // A tie queues one flight and a challenger win queues two, and each flight adds the
-            // bet, so a tie returns one bet and a loss for the creator pays out two.
+            // A tie queues one flight and a creator win queues two, and each flight adds the
+            // bet, so a tie returns one bet and a win for the creator pays out two.
             if (multiPlayerModel.isCreater)
             {
                 if (multiPlayerModel.creater_score <= multiPlayerModel.challenger_score)
@@ -59,6 +59,7 @@ public class GameResultUI : MonoBehaviour
                 // Setting finishStatus to 2 marks the reward as paid so a later InitData does not
                 // queue more flights.
                 multiPlayerModel.finishStatus = 2;
+                MultiPlayersGame.SaveChange();
             }
         });
     }
@@ -111,9 +112,10 @@ public class GameResultUI : MonoBehaviour
                     result = multiplayerResult[1];
                     if (mpm.finishStatus == 1)
                     {
-                        // A creator win gives no coin flight, so the reward state is closed here
-                        // straight away.
+                        // A creator loss gives no coin flight, so the reward state is closed and
+                        // saved here straight away.
                         mpm.finishStatus = 2;
+                        MultiPlayersGame.SaveChange();
                     }
                 }
                 delete.isEnabled = true;

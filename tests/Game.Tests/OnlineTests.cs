@@ -157,32 +157,87 @@ public class OnlineTests : World
 		return room;
 	}
 
-	/// <summary>A creates and races in 15 s, B joins and races in 20 s, then A is back at home.</summary>
-	int PlayMatch ()
+	/// <summary>A creates and races in 15 s, B joins and races in the given seconds.</summary>
+	int Match (float seconds)
 	{
 		int game = CreateAndRace (15);
 		JoinAsB (500);
 		Frames (3);
 		Go ();
-		Engine.Run (20);
+		Engine.Run (seconds);
 		CrossFinishLine ();
 		Engine.Run (3.6f);
+		return game;
+	}
+
+	/// <summary>A game started again on device A, at the home page.</summary>
+	void RestartA ()
+	{
+		UseDevice ("A");
+		Scenes ();
+		LoadHomePage ();
+	}
+
+	/// <summary>A creates and races in 15 s, B joins and races in 20 s, then A is back at home.</summary>
+	int PlayMatch ()
+	{
+		int game = Match (20);
 		MultipleResultUI result = gui.multipleResultInterface.GetComponent<MultipleResultUI> ();
 		Assert.True (result.BGLOSE.activeSelf);
 		Assert.Equal ("-200", result.gold.text);
 		Assert.Equal (300, GameDataManger.CurrentPlayerInfo.gold);
-
-		UseDevice ("A");
-		Scenes ();
-		LoadHomePage ();
+		RestartA ();
 		return game;
+	}
+
+	/// <summary>A opens the Played list (the hub opens the messages by itself while a finished
+	/// match is unseen), and the rows' coin flights end.</summary>
+	void OpenPlayed ()
+	{
+		home.ButtonClick ("MultiPlayers");
+		Engine.Run (0.6f);
+		if (!MessagePanel.gameObject.activeSelf) home.multiPlayerPlane.GetComponent<MultiPlayersUI> ().ButtonClick (Button ("Message"));
+		Frames ();
+		MessagePanel.played.value = true;
+		MessagePanel.BtnClick (Button ("Played"));
+		Engine.Run (2.5f);
+	}
+
+	GameObject Badge { get { return home.multiplayers.transform.FindChild ("MsgCount").gameObject; } }
+
+	[Fact]
+	public void J26_ADrawPaysTheBetBackOnceAcrossARestart ()
+	{
+		int game = Match (15);
+		RestartA ();
+		MultiPlayerModel model = MultiPlayersGame.MultiPlayerModels [game.ToString ()];
+		Assert.Equal (model.creater_score, model.challenger_score);
+		Assert.True (Badge.activeSelf);
+		OpenPlayed ();
+		Assert.Equal (1000, GameDataManger.CurrentPlayerInfo.gold);
+		RestartA ();
+		Assert.False (Badge.activeSelf);
+		OpenPlayed ();
+		Assert.Equal (1000, GameDataManger.CurrentPlayerInfo.gold);
+	}
+
+	[Fact]
+	public void J26_ALostMatchClearsTheBadgeAcrossARestart ()
+	{
+		Match (10);
+		RestartA ();
+		Assert.True (Badge.activeSelf);
+		OpenPlayed ();
+		Assert.Equal (800, GameDataManger.CurrentPlayerInfo.gold);
+		RestartA ();
+		Assert.False (Badge.activeSelf);
 	}
 
 	[Fact]
 	public void J26_TheCreatorSeesTheResultIsPaidOnceReplaysBothRunsAndDeletesTheMatch ()
 	{
 		int game = PlayMatch ();
-		Assert.Equal ("1", home.multiplayers.transform.FindChild ("MsgCount/Label").GetComponent<UILabel> ().text);
+		Assert.Equal ("1", Badge.transform.FindChild ("Label").GetComponent<UILabel> ().text);
 		Assert.Equal (MultiGameStatus.CHALLENGER_FINISHED, MultiPlayersGame.MultiPlayerModels [game.ToString ()].status);
 
 		home.ButtonClick ("MultiPlayers");
@@ -231,11 +286,11 @@ public class OnlineTests : World
 	[Fact]
 	public void J26_AFailedQueryLeavesTheBadgeAndTheModels ()
 	{
-		int game = CreateAndRace (15);
+		int game = Match (20);
 		Server.Dispose ();
-		LoadHomePage ();
+		RestartA ();
 		Assert.Equal (MultiGameStatus.CREATER_FINISHED, MultiPlayersGame.MultiPlayerModels [game.ToString ()].status);
-		Assert.False (home.multiplayers.transform.FindChild ("MsgCount").gameObject.activeSelf);
+		Assert.False (Badge.activeSelf);
 	}
 
 	[Fact]
