@@ -19,7 +19,7 @@ public class ADCAdManager
 {
 	public const string HomePageAdZone = "HomePageAdZone";
 	public const string PlaySceneAdZone = "PlaySceneAdZone";
-	private const string appId = "app-mastermoto2";
+	private const string appId = "app-game";
 
 	private static ADCAdManager instance;
 

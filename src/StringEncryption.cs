@@ -8,7 +8,7 @@ using System.Text;
 /// </summary>
 public static class StringEncryption
 {
-	private static readonly byte[] key = SHA256.HashData(Encoding.UTF8.GetBytes("MasterMoto2.GameData"));
+	private static readonly byte[] key = SHA256.HashData(Encoding.UTF8.GetBytes("GameData.txt save key"));
 
 	public static string Encrypt(string plainText)
 	{

@@ -58,7 +58,7 @@ namespace ServerStandIn
 		public Func<DateTime> Clock = () => DateTime.UtcNow;
 		/// <summary>The version and link of the update file; null serves no update entry.</summary>
 		public string UpdateVersion = "1.0.0";
-		public string UpdateLink = "market://details?id=com.melrarel.games.mastermoto2";
+		public string UpdateLink = "market://details?id=update.example";
 		/// <summary>The promo list served as JSON (name, id, url, icon, icon2).</summary>
 		public List<Dictionary<string, string>> Promos = new List<Dictionary<string, string>> ();
 		/// <summary>Every request, as "HOST/path".</summary>
@@ -120,7 +120,7 @@ namespace ServerStandIn
 					text = null;
 				else if (host == "giftcode.example" && path == "/exchange")
 					text = GiftCode (Form (body));
-				else if (host == "updates.example" && path == "/update/mastermoto2_update.xml")
+				else if (host == "updates.example" && path.StartsWith ("/update/"))
 					text = UpdateFile ();
 				else if (host == "www.publisher.example" && path == "/recommend/more_android.json")
 					text = JsonSerializer.Serialize (Promos);

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -142,7 +143,7 @@ public class ServiceTests : World
 		Frames ();
 		Assert.Single (Server.Requests.Where (r => r.StartsWith ("updates.example")));
 		UpdateUI.GotoMarket ();
-		Assert.Equal ("market://details?id=com.melrarel.games.mastermoto2", Application.OpenedUrls.Last ());
+		Assert.Equal (GameConfig.rateURL, Application.OpenedUrls.Last ());
 	}
 
 	[Fact]
@@ -183,7 +184,9 @@ public class ServiceTests : World
 	public void J44_ThePromoListIsDownloadedCachedAndShownWithoutThisGame ()
 	{
 		Assert.NotNull (Server);
-		Server.AddPromo ("Master Moto 2", "com.melrarel.games.mastermoto2", "market://self", Png (1, 1), Png (1, 1));
+		// This game itself, by the name and the store id that the code holds.
+		string selfName = (string)typeof(RecommendModel).GetField ("selfName", BindingFlags.NonPublic | BindingFlags.Static).GetValue (null);
+		Server.AddPromo (selfName, GameConfig.rateURL.Substring (GameConfig.rateURL.IndexOf ("id=") + 3), "market://self", Png (1, 1), Png (1, 1));
 		Server.AddPromo ("../escape", "com.other.escape", "market://escape", Png (1, 1), Png (1, 1));
 		Server.AddPromo ("Racing Car", "com.other.racing", "market://racing", Png (165, 225), Png (346, 200));
 		Promo ();
