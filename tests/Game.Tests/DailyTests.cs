@@ -5,14 +5,24 @@ using Xunit;
 
 public class DailyTests : World
 {
+	int days;
+
 	void Home ()
 	{
-		Server.Clock = () => DateTime.Now.ToUniversalTime ();
+		Server.Clock = () => DateTime.Now.ToUniversalTime ().AddDays (days);
 		GameData.SetBool (GameKey.NewbieStatus.ToString (), false);
 		RegisterHomePage ();
 		RegisterGamePlay ();
 		RacePrefabs (3, new LevelConfig { ConditionIndex = 5, TypicalTime = 60 });
 		LoadHomePage ();
+	}
+
+	/// <summary>The server's clock moves a day on, and the game is started again: the title asks
+	/// the server its time.</summary>
+	void NextDay ()
+	{
+		days++;
+		UseDevice ("A");
 	}
 
 	[Fact]
@@ -33,9 +43,9 @@ public class DailyTests : World
 		Engine.Run (0.3f);
 		Assert.False (bonus.gameObject.activeSelf);
 
-		GameData.SetInt (GameKey.BounsDate.ToString (), DateTime.Now.DayOfYear - 1);
+		NextDay ();
 		GameData.SetInt (GameKey.BounsTimes.ToString (), 3);
-		LoadHomePage ();
+		Home ();
 		Engine.Run (0.3f);
 		bonus.GetBouns ();
 		Assert.Equal (1, GameDataManger.GetPetStatus (7).status);
@@ -43,16 +53,16 @@ public class DailyTests : World
 		Assert.Equal (400, GameDataManger.CurrentPlayerInfo.gold);
 		Assert.True (bonus.unlockPage.activeSelf);
 
-		GameData.SetInt (GameKey.BounsDate.ToString (), DateTime.Now.DayOfYear - 1);
+		NextDay ();
 		GameData.SetInt (GameKey.BounsTimes.ToString (), 7);
-		LoadHomePage ();
+		Home ();
 		Engine.Run (0.3f);
 		bonus.GetBouns ();
 		Assert.Equal (1, GameDataManger.GetMotoStatus (2).motoStatus);
 		Assert.Equal (400, GameDataManger.CurrentPlayerInfo.gold);
 		Assert.Equal (99, GameData.GetInt (GameKey.BounsTimes.ToString ()));
-		GameData.SetInt (GameKey.BounsDate.ToString (), DateTime.Now.DayOfYear - 1);
-		LoadHomePage ();
+		NextDay ();
+		Home ();
 		Engine.Run (0.3f);
 		Assert.False (bonus.gameObject.activeSelf);
 		AssertNoErrors ();

@@ -202,7 +202,6 @@ public class PropTests : World
 		bomb.gameObject.SetActive (true);
 		Enter (bomb, PlayerCollider);
 		Assert.Equal (new Vector3 (3, 3, 3), bomb.bombObject.localScale);
-		Engine.Errors.Clear ();
 		Enter (bomb, PlayerCollider);
 		Frames ();
 		Assert.True (bomb.bombObject == null);
@@ -223,7 +222,8 @@ public class PropTests : World
 		Enter (tip, PlayerCollider);
 		Assert.Equal (1, anchor.transform.childCount);
 		Assert.False (tip.collider.enabled);
-		AssertNoErrors ();
+		// The one error: Explode's SpawnRing message, which no script receives (Unity logs it too).
+		Assert.StartsWith ("SendMessage SpawnRing has no receiver!", Assert.Single (Engine.Errors));
 	}
 
 	[Fact]

@@ -56,21 +56,13 @@ public class ServiceTests : World
 	}
 
 	[Fact]
-	public void J40_InARaceTheReviveVideoFollowsThePlaySceneZone ()
+	public void J40_InARaceTheReviveVideoFollowsThePlaySceneZonePaysAndOffersTheSaveMeAgain ()
 	{
 		Configs ();
 		RacePrefabs (3);
-		RegisterGamePlay ();
-		GameConfig.currentLevel = 3;
-		LoadingSceneManager.LoadGamePlay (0);
-		Frames ();
-		Frames ();
-		SaveMeUI saveMe = gui.savemeInterface.AddComponent<SaveMeUI> ();
-		Fill (saveMe);
-		AskPlayAdsUI ask = gui.askPlayAdsInterface.AddComponent<AskPlayAdsUI> ();
-		ask.guiController = gui;
-		ask.zoneIdKey = ADCAdManager.PlaySceneAdZone;
+		StartRace (3);
 		Go ();
+		SaveMeUI saveMe = gui.savemeInterface.GetComponent<SaveMeUI> ();
 		GUIController.retryCount = 0;
 		Crash ();
 		Frames ();
@@ -82,9 +74,13 @@ public class ServiceTests : World
 
 		gui.AskIfPlayAds (Button ("btnRevive"));
 		Engine.Run (0.3f);
-		ask.BtnClick (Button ("btnYes"));
+		int wealth = GameDataManger.CurrentPlayerInfo.gold + GameDataManger.CurrentPlayerInfo.jewels;
+		gui.askPlayAdsInterface.GetComponent<AskPlayAdsUI> ().BtnClick (Button ("btnYes"));
 		Assert.Equal (new[] { "vz-playscene" }, AdColony.Ads.Shown);
-		Engine.Run (0.3f);
+		Engine.Run (0.6f);
+		Assert.Equal (1, GameData.GetInt (ADCAdManager.PlaySceneAdZone));
+		Assert.True (GameDataManger.CurrentPlayerInfo.gold + GameDataManger.CurrentPlayerInfo.jewels > wealth);
+		Assert.Contains (gui.storeUI.GetComponent<StoreUI> ().tips.transform.Cast<Transform> (), t => t.name == "tips(Clone)");
 		Assert.True (gui.savemeInterface.activeSelf);
 		Assert.False (gui.askPlayAdsInterface.activeSelf);
 
@@ -92,6 +88,7 @@ public class ServiceTests : World
 		gui.savemeInterface.SetActive (false);
 		gui.savemeInterface.SetActive (true);
 		Assert.False (saveMe.btnPlayAds.isEnabled);
+		AssertNoErrors ();
 	}
 
 	[Fact]

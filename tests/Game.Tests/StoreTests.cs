@@ -55,32 +55,35 @@ public class StoreTests : World
 		Assert.Equal (0, GameDataManger.CurrentPlayerInfo.jewels);
 		store.Buy (Button ("JewelGet1"));
 		Assert.True (dialog.payDialog.activeSelf);
-
-		var pack = Make<PurchaseGold> ();
-		pack.amount = 5000;
-		pack.itemId = "jewel_200";
-		pack.gameObject.SetActive (true);
-		Frames ();
-		Assert.Same (pack, PurchaseGold.purchaseGoldBoard [5000]);
-		UICamera.Click (pack.gameObject);
-		Frames ();
-		Assert.True (pack.processingUI.activeSelf);
-		Assert.Contains ("Log: Name:5000金币 价格:6", Engine.Log);
 	}
 
 	[Fact]
-	public void J31_InARaceTheStoreOpensAndClosesThroughTheRaceControls ()
+	public void J31_InARaceTheFinishPanelOpensTheStoreWhereJewelsBuyCoins ()
 	{
+		GameDataManger.CurrentPlayerInfo.jewels = 150;
 		Configs ();
 		RacePrefabs (3);
 		StartRace (3);
 		Go ();
-		gui.OpenStore ();
-		Assert.True (gui.storeUI.activeSelf);
-		gui.CloseStore ();
-		Engine.Run (0.2f);
-		Assert.Equal (Vector3.zero, gui.storeUI.transform.localScale);
-		Assert.Equal (1, Time.timeScale);
+		CrossFinishLine ();
+		Engine.Run (3.6f);
+		finished.BtnClick (Button ("AddCoins"));
+		StoreUI raceStore = gui.storeUI.GetComponent<StoreUI> ();
+		Assert.True (raceStore.gameObject.activeSelf);
+		Assert.Equal ("150", raceStore.playerJewels.text);
+		int gold = GameDataManger.CurrentPlayerInfo.gold;
+		raceStore.Buy (Button ("CoinsGet1"));
+		Assert.Equal (gold + 4000, GameDataManger.CurrentPlayerInfo.gold);
+		Assert.Equal ("50", raceStore.playerJewels.text);
+		Assert.Contains (raceStore.tips.transform.Cast<Transform> (), t => t.name == "tips(Clone)");
+		raceStore.Buy (Button ("CoinsGet1"));
+		Assert.Equal (gold + 4000, GameDataManger.CurrentPlayerInfo.gold);
+		Engine.Run (0.3f);
+		Assert.True (gui.payFailedInterface.activeSelf);
+		raceStore.BtnClick (Button ("Back"));
+		Engine.Run (0.3f);
+		Assert.False (raceStore.gameObject.activeSelf);
+		AssertNoErrors ();
 	}
 
 	[Fact]

@@ -97,12 +97,15 @@ public class TrackTests : World
 		Assert.Equal (0.25f * 400 + 22.5f, playUI.ProgressSlider.transform.GetChild (0).localPosition.x, 3);
 		Go ();
 		RecordPoint first = sceneManager.scene.GetComponentsInChildren<RecordPoint> () [0];
+		AudioSource sound = Camera.main.transform.FindChild ("Sound Manager").GetComponent<MotoSoundManager> ().RecordPoint;
 		Enter (first, MotoBody);
 		Assert.True (first.GreenFlame.activeSelf);
 		Assert.False (first.RedFlame.activeSelf);
 		Assert.Same (first.green, first.light.renderer.material.mainTexture);
+		Assert.True (sound.isPlaying);
+		sound.Stop ();
 		Enter (first, MotoBody);
-		Assert.Single (Camera.main.transform.FindChild ("Sound Manager").GetComponent<MotoSoundManager> ().RecordPoint.GetComponents<AudioSource> ());
+		Assert.False (sound.isPlaying);
 
 		Engine.Run (5);
 		MotoBody.transform.position = new Vector3 (0, 3, 150);
