@@ -47,8 +47,8 @@ public class Scenes
 	{
 		RegisterHomePage ();
 		RegisterGamePlay ();
-		for (int level = 1; level < 80; level++) Level (level);
-		RacePrefabs (80);
+		for (int level = 1; level <= 80; level++) Level (level);
+		RidePrefabs ();
 	}
 
 	/// <summary>Config objects with 10 bikes, 9 riders, 7 pets of 5 levels, 80 levels and two jewel packs.</summary>
@@ -129,6 +129,12 @@ public class Scenes
 	public static void RacePrefabs (int level, LevelConfig config = null, Action<GameObject> track = null)
 	{
 		Level (level, config, track);
+		RidePrefabs ();
+	}
+
+	/// <summary>The backdrop, bike, rider, pet and checkpoint-icon prefabs that every level uses.</summary>
+	static void RidePrefabs ()
+	{
 		Resources.Register ("Scenes/Scene1", new GameObject ("Scene1"));
 		for (int i = 1; i <= 9; i++) {
 			var rider = new GameObject ("Player" + i, typeof(Animator));
