@@ -296,7 +296,6 @@ public class Scenes
 		playUI.TaskStatusEnd.gameObject.AddComponent<TweenScale> ().enabled = false;
 		Child<UISprite> (playUI.btnJump, "jump");
 		Child (playUI.btnJump, "BG");
-		Child<UISprite> (gui.playInterface, "Gas Button/BackgroundImg");
 		gui.playInterface.SetActive (true);
 		suggest = Make<SuggestUI> ("Suggest", sceneManagerObject);
 		suggest.sceneManager = sceneManagerObject;
