@@ -18,6 +18,9 @@ public class Scenes
 	public static DialogUI dialog;
 	public static TipsUI tipsUI;
 	public static RankingLabelUI rank;
+	public static PlayerInfoUI header;
+	public static TimerTask timer;
+	public static HeartTimer heartTimer;
 	public static SceneSelectUI worlds;
 	public static SinglePlayerUI map;
 	public static SettingUI setting;
@@ -152,6 +155,11 @@ public class Scenes
 		for (int i = 1; i <= 7; i++)
 			for (int l = 1; l <= 3; l++)
 				Resources.Register ("Pets/pet" + i + "_" + l, new GameObject ("pet" + i + "_" + l, typeof(MeshRenderer)));
+		var coin = new GameObject ("CM_Goldcoin", typeof(GoldcoinObject));
+		coin.AddComponent<SphereCollider> ().isTrigger = true;
+		Child<MeshRenderer> (coin, "GameObject");
+		Child (coin, "Glow", false);
+		Resources.Register ("QuestItems/CM_Goldcoin", coin);
 		var icon = new GameObject ("RecordPointIcon", typeof(UISprite));
 		Resources.Register ("others/RecordPointIcon", icon);
 	}
@@ -233,9 +241,9 @@ public class Scenes
 		gui = sceneManagerObject.AddComponent<GUIController> ();
 		sceneManager = sceneManagerObject.AddComponent<SceneManager> ();
 		PlayTime time = sceneManagerObject.AddComponent<PlayTime> ();
+		sceneManager.soundManager = sound;
 		Fill (sceneManager);
 		sceneManager.skyboxes = new[] { new Material (Shader.Find ("Skybox")) };
-		sceneManager.soundManager = sound;
 		sceneManager.shadow.AddComponent<ChangeOrthographicSize> ();
 		sceneManager.shadow.AddComponent<Projector> ();
 		Fill (time);
@@ -266,6 +274,9 @@ public class Scenes
 		failed.TaskIcon = Child<UISprite> (gui.failedInterface, "Task/TaskIcon");
 		Fill (failed);
 		failed.zoneIdKey = ADCAdManager.PlaySceneAdZone;
+		var skip = failed.btnSkip.gameObject.AddComponent<SkipLevelBtn> ();
+		skip.priceLabel = Child<UILabel> (skip.gameObject, "Price");
+		skip.gameObject.SetActive (true);
 		Fill (gui.savemeInterface.AddComponent<SaveMeUI> ());
 		AskPlayAdsUI ask = gui.askPlayAdsInterface.AddComponent<AskPlayAdsUI> ();
 		ask.guiController = gui;
@@ -278,11 +289,16 @@ public class Scenes
 		StoreUI raceStore = gui.storeUI.AddComponent<StoreUI> ();
 		raceStore.guiControllerl = gui;
 		raceStore.tips = tips;
-		Fill (raceStore);
-		raceStore.playerInfo = null;
+		Fill (raceStore, "dialog", "playerInfo", "homepagePlane");
 		Fill (gui.buyGasInterface.AddComponent<BuyGas> ());
 		Fill (gui.buyPowerInterface.AddComponent<BuyPower> ());
 		time.pauseInterface.AddComponent<PauseUI> ();
+		// The pause panel's settings, whose replay and level buttons follow the game mode.
+		Child<UISprite> (Child<UIButton> (time.pauseInterface, "btnReplay").gameObject, "Background");
+		Child<UIButton> (time.pauseInterface, "btnLevel");
+		Fill (time.pauseInterface.AddComponent<SettingUI> (), "homepagePlane");
+		// Where the track's skill tips appear (DisplaySkillTipTrigger).
+		Child (sceneManagerObject, "Anchor");
 		Fill (gui.replayFinishInterface.AddComponent<ReplayFinishUI> ());
 		Fill (gui.multipleResultInterface.AddComponent<MultipleResultUI> ());
 		gui.finishInterface.SetActive (true);
@@ -365,13 +381,15 @@ public class Scenes
 
 	/// <summary>Registers the HomePage scene: the title with its intro and Start button, the main
 	/// camera, the config objects and the home menu with every panel; a caller may add more objects
-	/// to the menu's root before the scene wakes.</summary>
-	public static void RegisterHomePage (Action<GameObject> panels = null)
+	/// to the menu's root before the scene wakes. With services, the page also holds the update check
+	/// and the promo (UpdateUI, RecommendModel, Recommendation), which start network work on every
+	/// load; the start's HomePage holds them.</summary>
+	public static void RegisterHomePage (Action<GameObject> panels = null, bool services = true)
 	{
-		Engine.RegisterScene ("HomePage", () => BuildHomePage (panels));
+		Engine.RegisterScene ("HomePage", () => BuildHomePage (panels, services));
 	}
 
-	static void BuildHomePage (Action<GameObject> panels)
+	static void BuildHomePage (Action<GameObject> panels, bool services)
 	{
 		Configs ();
 		var mainCamera = new GameObject ("Main Camera", typeof(Camera)) { tag = "MainCamera" };
@@ -395,17 +413,14 @@ public class Scenes
 		dialog = Make<DialogUI> ("Dialogs", Child (root, "Dialog Panel"));
 		foreach (GameObject d in new[] { dialog.waitDialog, dialog.failedDialog, dialog.confimDialog, dialog.noMoneyDialog })
 			Child<UILabel> (d, "Label");
+		foreach (GameObject d in new[] { dialog.failedDialog, dialog.confimDialog, dialog.noMoneyDialog, dialog.payDialog })
+			Button (d, "Yes", dialog.BtnClick);
 		dialog.gameObject.SetActive (true);
 		manager.dialog = dialog;
 		home.singlePlayerPlane.transform.SetAsLastSibling ();
-		PlayerInfoUI header = home.playerInfo.AddComponent<PlayerInfoUI> ();
-		Fill (header);
-		foreach (Component shown in new Component[] { header.name, header.coins, header.jewel, header.heart, header.level, header.playerIcon, header.exp })
-			shown.gameObject.SetActive (true);
-		rank = Make<RankingLabelUI> ("Ranking", home.playerInfo);
-		rank.gameObject.SetActive (true);
-		root.AddComponent<Ranking> ();
-		TipsUI tips = tipsUI = Make<TipsUI> ("Tips", root);
+		Header (root);
+		TipsUI tips = tipsUI = Make<TipsUI> ("Tips", root, fill: false);
+		Fill (tips, "rewardUi");
 		Child<UISprite> (tips.tips, "Icon");
 		Child<UILabel> (tips.tips, "Value");
 		Resources.Register ("prefab/tip", tips.tips);
@@ -417,6 +432,8 @@ public class Scenes
 		HomePanels (root);
 		Garage (root);
 		DailyPanels (root);
+		HomeDialogs ();
+		if (services) Services (root);
 		if (panels != null) panels (root);
 
 		title = Make<TitleUI> (fill: false);
@@ -426,6 +443,101 @@ public class Scenes
 		startButton = Child (title.gameObject, "Start");
 		EventDelegate.Set (startButton.AddComponent<UIButton> ().onClick, title.StartGame);
 		title.gameObject.SetActive (true);
+	}
+
+	/// <summary>The header: the player's profile, the counters of play, the rank, the heart refill
+	/// timer (playerTimer) and the free-heart clock (rewardTime).</summary>
+	static void Header (GameObject root)
+	{
+		header = home.playerInfo.AddComponent<PlayerInfoUI> ();
+		Fill (header);
+		foreach (Component shown in new Component[] { header.name, header.coins, header.jewel, header.heart, header.level, header.playerIcon, header.exp })
+			shown.gameObject.SetActive (true);
+		Child<UILabel> (home.playerInfo, "DeadTimes").gameObject.AddComponent<DeadTimes> ();
+		Child<UILabel> (home.playerInfo, "GamePlayTime").gameObject.AddComponent<GamePlayTime> ();
+		Child<UILabel> (home.playerInfo, "GameSaveTimes").gameObject.AddComponent<GameSaveTimes> ();
+		Child<CurrencyLabelUI> (home.playerInfo, "Currency").currencyLabel = Child<UILabel> (home.playerInfo, "Currency");
+		rank = Make<RankingLabelUI> ("Ranking", home.playerInfo);
+		rank.gameObject.SetActive (true);
+		root.AddComponent<Ranking> ();
+		timer = home.playerTimer.AddComponent<TimerTask> ();
+		timer.infoUI = header;
+		Fill (timer);
+		heartTimer = home.rewardTime.AddComponent<HeartTimer> ();
+		Fill (heartTimer);
+	}
+
+	/// <summary>The classes of the dialogs that DialogUI opens, with their own buttons.</summary>
+	static void HomeDialogs ()
+	{
+		var add = dialog.addheartDialog.AddComponent<AddHeart> ();
+		add.playerInfo = header;
+		add.tt = timer;
+		Fill (add);
+		Button (add.gameObject, "RecoveryHeart", add.RecoveryHeart);
+
+		var empty = dialog.noHeartDialog.AddComponent<HeartEmpty> ();
+		empty.playerInfo = header;
+		empty.tt = timer;
+		Fill (empty);
+		foreach (string b in new[] { "Resume", "MultiPlayers", "AddHeartOK" }) Button (empty.gameObject, b, empty.BtnClick);
+
+		var free = dialog.rewardHeartDialog.AddComponent<RewardHeart> ();
+		free.player = header;
+		free.tips = tipsUI;
+		free.tt = timer;
+		free.time = heartTimer;
+		free.getReward = Button (free.gameObject, "GetReward", free.GetReward);
+
+		var rename = dialog.updateNameDialog.AddComponent<UpdateNameDialog> ();
+		rename.info = header;
+		rename.nameInput = Child<UIInput> (rename.gameObject, "nameInput");
+		EventDelegate.Set (rename.nameInput.onChange, rename.OnChange);
+		// The one button saves the name and, as the dialog's Yes, closes it.
+		rename.updateName = Button (rename.gameObject, "Yes", rename.UpdateName);
+		UIEventListener.Get (rename.updateName.gameObject).onClick = dialog.BtnClick;
+
+		var gift = dialog.giftCodeDialog.AddComponent<GiftCodeUI> ();
+		gift.storeUI = store;
+		Fill (gift);
+		gift.uiInput.gameObject.AddComponent<BoxCollider> ();
+		gift.uiInput.gameObject.SetActive (true);
+		gift.btOK.gameObject.SetActive (true);
+		gift.btClose.gameObject.SetActive (true);
+		EventDelegate.Set (gift.btClose.onClick, () => dialog.Close (gift.gameObject));
+
+		var rate = dialog.rateUsDialog.AddComponent<RateUS> ();
+		rate.tips = tipsUI;
+		rate.player = header;
+		Button (rate.gameObject, "RateUs", rate.RateUs);
+
+		Button (dialog.videoDialog, "GetReward", reward.GetReward);
+	}
+
+	/// <summary>The update check, and the promo model with its banner and its two quit panels.</summary>
+	static void Services (GameObject root)
+	{
+		root.AddComponent<UpdateUI> ().dialog = dialog;
+		root.AddComponent<RecommendModel> ();
+		var promo = Make<Recommendation> ("Recommendation", root, fill: false);
+		promo.buttonObj = Child (promo.gameObject, "Banner");
+		promo.button = promo.buttonObj.AddComponent<UITexture> ();
+		promo.quitUI = QuitPanel (promo.gameObject, "QuitUI");
+		promo.OnQuitIcon = Child<UITexture> (promo.quitUI, "Icon");
+		UIEventListener.Get (promo.OnQuitIcon.gameObject).onClick = icon => promo.SendMessage ("OpenRecommendation");
+		promo.quitUINoNetWork = QuitPanel (promo.gameObject, "QuitUINoNetWork");
+		promo.gameObject.SetActive (true);
+	}
+
+	/// <summary>A quit panel (GameQuit with its two buttons), waiting below the screen.</summary>
+	static GameObject QuitPanel (GameObject parent, string name)
+	{
+		GameObject panel = Child (parent, name);
+		Child<UIButton> (panel, "ButtonYes");
+		Child<UIButton> (panel, "ButtonNo");
+		panel.AddComponent<GameQuit> ();
+		panel.transform.localPosition = new Vector3 (0, -800, 0);
+		return panel;
 	}
 
 	/// <summary>The multiplayer hub with its create, join and message panels.</summary>
@@ -491,7 +603,7 @@ public class Scenes
 		Child (worlds.scene2.gameObject, "Lock");
 		map = home.singlePlayerPlane.AddComponent<SinglePlayerUI> ();
 		map.homepagePlane = root;
-		newbie = Make<NewbieUI> ("Newbie", root);
+		newbie = Make<NewbieUI> ("Newbie", root, fill: false);
 		map.newbie = newbie;
 		Fill (map);
 		map.ufo.SetActive (true);
@@ -533,7 +645,7 @@ public class Scenes
 		var unlock = map.unlock.AddComponent<LevelUnlockUI> ();
 		unlock.levelDetail = map.detail;
 		unlock.dialog = dialog;
-		Fill (unlock);
+		Fill (unlock, "levelUi");
 		Fill (unlock.playerInfo);
 	}
 
@@ -543,16 +655,22 @@ public class Scenes
 		setting = home.settingPlane.AddComponent<SettingUI> ();
 		setting.homepagePlane = root;
 		Fill (setting);
+		var rating = Make<RateGame> ("RateGame", root);
+		rating.transform.localScale = Vector3.zero;
+		Button (rating.gameObject, "Rate", rating.OpenRateURL);
+		rating.gameObject.SetActive (true);
+		Child<RateGameBtn> (setting.gameObject, "RateGame").rateGameUI = rating.gameObject;
 
 		store = home.storePlane.AddComponent<StoreUI> ();
 		store.homepagePlane = root;
 		store.dialog = dialog;
 		store.playerInfo = home.playerInfo.GetComponent<PlayerInfoUI> ();
 		store.tips = tipsUI;
-		Fill (store);
+		Fill (store, "guiControllerl");
 
-		reward = Make<RewardUI> ("Reward", root);
+		reward = Make<RewardUI> ("Reward", root, fill: false);
 		reward.dialog = dialog;
+		Fill (reward);
 		reward.btnBg.transform.parent = Child<UIButton> (reward.gameObject, "Bonus").transform;
 		reward.gameObject.SetActive (true);
 		tipsUI.rewardUi = reward;
@@ -653,10 +771,9 @@ public class Scenes
 		missions = home.missionPlane.AddComponent<MissionUI> ();
 		missions.homepagePlane = root;
 		missions.tips = tipsUI;
+		missions.tt = timer;
 		Fill (missions);
 		Fill (missions.playerInfo);
-		Fill (missions.tt);
-		Fill (missions.tt.infoUI);
 		foreach (var id in Enum.GetValues (typeof(DailyMissionID)).Cast<DailyMissionID> ()) {
 			var row = Make<MissionChildUI> (id.ToString (), Child (missions.list, "Grid"));
 			row.missionId = id;
@@ -689,6 +806,24 @@ public class Scenes
 		Child<UIButton> (challenges.gameObject, "GiveUp");
 	}
 
+	/// <summary>A button under the parent, named as its handler's switch expects, whose click calls
+	/// the handler with it (the scene's UIEventListener).</summary>
+	public static GameObject Button (GameObject parent, string name, UIEventListener.VoidDelegate handler, bool active = true)
+	{
+		GameObject button = Child (parent, name, active);
+		if (button.GetComponent<UIButton> () == null) button.AddComponent<UIButton> ();
+		UIEventListener.Get (button).onClick = handler;
+		return button;
+	}
+
+	/// <summary>A button under the parent whose click runs the handlers (the scene's UIButton.onClick).</summary>
+	public static UIButton Button (GameObject parent, string name, params EventDelegate.Callback[] handlers)
+	{
+		UIButton button = Child<UIButton> (parent, name);
+		foreach (EventDelegate.Callback handler in handlers) EventDelegate.Add (button.onClick, handler);
+		return button;
+	}
+
 	/// <summary>A behaviour on a new inactive object, its null public GameObject and Component
 	/// fields filled with blank inactive children as a scene would; SetActive(true) wakes it.</summary>
 	public static T Make<T> (string name = null, GameObject parent = null, bool fill = true) where T : Component
@@ -701,11 +836,12 @@ public class Scenes
 		return behaviour;
 	}
 
-	/// <summary>Fills the behaviour's null public GameObject and Component fields with blank children.</summary>
-	public static void Fill (Component behaviour)
+	/// <summary>Fills the behaviour's null public GameObject and Component fields, but those named
+	/// to skip, with blank children.</summary>
+	public static void Fill (Component behaviour, params string[] skip)
 	{
 		foreach (FieldInfo f in behaviour.GetType ().GetFields (BindingFlags.Instance | BindingFlags.Public)) {
-			if (f.GetValue (behaviour) is UnityEngine.Object o && o) continue;
+			if (f.GetValue (behaviour) is UnityEngine.Object o && o || skip.Contains (f.Name)) continue;
 			if (f.FieldType == typeof(GameObject)) {
 				f.SetValue (behaviour, Child (behaviour.gameObject, f.Name, false));
 			} else if (typeof(Component).IsAssignableFrom (f.FieldType) && !f.FieldType.IsAbstract) {

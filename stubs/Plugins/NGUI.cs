@@ -223,9 +223,12 @@ public class UICamera : MonoBehaviour
 	public static GameObject hoveredObject;
 	public static bool isOverUI { get { return hoveredObject != null; } }
 
-	/// <summary>A touch that presses and releases on the object, as NGUI's camera reports it.</summary>
+	/// <summary>A touch that presses and releases on the object, as NGUI's camera reports it. A
+	/// disabled button has its collider off, so the touch misses it.</summary>
 	public static void Click (GameObject go)
 	{
+		UIButton button = go.GetComponent<UIButton> ();
+		if (button != null && !button.isEnabled) return;
 		hoveredObject = go;
 		go.SendMessage ("OnPress", true, SendMessageOptions.DontRequireReceiver);
 		go.SendMessage ("OnPress", false, SendMessageOptions.DontRequireReceiver);

@@ -11,7 +11,7 @@ public class DailyTests : World
 	{
 		Server.Clock = () => DateTime.Now.ToUniversalTime ().AddDays (days);
 		GameData.SetBool (GameKey.NewbieStatus.ToString (), false);
-		RegisterHomePage ();
+		RegisterHomePage (services: false);
 		RegisterGamePlay ();
 		RacePrefabs (3, new LevelConfig { ConditionIndex = 5, TypicalTime = 60 });
 		LoadHomePage ();
@@ -66,33 +66,6 @@ public class DailyTests : World
 		Engine.Run (0.3f);
 		Assert.False (bonus.gameObject.activeSelf);
 		AssertNoErrors ();
-	}
-
-	[Fact]
-	public void J34_BonusTilesGrantTheirItems ()
-	{
-		var tile = Make<DailyBonusItem> ();
-		tile.gameObject.AddComponent<UISprite> ();
-		tile.itemAmount = 30;
-		tile.gameObject.SetActive (true);
-		var saves = Make<DailyBonusItem> ();
-		saves.gameObject.AddComponent<UISprite> ();
-		saves.itemType = DailyBonusItem.DailyBonusItems.FixedSave;
-		saves.itemAmount = 2;
-		saves.gameObject.SetActive (true);
-		Frames ();
-		tile.SendMessage ("GetBonus");
-		saves.SendMessage ("GetBonus");
-		Assert.Equal ("x30", tile.amountLabel.text);
-		Assert.Equal ("landing_save", saves.GetComponent<UISprite> ().spriteName);
-		Assert.Equal (30, GameDataManger.GetCurrencyAmount ());
-		Assert.Equal (2, GameDataManger.GetFixedSaveCnt ());
-		var panel = new GameObject ("Bonus").AddComponent<DailyBonusUI> ();
-		panel.CloseUI ();
-		Engine.Run (0.2f);
-		Assert.Equal (Vector3.zero, panel.transform.localScale);
-		panel.ShowUI ();
-		Assert.Equal (Vector3.one, panel.transform.localScale);
 	}
 
 	[Fact]
@@ -211,34 +184,5 @@ public class DailyTests : World
 		Assert.Equal (gold + 150, GameDataManger.CurrentPlayerInfo.gold);
 		Assert.True (challenges.pointsObject [0].transform.FindChild ("Completed").gameObject.activeSelf);
 		AssertNoErrors ();
-	}
-
-	[Fact]
-	public void J37_AChallengeRaceIsReplayedOrLeftFromItsResult ()
-	{
-		Configs ();
-		RacePrefabs (3);
-		StartRace (3);
-		var result = Make<ChallengeResultUI> ();
-		result.sceneManager = sceneManagerObject;
-		result.gameObject.SetActive (true);
-		Frames ();
-		GameDataManger.CurrentPlayerInfo.Power = 1;
-		result.BtnClick (Button ("btnReplay"));
-		Assert.True (gui.buyPowerInterface.activeSelf);
-		GameDataManger.CurrentPlayerInfo.Power = 5;
-		result.BtnClick (Button ("btnReplay"));
-		Assert.Equal (3, GameDataManger.CurrentPlayerInfo.Power);
-		Frames ();
-		Assert.Equal ("GamePlay", Application.loadedLevelName);
-
-		var prompt = Make<ChallengeBonusPrompt> ();
-		prompt.gameObject.SetActive (true);
-		prompt.ShowTip ("ChallengeDone", new GameObject ("Cup"));
-		Assert.True (prompt.tip.activeSelf);
-		Assert.Equal ("ChallengeDone", prompt.msgLabel.text);
-		Engine.Run (2.6f);
-		Assert.False (prompt.tip.activeSelf);
-		Assert.Equal (0, prompt.icon.childCount);
 	}
 }

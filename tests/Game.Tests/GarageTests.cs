@@ -129,7 +129,7 @@ public class GarageTests : World
 		GameDataManger.SetPetIndex (2);
 		GameConfig.petIndex = 2;
 		GameData.SetBool (GameKey.NewbieStatus.ToString (), false);
-		RegisterHomePage ();
+		RegisterHomePage (services: false);
 		LoadHomePage ();
 		home.ButtonClick ("Moto");
 		Engine.Run (0.6f);

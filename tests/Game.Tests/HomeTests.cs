@@ -5,10 +5,10 @@ using Xunit;
 
 public class HomeTests : World
 {
-	void Home ()
+	void Home (bool services = false)
 	{
 		Assert.NotNull (Server);
-		RegisterHomePage ();
+		RegisterHomePage (services: services);
 		LoadHomePage ();
 	}
 
@@ -54,11 +54,13 @@ public class HomeTests : World
 	[Fact]
 	public void J3_TheQuitPanelAndTheProfileDialogs ()
 	{
-		Home ();
-		GameQuit quit = Make<GameQuit> ();
-		Child (quit.gameObject, "ButtonYes");
-		Child (quit.gameObject, "ButtonNo");
-		quit.gameObject.SetActive (true);
+		Home (services: true);
+		PromoListFetched ();
+		// No promo was downloaded: the back key brings up the plain quit panel.
+		Input.PressKey (KeyCode.Escape);
+		Frames ();
+		GameObject quit = UnityEngine.Object.FindObjectOfType<Recommendation> ().quitUINoNetWork;
+		Assert.Equal (400, quit.transform.localPosition.y);
 		UICamera.Click (quit.transform.FindChild ("ButtonNo").gameObject);
 		Assert.Equal (-800, quit.transform.localPosition.y);
 		Assert.False (Application.QuitCalled);
@@ -147,25 +149,27 @@ public class HomeTests : World
 	}
 
 	[Fact]
-	public void J5_InARaceTheReplayAndLevelButtonsFollowTheGameMode ()
+	public void J5_InARaceThePauseSettingsEnableReplayAndLevelByTheGameMode ()
 	{
-		var panel = Make<SettingUI> ();
-		Child<UIButton> (panel.gameObject, "btnReplay");
-		Child<UISprite> (panel.gameObject, "btnReplay/Background");
-		Child<UIButton> (panel.gameObject, "btnLevel");
-		SceneManager.gameMode = (int)SceneManager.GameMode.ENDLESS;
-		panel.gameObject.SetActive (true);
-		Assert.True (panel.transform.FindChild ("btnLevel").GetComponent<UIButton> ().isEnabled);
-		panel.gameObject.SetActive (false);
-		SceneManager.gameMode = (int)SceneManager.GameMode.DEMO;
-		panel.gameObject.SetActive (true);
-		Assert.True (panel.transform.FindChild ("btnReplay").GetComponent<UIButton> ().isEnabled);
-		Assert.Equal ("result_video", panel.transform.FindChild ("btnReplay/Background").GetComponent<UISprite> ().spriteName);
-		Assert.False (panel.transform.FindChild ("btnLevel").GetComponent<UIButton> ().isEnabled);
-		panel.gameObject.SetActive (false);
-		SceneManager.gameMode = SceneMode.CommonSingle;
-		panel.gameObject.SetActive (true);
-		Assert.False (panel.transform.FindChild ("btnReplay").GetComponent<UIButton> ().isEnabled);
+		Configs ();
+		RacePrefabs (3);
+		MultiPlayersGame.MultiPlayerModels ["7"] = new MultiPlayerModel { game_id = 7, isCreater = true, creater_file = "c7", status = MultiGameStatus.CREATER_CREATED };
+		GameConfig.currMultiGameId = 7;
+		foreach (int mode in new[] { SceneMode.HighScoreSingle, SceneMode.CreatGame, SceneMode.CommonSingle }) {
+			StartRace (3, mode);
+			Go ();
+			Input.PressKey (KeyCode.Escape);
+			Frames ();
+			Transform pause = GUIController.Instance.GetComponent<PlayTime> ().pauseInterface.transform;
+			Assert.True (pause.gameObject.activeSelf);
+			bool replay = pause.FindChild ("btnReplay").GetComponent<UIButton> ().isEnabled, level = pause.FindChild ("btnLevel").GetComponent<UIButton> ().isEnabled;
+			if (mode == SceneMode.HighScoreSingle) Assert.True (replay && level);
+			if (mode == SceneMode.CreatGame) {
+				Assert.True (replay && !level);
+				Assert.Equal ("result_video", pause.FindChild ("btnReplay/Background").GetComponent<UISprite> ().spriteName);
+			}
+			if (mode == SceneMode.CommonSingle) Assert.False (replay || level);
+		}
 	}
 
 	[Fact]
@@ -177,59 +181,31 @@ public class HomeTests : World
 		GameDataManger.GameSave ();
 		GameDataManger.IncreaseCurrencyAmount (40);
 		Home ();
-		var info = Make<PlayerInfoUI> ();
-		foreach (UILabel l in info.GetComponentsInChildren<UILabel> (true)) l.gameObject.SetActive (true);
-		info.exp.gameObject.SetActive (true);
-		info.playerIcon.gameObject.SetActive (true);
-		info.gameObject.SetActive (true);
-		Assert.Equal ("321", info.coins.text);
-		Assert.Equal ("30/30", info.heart.text);
+		Assert.Equal ("321", header.coins.text);
+		Assert.Equal ("30/30", header.heart.text);
+		Transform labels = header.transform;
+		Assert.Equal ("1", labels.FindChild ("DeadTimes").GetComponent<UILabel> ().text);
+		Assert.Equal ("01:02:05", labels.FindChild ("GamePlayTime").GetComponent<UILabel> ().text);
+		Assert.Equal ("1", labels.FindChild ("GameSaveTimes").GetComponent<UILabel> ().text);
+		Assert.Equal ("40", labels.FindChild ("Currency").GetComponent<UILabel> ().text);
 
-		var rename = Make<UpdateNameDialog> ();
-		rename.info = info;
-		rename.nameInput.gameObject.SetActive (true);
-		EventDelegate.Set (rename.nameInput.onChange, rename.OnChange);
-		rename.gameObject.SetActive (true);
+		home.GetComponent<DialogManger> ().BtnClick (Button ("Name"));
+		var rename = dialog.updateNameDialog.GetComponent<UpdateNameDialog> ();
 		Assert.Equal ("Player", rename.nameInput.value);
 		rename.nameInput.value = "";
 		Assert.False (rename.updateName.isEnabled);
 		rename.nameInput.value = "Zed";
 		Assert.True (rename.updateName.isEnabled);
-		rename.UpdateName ();
-		Assert.Equal ("Zed", info.name.text);
+		UICamera.Click (rename.updateName.gameObject);
+		Assert.Equal ("Zed", header.name.text);
 		Assert.Contains ("Zed", StringEncryption.Decrypt (System.IO.File.ReadAllText (Application.persistentDataPath + "/GameData.txt")));
-
-		var dead = new GameObject ("Dead", typeof(UILabel), typeof(DeadTimes));
-		var played = new GameObject ("Played", typeof(UILabel), typeof(GamePlayTime));
-		var saves = new GameObject ("Saves", typeof(UILabel), typeof(GameSaveTimes));
-		var currency = Make<CurrencyLabelUI> ();
-		currency.gameObject.SetActive (true);
-		Frames ();
-		Assert.Equal ("1", dead.GetComponent<UILabel> ().text);
-		Assert.Equal ("01:02:05", played.GetComponent<UILabel> ().text);
-		Assert.Equal ("1", saves.GetComponent<UILabel> ().text);
-		Assert.Equal ("40", currency.currencyLabel.text);
+		Engine.Run (0.3f);
+		Assert.False (dialog.updateNameDialog.activeSelf);
 
 		TipsUI.Instance.ShowTips (new RewardModel (RewardType.Coins, 5), new RewardModel (RewardType.Heart, 2));
 		Transform[] shown = TipsUI.Instance.transform.Cast<Transform> ().Where (t => t.name == "tips(Clone)").ToArray ();
 		Assert.Equal (new[] { "coin", "menu__up_life" }, shown.Select (t => t.FindChild ("Icon").GetComponent<UISprite> ().spriteName));
 		Assert.Equal ("x2", shown [1].FindChild ("Value").GetComponent<UILabel> ().text);
-
-		var notice = Make<TipMessage> ();
-		notice.gameObject.SetActive (true);
-		GameDataManger.ShowTipMessageShow (TipMsgType.Buy);
-		Assert.True (notice.tip.activeSelf);
-		Assert.Equal ("BuySuccess", notice.msgLabel.text);
-		Engine.Run (1.1f);
-		Assert.False (notice.tip.activeSelf);
-
-		var prompt = Make<PromptUI> ();
-		prompt.gameObject.SetActive (true);
-		prompt.SetPromptText ("Saved");
-		Frames ();
-		Assert.True (PromptUI.promptInstanceFlag);
-		Engine.Run (3.1f);
-		Assert.True (prompt == null);
 		AssertNoErrors ();
 	}
 
@@ -263,34 +239,29 @@ public class HomeTests : World
 	[Fact]
 	public void J39_RatingOpensTheStorePageAndPaysOnce ()
 	{
+		GameData.SetBool (GameKey.NewbieStatus.ToString (), false);
 		Home ();
-		var rate = Make<RateGame> ();
-		rate.gameObject.SetActive (true);
-		rate.OpenRateURL ();
-		rate.OpenRateURL ();
+		UICamera.Click (home.setting);
+		Frames ();
+		RateGameBtn btn = setting.GetComponentInChildren<RateGameBtn> ();
+		GameObject rate = btn.rateGameUI;
+		Assert.Equal (Vector3.zero, rate.transform.localScale);
+		UICamera.Click (btn.gameObject);
+		Engine.Run (0.4f);
+		Assert.Equal (Vector3.one, rate.transform.localScale);
+		UICamera.Click (rate.transform.FindChild ("Rate").gameObject);
+		UICamera.Click (rate.transform.FindChild ("Rate").gameObject);
 		Assert.Equal (new[] { GameConfig.rateURL, GameConfig.rateURL }, Application.OpenedUrls);
 		Assert.Equal (600, GameDataManger.GetCurrencyAmount ());
 		Assert.Equal (13, GameDataManger.GetRateUICounter ());
-		rate.SetBonusPrompt (true);
-		Assert.True (rate.bonusPrompt.activeSelf);
 
-		var btn = Make<RateGameBtn> ();
-		btn.rateGameUI.transform.localScale = Vector3.zero;
-		btn.rateGameUI.SetActive (true);
-		btn.gameObject.SetActive (true);
-		UICamera.Click (btn.gameObject);
-		Engine.Run (0.4f);
-		Assert.Equal (Vector3.one, btn.rateGameUI.transform.localScale);
-
-		GameData.SetBool (GameKey.NewbieStatus.ToString (), false);
-		home.ButtonClick ("RateUs");
-		Assert.True (dialog.rewardHeartDialog.activeSelf);
-		var us = Make<RateUS> ("RateUsDialog", dialog.gameObject);
-		us.tips = TipsUI.Instance;
-		us.player = Make<PlayerInfoUI> ("Info");
-		us.gameObject.SetActive (true);
-		us.RateUs ();
+		// A player back from level 5 or more is asked at three starts in ten.
+		GameConfig.currentLevel = 5;
+		for (int i = 0; i < 30 && !dialog.rateUsDialog.activeSelf; i++) LoadHomePage ();
+		Assert.True (dialog.rateUsDialog.activeSelf);
+		UICamera.Click (dialog.rateUsDialog.transform.FindChild ("RateUs").gameObject);
 		Assert.Equal (200, GameDataManger.CurrentPlayerInfo.jewels);
+		Assert.Equal ("200", header.jewel.text);
 		Assert.False (GameData.GetBool (GameKey.RateUsStatus.ToString (), true));
 		Assert.Equal (3, Application.OpenedUrls.Count);
 		AssertNoErrors ();

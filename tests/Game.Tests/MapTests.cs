@@ -13,7 +13,7 @@ public class MapTests : World
 		GameDataManger.SaveLevel (3, new LevelModel (1, 62345));
 		GameDataManger.SaveLevel (11, new LevelModel (0, 0));
 		GameData.SetBool (GameKey.NewbieStatus.ToString (), false);
-		RegisterHomePage ();
+		RegisterHomePage (services: false);
 		RegisterGamePlay ();
 		LoadHomePage ();
 	}
@@ -151,12 +151,15 @@ public class MapTests : World
 	public void J9_ALevelIsSkippedForJewelsOrTheStoreOpens ()
 	{
 		Configs ();
-		RacePrefabs (3);
+		RacePrefabs (3, new LevelConfig { ConditionIndex = 0, TypicalTime = 60 });
 		RacePrefabs (4);
 		StartRace (3);
-		var skip = Make<SkipLevelBtn> ();
-		skip.gameObject.SetActive (true);
+		Go ();
+		// The level's task (three stars) is not met, so the finish fails the level.
+		CrossFinishLine ();
 		Frames ();
+		Assert.True (failed.gameObject.activeSelf);
+		SkipLevelBtn skip = failed.btnSkip.GetComponent<SkipLevelBtn> ();
 		Assert.Equal ("x100", skip.priceLabel.text);
 		UICamera.Click (skip.gameObject);
 		Assert.True (gui.storeUI.activeSelf);

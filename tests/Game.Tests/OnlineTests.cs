@@ -10,7 +10,7 @@ public class OnlineTests : World
 	{
 		Assert.NotNull (Server);
 		RacePrefabs (level, new LevelConfig { ConditionIndex = 5, TypicalTime = 60 });
-		RegisterHomePage ();
+		RegisterHomePage (services: false);
 		RegisterGamePlay ();
 	}
 

@@ -214,7 +214,7 @@ public class PropTests : World
 		Enter (hidden, PlayerCollider);
 		Assert.True (hidden.objects [0].activeSelf);
 
-		var anchor = new GameObject ("Anchor");
+		GameObject anchor = GameObject.Find ("Anchor");
 		var tip = Prop<DisplaySkillTipTrigger> ();
 		tip.gameObject.SetActive (true);
 		Frames ();

@@ -9,21 +9,14 @@ using Xunit;
 /// <summary>Rewarded videos, ads, analytics, the update check and cross-promotion.</summary>
 public class ServiceTests : World
 {
-	void Home (Action<GameObject> more = null)
+	/// <summary>The home page after the tutorial; with services, the page that the start loads,
+	/// with the update check and the promo.</summary>
+	void Home (bool services = false)
 	{
 		Assert.NotNull (Server);
 		GameData.SetBool (GameKey.NewbieStatus.ToString (), false);
-		RegisterHomePage (more);
+		RegisterHomePage (services: services);
 		LoadHomePage ();
-	}
-
-	static bool Wait (Func<bool> condition)
-	{
-		for (int i = 0; i < 500 && !condition (); i++) {
-			Thread.Sleep (10);
-			Engine.Step ();
-		}
-		return condition ();
 	}
 
 	[Fact]
@@ -124,11 +117,7 @@ public class ServiceTests : World
 	public void J43_TheUpdateFileIsCheckedOnceADayAndANewerVersionOffersTheLink ()
 	{
 		Server.UpdateVersion = "1.2.0";
-		UpdateUI update = null;
-		Home (root => {
-			update = root.AddComponent<UpdateUI> ();
-			update.dialog = dialog;
-		});
+		Home (services: true);
 		Assert.True (Wait (() => dialog.confimDialog.activeSelf));
 		Assert.Equal ("Version 1.2.0 is out.\nV1.2.0", dialog.confimDialog.transform.FindChild ("Label").GetComponent<UILabel> ().text);
 		Yes (dialog.confimDialog);
@@ -139,6 +128,7 @@ public class ServiceTests : World
 		Thread.Sleep (200);
 		Frames ();
 		Assert.Single (Server.Requests.Where (r => r.StartsWith ("updates.example")));
+		PromoListFetched (2);
 		UpdateUI.GotoMarket ();
 		Assert.Equal (GameConfig.rateURL, Application.OpenedUrls.Last ());
 	}
@@ -147,11 +137,12 @@ public class ServiceTests : World
 	public void J43_AnEqualVersionShowsNothing ()
 	{
 		Server.UpdateVersion = CurrentBundleVersion.version;
-		Home (root => root.AddComponent<UpdateUI> ().dialog = dialog);
+		Home (services: true);
 		Assert.True (Wait (() => Server.Requests.Any (r => r.StartsWith ("updates.example"))));
 		Thread.Sleep (200);
 		Frames (3);
 		Assert.False (dialog.confimDialog.activeSelf);
+		PromoListFetched ();
 	}
 
 	static byte[] Png (int width, int height)
@@ -165,16 +156,12 @@ public class ServiceTests : World
 
 	Recommendation shown;
 
-	/// <summary>The home page with the promo list model and the promo banner and quit dialog; each
-	/// load starts the model's download thread.</summary>
+	/// <summary>The start's home page, whose promo model starts its download thread on each load.</summary>
 	void Promo ()
 	{
-		RegisterHomePage (root => {
-			root.AddComponent<RecommendModel> ();
-			shown = Make<Recommendation> ("Recommendation", root);
-			shown.gameObject.SetActive (true);
-		});
+		RegisterHomePage ();
 		LoadHomePage ();
+		shown = UnityEngine.Object.FindObjectOfType<Recommendation> ();
 	}
 
 	[Fact]
@@ -196,7 +183,7 @@ public class ServiceTests : World
 		Input.PressKey (KeyCode.Escape);
 		Frames ();
 		Assert.Equal (400, shown.quitUI.transform.localPosition.y);
-		shown.SendMessage ("OpenRecommendation");
+		UICamera.Click (shown.OnQuitIcon.gameObject);
 		Assert.Equal ("market://racing", Application.OpenedUrls.Last ());
 
 		Server.Dispose ();

@@ -12,7 +12,7 @@ public class StartTests : GameTest
 	/// <summary>A launch: the scenes are registered and HomePage is loaded.</summary>
 	static void Launch ()
 	{
-		RegisterHomePage ();
+		RegisterHomePage (services: false);
 		Application.LoadLevel ("HomePage");
 		Frames ();
 	}

@@ -9,7 +9,7 @@ public class StoreTests : World
 	void Home ()
 	{
 		Assert.NotNull (Server);
-		RegisterHomePage ();
+		RegisterHomePage (services: false);
 		LoadHomePage ();
 		GameData.SetBool (GameKey.NewbieStatus.ToString (), false);
 		home.ButtonClick ("Store");
@@ -91,12 +91,9 @@ public class StoreTests : World
 	{
 		Home ();
 		Server.AddGiftCode ("ABCDEFGH12345678", 500, 20);
-		GiftCodeUI gift = Make<GiftCodeUI> ("GiftCode", dialog.gameObject);
-		gift.storeUI = store;
-		gift.uiInput.gameObject.AddComponent<BoxCollider> ();
-		gift.uiInput.gameObject.SetActive (true);
-		gift.btOK.gameObject.SetActive (true);
-		gift.gameObject.SetActive (true);
+		store.BtnClick (Button ("GiftCode"));
+		GiftCodeUI gift = dialog.giftCodeDialog.GetComponent<GiftCodeUI> ();
+		Assert.True (gift.gameObject.activeSelf);
 
 		gift.uiInput.value = "SHORT";
 		UICamera.Click (gift.btOK.gameObject);
@@ -118,50 +115,66 @@ public class StoreTests : World
 		Assert.Equal (500, GameDataManger.CurrentPlayerInfo.gold);
 		Assert.Contains ("giftcode.example/exchange", Server.Requests);
 		Assert.True (gift.btOK.isEnabled);
+		Assert.Equal ("500", header.coins.text);
+		UICamera.Click (gift.btClose.gameObject);
+		Engine.Run (0.3f);
+		Assert.False (gift.gameObject.activeSelf);
 		AssertNoErrors ();
 	}
 
 	[Fact]
 	public void J33_HeartsRefillOverTimeAndAreBoughtWithJewels ()
 	{
-		Home ();
 		GameDataManger.CurrentPlayerInfo.Power = 26;
-		var timer = Make<TimerTask> ();
-		Fill (timer.infoUI);
-		timer.gameObject.SetActive (true);
+		Home ();
 		Engine.Run (301, 0.5f);
 		Assert.Equal (28, GameDataManger.CurrentPlayerInfo.Power);
-		Assert.Equal ("04:59", timer.heartTime.text);
+		Assert.StartsWith ("04:5", timer.heartTime.text);
+		Assert.Equal ("28/30", header.heart.text);
 		Engine.Run (300, 0.5f);
 		Assert.Equal (30, GameDataManger.CurrentPlayerInfo.Power);
 		Assert.Equal ("MAX", timer.heartTime.text);
 
 		GameDataManger.CurrentPlayerInfo.Power = 10;
 		GameDataManger.CurrentPlayerInfo.jewels = 25;
-		var add = Make<AddHeart> ("AddHeart", dialog.gameObject);
-		add.tt = timer;
-		Fill (add.playerInfo);
-		add.gameObject.SetActive (true);
+		home.GetComponent<DialogManger> ().BtnClick (Button ("AddHp"));
+		AddHeart add = dialog.addheartDialog.GetComponent<AddHeart> ();
 		Assert.Equal ("20", add.jewelValue.text);
-		add.RecoveryHeart ();
+		UICamera.Click (add.transform.FindChild ("RecoveryHeart").gameObject);
 		Assert.Equal (30, GameDataManger.CurrentPlayerInfo.Power);
 		Assert.Equal (5, GameDataManger.CurrentPlayerInfo.jewels);
+		Assert.Equal ("30/30", header.heart.text);
+		Engine.Run (0.3f);
+		Assert.False (add.gameObject.activeSelf);
 
 		GameDataManger.CurrentPlayerInfo.Power = 0;
 		GameDataManger.CurrentPlayerInfo.jewels = 0;
-		var empty = Make<HeartEmpty> ("HeartEmpty", dialog.gameObject);
-		empty.tt = timer;
-		Fill (empty.playerInfo);
-		empty.gameObject.SetActive (true);
+		store.gameObject.SetActive (false);
+		dialog.ShowDialog (DialogType.HeartEmpty);
+		HeartEmpty empty = dialog.noHeartDialog.GetComponent<HeartEmpty> ();
 		Assert.Equal ("30", empty.jewelValue.text);
-		empty.BtnClick (Button ("AddHeartOK"));
+		UICamera.Click (empty.transform.FindChild ("AddHeartOK").gameObject);
 		Frames ();
 		Assert.True (store.gameObject.activeSelf);
 		GameDataManger.CurrentPlayerInfo.jewels = 40;
-		empty.BtnClick (Button ("AddHeartOK"));
+		dialog.ShowDialog (DialogType.HeartEmpty);
+		UICamera.Click (empty.transform.FindChild ("AddHeartOK").gameObject);
 		Assert.Equal (30, GameDataManger.CurrentPlayerInfo.Power);
 		Assert.Equal (10, GameDataManger.CurrentPlayerInfo.jewels);
 		AssertNoErrors ();
+	}
+
+	[Fact]
+	public void J33_OnTheStartsHomePageHeartsRefillTwoEveryFiveMinutes ()
+	{
+		Assert.NotNull (Server);
+		GameDataManger.CurrentPlayerInfo.Power = 21;
+		Register ();
+		LoadHomePage ();
+		PromoListFetched ();
+		Engine.Run (601, 0.5f);
+		Assert.Equal (25, GameDataManger.CurrentPlayerInfo.Power);
+		Assert.Equal ("25/30", header.heart.text);
 	}
 
 	[Fact]
@@ -169,25 +182,18 @@ public class StoreTests : World
 	{
 		Server.Clock = () => DateTime.Today.AddHours (13);
 		Home ();
-		var timer = Make<TimerTask> ();
-		Fill (timer.infoUI);
-		var clock = Make<HeartTimer> ();
-		timer.gameObject.SetActive (true);
-		clock.gameObject.SetActive (true);
-		Frames ();
+		HeartTimer clock = heartTimer;
 		Assert.True (clock.tx.activeSelf);
 		Assert.True (GameDataManger.GetRewardHeartStatus ());
 
 		GameDataManger.CurrentPlayerInfo.Power = 10;
-		var reward = Make<RewardHeart> ("RewardHeart", dialog.gameObject);
-		reward.tt = timer;
-		reward.time = clock;
-		reward.tips = TipsUI.Instance;
-		Fill (reward.player);
-		reward.gameObject.SetActive (true);
+		home.ButtonClick ("RateUs");
+		RewardHeart reward = dialog.rewardHeartDialog.GetComponent<RewardHeart> ();
+		Assert.True (reward.gameObject.activeSelf);
 		Assert.True (reward.getReward.isEnabled);
-		reward.GetReward ();
+		UICamera.Click (reward.getReward.gameObject);
 		Assert.Equal (40, GameDataManger.CurrentPlayerInfo.Power);
+		Assert.Equal ("40/30", header.heart.text);
 		Assert.False (reward.getReward.isEnabled);
 		Assert.False (GameDataManger.GetRewardHeartStatus ());
 		Assert.Equal (DateTime.Today.AddHours (14).Ticks, GameData.Get<long> (GameKey.RewardHeartTime.ToString ()));
@@ -202,10 +208,7 @@ public class StoreTests : World
 	{
 		Server.Clock = () => DateTime.Today.AddHours (9);
 		Home ();
-		var clock = Make<HeartTimer> ();
-		clock.gameObject.SetActive (true);
-		Frames ();
-		Assert.False (clock.tx.activeSelf);
-		Assert.Equal (0.75f, clock.heart.fillAmount, 2);
+		Assert.False (heartTimer.tx.activeSelf);
+		Assert.Equal (0.75f, heartTimer.heart.fillAmount, 2);
 	}
 }

@@ -41,6 +41,7 @@ public class TrackTests : World
 			Child<MeshRenderer> (coin.gameObject, "GameObject");
 			Child (coin.gameObject, "Glow", false);
 			coin.quantity = 15;
+			Child<CMItemSpawn> (level, "CoinSpawner").isStatic = true;
 		});
 		StartRace (3);
 		Go ();
@@ -59,9 +60,13 @@ public class TrackTests : World
 		Assert.True (PlayUI.isSingleTaskCompleted);
 		Assert.Equal ("4 / 3", playUI.progressLabel.text);
 
-		GoldcoinObject coin = sceneManager.scene.GetComponentInChildren<GoldcoinObject> ();
+		GoldcoinObject coin = sceneManager.scene.transform.FindChild ("Coin").GetComponent<GoldcoinObject> ();
 		Enter (coin, PlayerCollider);
 		Assert.Equal (15, GameDataManger.GetCurrencyAmount ());
+		// The spawner's coin comes from the CM_Goldcoin prefab.
+		GoldcoinObject spawned = sceneManager.scene.transform.FindChild ("CoinSpawner").GetComponentInChildren<GoldcoinObject> ();
+		Enter (spawned, PlayerCollider);
+		Assert.Equal (25, GameDataManger.GetCurrencyAmount ());
 		Assert.True (coin.transform.FindChild ("Glow").gameObject.activeSelf);
 		Engine.Run (0.7f);
 		Assert.True (coin == null);

@@ -1,4 +1,8 @@
+using System;
+using System.Linq;
+using System.Threading;
 using UnityEngine;
+using Xunit;
 
 /// <summary>
 /// What the player and the physics engine do in the host's scenes: load the home page, answer a
@@ -22,6 +26,26 @@ public class World : GameTest
 		Frames ();
 		if (title.gameObject.activeSelf) UICamera.Click (startButton);
 		Frames (2);
+	}
+
+	/// <summary>Runs frames until the condition holds, for work that another thread does; false
+	/// after five seconds.</summary>
+	protected static bool Wait (Func<bool> condition)
+	{
+		for (int i = 0; i < 500 && !condition (); i++) {
+			Thread.Sleep (10);
+			Engine.Step ();
+		}
+		return condition ();
+	}
+
+	/// <summary>Waits until the promo threads (RecommendModel) of the home pages loaded so far have
+	/// fetched the promo list from the server stand-in; with nothing to download, that is each
+	/// thread's last step.</summary>
+	protected void PromoListFetched (int loads = 1)
+	{
+		Assert.True (Wait (() => Server.Requests.ToArray ().Count (r => r == "www.publisher.example/recommend/more_android.json") >= loads));
+		Thread.Sleep (50);
 	}
 
 	/// <summary>A click on a button of a panel whose handler dispatches on the button's name.</summary>
