@@ -102,7 +102,8 @@ public class Scenes
 	}
 
 	/// <summary>The level prefab (start, end, checkpoints, finish line; a 60 s level paying 100 gold
-	/// and 50 exp), with the given task and track pieces.</summary>
+	/// and 50 exp whose task, at most two deaths, a blank track can meet), with the given task and
+	/// track pieces.</summary>
 	static void Level (int level, LevelConfig config = null, Action<GameObject> track = null)
 	{
 		var lv = new GameObject ("Level" + level);
@@ -112,6 +113,7 @@ public class Scenes
 		lc.Gold = 100;
 		lc.Exp = 50;
 		lc.Conditions = new[] { 3, 5, 2, 2, 0, 2, 90 };
+		lc.ConditionIndex = 5;
 		if (config != null) {
 			lc.ConditionIndex = config.ConditionIndex;
 			lc.Conditions = config.Conditions ?? lc.Conditions;
@@ -248,23 +250,25 @@ public class Scenes
 		sceneManager.shadow.AddComponent<Projector> ();
 		Fill (time);
 		gui.timeInterface = sceneManagerObject;
-		// The nitro button is the HUD's Gas Button, which the bike enables again after a boost.
-		gui.useGasBtn = Child<UIButton> (Child (sceneManagerObject, "playInterface", false), "Gas Button");
+		HUD ();
 		Fill (gui);
 		Child<UILabel> (gui.playInterface, "Life Bar/LifeCount");
-		Child (gui.playInterface, "Video Button");
 		Child<UISprite> (gui.useGasBtn.gameObject, "BackgroundImg");
 		Child<UILabel> (gui.savemeInterface, "price");
 		Child<UISprite> (gui.savemeInterface, "Jewel");
 		Child<UILabel> (gui.payFailedInterface, "message");
 		Child<UILabel> (gui.creatGameInterface, "yourSprite/yourscore");
 		Child (gui.creatGameInterface, "yourSprite/yournotfinish");
+		GameDialogs ();
 		BossDialogUI boss = gui.bossDialogInterface.AddComponent<BossDialogUI> ();
 		boss.gui = gui;
 		Fill (boss);
+		Button (boss.gameObject, "btnNext", boss.btnNextClick);
 		boss.Bosses = new[] { Child (boss.gameObject, "Boss0", false) };
 		finished = gui.finishInterface.AddComponent<Finished> ();
 		finished.sceneManager = sceneManager;
+		foreach (string b in new[] { "SelRider", "SelMoto", "AddCoins", "AddJewel", "btnMenu", "btnLevel", "btnReplay", "btnNext" })
+			Button (finished.gameObject, b, finished.BtnClick);
 		Fill (finished);
 		finished.stars = new[] { Child<UISprite> (gui.finishInterface, "Star1"), Child<UISprite> (gui.finishInterface, "Star2"), Child<UISprite> (gui.finishInterface, "Star3") };
 		foreach (UISprite star in finished.stars) star.gameObject.SetActive (false);
@@ -272,15 +276,27 @@ public class Scenes
 		// Each panel shows its task icon in a row of its own, which the panel hides for a task it
 		// does not show.
 		failed.TaskIcon = Child<UISprite> (gui.failedInterface, "Task/TaskIcon");
+		foreach (string b in new[] { "SelRider", "SelMoto", "AddCoins", "AddJewel", "btnMenu", "btnLevel", "btnReplay" })
+			Button (failed.gameObject, b, failed.BtnClick);
+		failed.btnPlayAds = Button (failed.gameObject, "btnPlayAds", failed.BtnClick);
+		failed.btnNext = Button (failed.gameObject, "btnNext", failed.BtnClick).transform;
 		Fill (failed);
 		failed.zoneIdKey = ADCAdManager.PlaySceneAdZone;
 		var skip = failed.btnSkip.gameObject.AddComponent<SkipLevelBtn> ();
 		skip.priceLabel = Child<UILabel> (skip.gameObject, "Price");
 		skip.gameObject.SetActive (true);
-		Fill (gui.savemeInterface.AddComponent<SaveMeUI> ());
+		// The save-me panel: revive, decline, and the video that revives (not the Failed panel's
+		// btnPlayAds, which AskIfPlayAds tells apart by its name).
+		var saveMe = gui.savemeInterface.AddComponent<SaveMeUI> ();
+		Button (saveMe.gameObject, "btnSaveMe", gui.SaveMe);
+		Button (saveMe.gameObject, "btnNotSaveMe", gui.NotSaveMe);
+		saveMe.btnPlayAds = Button (saveMe.gameObject, "btnVideo", gui.AskIfPlayAds);
+		Fill (saveMe);
 		AskPlayAdsUI ask = gui.askPlayAdsInterface.AddComponent<AskPlayAdsUI> ();
 		ask.guiController = gui;
 		ask.zoneIdKey = ADCAdManager.PlaySceneAdZone;
+		Button (ask.gameObject, "btnYes", ask.BtnClick);
+		Button (ask.gameObject, "btnNo", ask.BtnClick);
 		TipsUI tips = Make<TipsUI> ("Tips", sceneManagerObject);
 		Child<UISprite> (tips.tips, "Icon");
 		Child<UILabel> (tips.tips, "Value");
@@ -289,23 +305,41 @@ public class Scenes
 		StoreUI raceStore = gui.storeUI.AddComponent<StoreUI> ();
 		raceStore.guiControllerl = gui;
 		raceStore.tips = tips;
+		raceStore.GiftBgInPlayGame = gui.GiftDialogMask;
+		Store (raceStore);
 		Fill (raceStore, "dialog", "playerInfo", "homepagePlane");
-		Fill (gui.buyGasInterface.AddComponent<BuyGas> ());
-		Fill (gui.buyPowerInterface.AddComponent<BuyPower> ());
-		time.pauseInterface.AddComponent<PauseUI> ();
-		// The pause panel's settings, whose replay and level buttons follow the game mode.
-		Child<UISprite> (Child<UIButton> (time.pauseInterface, "btnReplay").gameObject, "Background");
-		Child<UIButton> (time.pauseInterface, "btnLevel");
-		Fill (time.pauseInterface.AddComponent<SettingUI> (), "homepagePlane");
+		// The store's gift-code and pay notices close with their OK.
+		Button (gui.giftCodeInterface, "btnOK", raceStore.BtnClick);
+		Button (gui.payInterface, "btnOK", raceStore.BtnClick);
+		var buyGas = gui.buyGasInterface.AddComponent<BuyGas> ();
+		Fill (buyGas);
+		var buyPower = gui.buyPowerInterface.AddComponent<BuyPower> ();
+		Fill (buyPower);
+		foreach (string b in new[] { "btnBuy", "Back" }) {
+			Button (buyGas.gameObject, b, buyGas.ButtonClick);
+			Button (buyPower.gameObject, b, buyPower.ButtonClick);
+		}
+		// The pause panel, with the settings, whose replay and level buttons follow the game mode.
+		PauseUI pause = time.pauseInterface.AddComponent<PauseUI> ();
+		foreach (string b in new[] { "Back", "btnResume", "btnMenu", "btnLevel", "btnReplay", "btnNext" }) Button (pause.gameObject, b, pause.BtnClick);
+		Child<UISprite> (time.pauseInterface, "btnReplay/Background");
+		Settings (time.pauseInterface.AddComponent<SettingUI> ());
 		// Where the track's skill tips appear (DisplaySkillTipTrigger).
 		Child (sceneManagerObject, "Anchor");
-		Fill (gui.replayFinishInterface.AddComponent<ReplayFinishUI> ());
+		var replayEnd = gui.replayFinishInterface.AddComponent<ReplayFinishUI> ();
+		Button (replayEnd.gameObject, "btnMenu", replayEnd.BtnClick);
+		Button (replayEnd.gameObject, "btnReplay", replayEnd.BtnClick);
+		replayEnd.btnResume = Button (replayEnd.gameObject, "btnResume", replayEnd.BtnClick).gameObject.AddComponent<UISprite> ();
+		Fill (replayEnd);
 		Fill (gui.multipleResultInterface.AddComponent<MultipleResultUI> ());
 		gui.finishInterface.SetActive (true);
 		gui.failedInterface.SetActive (true);
 		playUI = gui.playInterface.AddComponent<PlayUI> ();
 		playUI.sceneManager = sceneManager;
 		playUI.TaskIcon = Child<UISprite> (gui.playInterface, "Task/TaskIcon");
+		// GUIController.InitUI keeps the "Pause Button" on screen in replays.
+		playUI.btnPause = Button (gui.playInterface, "Pause Button", playUI.PausePressed).gameObject;
+		playUI.btnJump = gui.playInterface.transform.FindChild ("Jump").gameObject;
 		Fill (playUI);
 		playUI.end.localPosition = new Vector3 (400, 0, 0);
 		playUI.TaskStatusEnd.gameObject.AddComponent<TweenAlpha> ().enabled = false;
@@ -315,12 +349,50 @@ public class Scenes
 		gui.playInterface.SetActive (true);
 		suggest = Make<SuggestUI> ("Suggest", sceneManagerObject);
 		suggest.sceneManager = sceneManagerObject;
+		foreach (string b in new[] { "btnRider", "btnMoto", "btnPet", "btnStart" }) Button (suggest.gameObject, b, suggest.BtnClick);
 		foreach (UILabel price in new[] { suggest.riderPrice, suggest.motoPrice, suggest.petPrice })
 			price.transform.parent = Child (suggest.gameObject, price.name + "Group").transform;
 		suggest.gameObject.SetActive (true);
 		Picker ();
 		camera.SetActive (true);
 		sceneManagerObject.SetActive (true);
+	}
+
+	/// <summary>The HUD's touch buttons, which act while held, and its nitro and video buttons.</summary>
+	static void HUD ()
+	{
+		GameObject hud = Child (sceneManagerObject, "playInterface", false);
+		gui.playInterface = hud;
+		Touch (hud, "Acc", gui.AccBtnOnPress, gui.AccBtnOnRelease);
+		Touch (hud, "Brake", gui.BreakBtnOnPress, gui.BreakBtnOnRelease);
+		Touch (hud, "Jump", gui.JumpBtnOnPress, gui.JumpBtnOnRelease);
+		gui.leftBtn = Touch (hud, "Left", gui.LeftBtnOnPress, gui.LeftBtnOnRelease);
+		gui.rightBtn = Touch (hud, "Right", gui.RightBtnOnPress, gui.RightBtnOnRelease);
+		// The nitro button is the HUD's Gas Button, which the bike enables again after a boost.
+		gui.useGasBtn = Button (hud, "Gas Button", gui.UseGas);
+		Button (hud, "Video Button", gui.PlayRecord);
+	}
+
+	/// <summary>A button that calls one handler when pressed and the other when released (the
+	/// OnPress that NGUI's camera sends, through UIEventListener.onPress).</summary>
+	static GameObject Touch (GameObject parent, string name, Action press, Action release)
+	{
+		GameObject button = Child<UIButton> (parent, name).gameObject;
+		UIEventListener.Get (button).onPress = (go, pressed) => { if (pressed) press (); else release (); };
+		return button;
+	}
+
+	/// <summary>The race's notices: leave or stay, a failed payment, the wait and error notices,
+	/// and the match results, each with the button that closes it.</summary>
+	static void GameDialogs ()
+	{
+		Button (gui.askLevelInterface, "btnYes", gui.AskToHome);
+		Button (gui.askLevelInterface, "btnNo", gui.AskToHome);
+		Button (gui.payFailedInterface, "btnOK", gui.HidePayFailedUI);
+		Button (gui.waitInterface, "btnOK", gui.DialogButtonClick);
+		Button (gui.wrongInterface, "btnOK", gui.DialogButtonClick);
+		Button (gui.multipleResultInterface, "btnOK", gui.ToReportUI);
+		Button (gui.creatGameInterface, "btnOK", gui.ToReportUI);
 	}
 
 	/// <summary>The result panels' picker of bikes, riders and pets: one list each, with its own
@@ -332,6 +404,7 @@ public class Scenes
 		host.transform.parent = sceneManagerObject.transform;
 		picker = host.AddComponent<SimpleSelectUIManager> ();
 		Fill (picker);
+		foreach (string b in new[] { "AddCoins", "AddJewel", "btnClose" }) Button (host, b, picker.BtnClick);
 		var motos = Manager<SelectMotoManager> (host, 0, 10, i => {
 			var moto = Item<SelectMotoItem> (i);
 			moto.remainTime1.transform.parent = Child (moto.gameObject, "Remain").transform;
@@ -355,8 +428,10 @@ public class Scenes
 		T manager = host.AddComponent<T> ();
 		manager.mode = mode;
 		GameObject list = Child (host, typeof(T).Name);
-		foreach (string part in new[] { "scrollView", "btnNext", "btnPre", "modeButton" })
-			typeof(SelectManager).GetField (part).SetValue (manager, Child (list, part, false));
+		manager.scrollView = Child (list, "scrollView", false);
+		manager.btnNext = Button (list, "btnNext", picker.BtnClick, false).gameObject;
+		manager.btnPre = Button (list, "btnPre", picker.BtnClick, false).gameObject;
+		manager.modeButton = Button (list, new[] { "motoMode", "riderMode", "petMode" } [mode], picker.BtnClick).gameObject;
 		manager.scrollView.AddComponent<UIScrollView> ();
 		Child<UICenterOnChild> (manager.scrollView, "UIGrid");
 		Child (manager.modeButton, "bg1");
@@ -371,11 +446,20 @@ public class Scenes
 		return manager;
 	}
 
-	static T Item<T> (int index) where T : Component
+	/// <summary>A card of the picker with its buttons, by the names that its ButtonClick expects.</summary>
+	static T Item<T> (int index) where T : MonoBehaviour
 	{
-		T item = Make<T> (typeof(T).Name + index);
+		T item = Make<T> (typeof(T).Name + index, fill: false);
 		typeof(T).GetField ("index").SetValue (item, index);
 		typeof(T).GetField ("manager").SetValue (item, picker.gameObject);
+		foreach (var button in new[] { ("btnSelect", "btnSelect"), ("btnGold", item is SelectRiderItem ? "btnGold" : "BtnGold"), ("btnJewels", "btnJewels"), ("btnBadge", "btnBadge") }) {
+			FieldInfo field = typeof(T).GetField (button.Item1);
+			if (field == null) continue;
+			UIButton b = Child<UIButton> (item.gameObject, button.Item2);
+			b.onClick.Add (new EventDelegate (item, "ButtonClick", b.gameObject));
+			field.SetValue (item, b);
+		}
+		Fill (item);
 		return item;
 	}
 
@@ -453,6 +537,8 @@ public class Scenes
 		Fill (header);
 		foreach (Component shown in new Component[] { header.name, header.coins, header.jewel, header.heart, header.level, header.playerIcon, header.exp })
 			shown.gameObject.SetActive (true);
+		DialogManger manager = root.GetComponent<DialogManger> ();
+		foreach (string b in new[] { "Name", "AddHp", "Addbadge" }) Button (home.playerInfo, b, manager.BtnClick);
 		Child<UILabel> (home.playerInfo, "DeadTimes").gameObject.AddComponent<DeadTimes> ();
 		Child<UILabel> (home.playerInfo, "GamePlayTime").gameObject.AddComponent<GamePlayTime> ();
 		Child<UILabel> (home.playerInfo, "GameSaveTimes").gameObject.AddComponent<GameSaveTimes> ();
@@ -494,8 +580,8 @@ public class Scenes
 		rename.nameInput = Child<UIInput> (rename.gameObject, "nameInput");
 		EventDelegate.Set (rename.nameInput.onChange, rename.OnChange);
 		// The one button saves the name and, as the dialog's Yes, closes it.
-		rename.updateName = Button (rename.gameObject, "Yes", rename.UpdateName);
-		UIEventListener.Get (rename.updateName.gameObject).onClick = dialog.BtnClick;
+		rename.updateName = Button (rename.gameObject, "Yes", dialog.BtnClick);
+		rename.updateName.onClick.Insert (0, new EventDelegate (rename.UpdateName));
 
 		var gift = dialog.giftCodeDialog.AddComponent<GiftCodeUI> ();
 		gift.storeUI = store;
@@ -546,18 +632,30 @@ public class Scenes
 		GameObject multi = home.multiPlayerPlane;
 		var hub = multi.AddComponent<MultiPlayersUI> ();
 		hub.homepagePlane = root;
+		hub.back = Button (multi, "Back", hub.ButtonClick).gameObject.AddComponent<TweenPosition> ();
+		hub.create = Button (multi, "Create", hub.ButtonClick).gameObject.AddComponent<TweenPosition> ();
+		hub.join = Button (multi, "Join", hub.ButtonClick).gameObject.AddComponent<TweenPosition> ();
+		hub.message = Button (multi, "Message", hub.ButtonClick).gameObject.AddComponent<TweenPosition> ();
 		Fill (hub);
 		var create = hub.cratePlane.AddComponent<CreateGameUI> ();
 		create.dialog = dialog;
 		Fill (create);
+		foreach (string b in new[] { "Back", "World1", "World2", "Join" }) Button (create.gameObject, b, create.BtnClick);
 		create.difficultyConfig = new[] {
 			new CreateGameUI.DifficultyConfig { difficulty = CreateGameUI.Difficulty.Easy, minValue = 100, maxValue = 1000, stepNumber = 9, initStep = 1 },
 			new CreateGameUI.DifficultyConfig { difficulty = CreateGameUI.Difficulty.Normal, minValue = 500, maxValue = 5000, stepNumber = 9, initStep = 0 },
 			new CreateGameUI.DifficultyConfig { difficulty = CreateGameUI.Difficulty.Hard, minValue = 1000, maxValue = 10000, stepNumber = 9, initStep = 0 }
 		};
-		foreach (string d in new[] { "Easy", "Normal", "Hard" }) Child<UIToggle> (create.gameObject, "Difficulty/" + d);
+		foreach (string d in new[] { "Easy", "Normal", "Hard" }) Child<UIToggle> (create.gameObject, "Difficulty/" + d).group = 1;
 		var join = hub.joinPlane.AddComponent<JoinGameUI> ();
 		join.dialog = dialog;
+		join.site = Child<UIPopupList> (join.gameObject, "SitePop");
+		join.difficulty = Child<UIPopupList> (join.gameObject, "DifficultyPop");
+		foreach (UIPopupList pop in new[] { join.site, join.difficulty }) {
+			pop.onChange.Add (new EventDelegate (join, "OnPopChange", pop.gameObject));
+			Button (pop.gameObject, "Open", join.BtnClick);
+		}
+		foreach (string b in new[] { "Back", "Refresh", "Create" }) Button (join.gameObject, b, join.BtnClick);
 		Fill (join);
 		join.site.items.AddRange (new[] { "", "", "" });
 		join.difficulty.items.AddRange (new[] { "", "", "", "" });
@@ -565,7 +663,7 @@ public class Scenes
 		join.roomList.AddComponent<UIGrid> ();
 		join.roomList.SetActive (true);
 		RoomUI room = Make<RoomUI> ("Room");
-		Child<UIButton> (room.gameObject, "Challenge");
+		Button (room.gameObject, "Challenge", room.BtnClick);
 		room.gameObject.SetActive (true);
 		Resources.Register ("prefab/room", room.gameObject);
 		join.room = room.gameObject;
@@ -576,13 +674,20 @@ public class Scenes
 		Child (message.gameObject, "Coins/CoinIcon");
 		message.room = ResultRow (Child (lists, "Panel1/List1"), "Row");
 		message.room2 = ResultRow (Child (lists, "Panel2/List2"), "Row2");
+		message.played = Child<UIToggle> (message.gameObject, "Played");
+		message.notPlayed = Child<UIToggle> (message.gameObject, "NotPlayed");
+		foreach (string b in new[] { "Back", "Refresh", "Create", "Played", "NotPlayed" }) Button (message.gameObject, b, message.BtnClick);
+		message.played.group = message.notPlayed.group = 1;
 		Fill (message);
 	}
 
 	static GameObject ResultRow (GameObject list, string name)
 	{
 		list.AddComponent<UIGrid> ();
-		var row = Make<GameResultUI> (name, list);
+		var row = Make<GameResultUI> (name, list, fill: false);
+		row.replay = Button (row.gameObject, "Replay", row.BtnClick);
+		row.delete = Button (row.gameObject, "Delete", row.BtnClick);
+		Fill (row);
 		row.coins.transform.parent = Child<UIWidget> (row.gameObject, "CoinGroup").transform;
 		row.replay.gameObject.AddComponent<TweenColor> ().enabled = false;
 		row.gameObject.SetActive (true);
@@ -596,8 +701,15 @@ public class Scenes
 		sounds = Make<HomepageSoundManager> ("Music", root);
 		sounds.asHome.gameObject.AddComponent<AudioSource> ();
 		sounds.gameObject.SetActive (true);
-		worlds = Make<SceneSelectUI> ("Worlds", root);
+		worlds = Make<SceneSelectUI> ("Worlds", root, fill: false);
 		worlds.homepagePlane = root;
+		worlds.left = Button (worlds.gameObject, "Left", worlds.ButtonClick).gameObject;
+		worlds.right = Button (worlds.gameObject, "Right", worlds.ButtonClick).gameObject;
+		worlds.back = Button (worlds.gameObject, "Back", worlds.ButtonClick).gameObject.AddComponent<TweenPosition> ();
+		worlds.scene1 = Button (worlds.gameObject, "World1", worlds.ButtonClick).gameObject.AddComponent<TweenPosition> ();
+		worlds.scene2 = Button (worlds.gameObject, "World2", worlds.ButtonClick).gameObject.AddComponent<TweenPosition> ();
+		worlds.scene3 = Button (worlds.gameObject, "World3", worlds.ButtonClick).gameObject.AddComponent<TweenPosition> ();
+		Fill (worlds);
 		worlds.lvGroup = new[] { Child (worlds.gameObject, "Group1", false), Child (worlds.gameObject, "Group2", false), Child (worlds.gameObject, "Group3", false) };
 		worlds.title.gameObject.AddComponent<UISprite> ();
 		Child (worlds.scene2.gameObject, "Lock");
@@ -605,6 +717,7 @@ public class Scenes
 		map.homepagePlane = root;
 		newbie = Make<NewbieUI> ("Newbie", root, fill: false);
 		map.newbie = newbie;
+		map.back = Button (map.gameObject, "Back", map.ButtonClick).gameObject.AddComponent<TweenPosition> ();
 		Fill (map);
 		map.ufo.SetActive (true);
 		map.mapCamera.transform.position = new Vector3 (0, 30, -10);
@@ -642,9 +755,14 @@ public class Scenes
 		}
 		var detail = map.detail.AddComponent<LevelDetailUI> ();
 		Fill (detail);
+		Button (detail.gameObject, "Back", detail.BtnClick);
+		Button (detail.gameObject, "Go", detail.BtnClick);
 		var unlock = map.unlock.AddComponent<LevelUnlockUI> ();
 		unlock.levelDetail = map.detail;
 		unlock.dialog = dialog;
+		Button (unlock.gameObject, "Unlock", unlock.UnlockLevel);
+		unlock.next = Button (unlock.gameObject, "Next", unlock.NextLevel);
+		Button (unlock.gameObject, "Close", unlock.Close);
 		Fill (unlock, "levelUi");
 		Fill (unlock.playerInfo);
 	}
@@ -654,7 +772,8 @@ public class Scenes
 	{
 		setting = home.settingPlane.AddComponent<SettingUI> ();
 		setting.homepagePlane = root;
-		Fill (setting);
+		Settings (setting);
+		Button (setting.gameObject, "Back", setting.ButtonClick);
 		var rating = Make<RateGame> ("RateGame", root);
 		rating.transform.localScale = Vector3.zero;
 		Button (rating.gameObject, "Rate", rating.OpenRateURL);
@@ -666,31 +785,81 @@ public class Scenes
 		store.dialog = dialog;
 		store.playerInfo = home.playerInfo.GetComponent<PlayerInfoUI> ();
 		store.tips = tipsUI;
+		Store (store);
 		Fill (store, "guiControllerl");
 
 		reward = Make<RewardUI> ("Reward", root, fill: false);
 		reward.dialog = dialog;
 		Fill (reward);
-		reward.btnBg.transform.parent = Child<UIButton> (reward.gameObject, "Bonus").transform;
+		reward.btnBg.transform.parent = Button (reward.gameObject, "Bonus", reward.BtnClick).transform;
 		reward.gameObject.SetActive (true);
 		tipsUI.rewardUi = reward;
 
 		newbie.homePage = home;
 		newbie.singlePlayer = map;
 		newbie.reward = reward;
-		Fill (newbie);
+		// The talk box holds the player's and the NPC's lines, each with its next button.
+		newbie.talk = Child (newbie.gameObject, "talk", false);
+		newbie.player = Child (newbie.talk, "player", false);
+		newbie.playerNext = Button (newbie.player, "playerNext", newbie.NextDialog).gameObject;
+		newbie.npc = Child (newbie.talk, "npc", false);
+		newbie.npcNext = Button (newbie.npc, "npcNext", newbie.NextDialog).gameObject;
+		newbie.playerArrow = Child (newbie.player, "playerArrow");
+		newbie.playerDesc = Child (newbie.player, "playerDesc");
+		newbie.playerName = Child (newbie.player, "playerName");
+		newbie.npcArrow = Child (newbie.npc, "npcArrow");
+		newbie.npcDesc = Child (newbie.npc, "npcDesc");
+		// Each step points at what to press next: Single Player on the home page, then the map.
 		newbie.step = new[] { Child (newbie.gameObject, "Step1", false), Child (newbie.gameObject, "Step2", false) };
+		Button (newbie.step [0], "Button", home.NewbieSinglePlayer).onClick.Insert (0, new EventDelegate (newbie, "CloseObj", newbie.step [0]));
+		Button (newbie.step [1], "Button", newbie.NewbieGoOn).onClick.Insert (0, new EventDelegate (newbie, "CloseObj", newbie.step [1]));
 		newbie.playerDesc.AddComponent<UILabel> ().gameObject.AddComponent<TypewriterEffect> ();
 		newbie.npcDesc.AddComponent<UILabel> ().gameObject.AddComponent<TypewriterEffect> ();
 		newbie.playerName.AddComponent<UILabel> ();
 		newbie.gameObject.SetActive (true);
 	}
 
+	/// <summary>The settings' toggles and buttons (home page and pause panel).</summary>
+	static void Settings (SettingUI panel)
+	{
+		panel.musicBtn = Button (panel.gameObject, "MusicOn", panel.ButtonClick);
+		panel.soundBtn = Button (panel.gameObject, "SoundOn", panel.ButtonClick);
+		panel.vibrateBtn = Button (panel.gameObject, "VibrateOn", panel.ButtonClick);
+		foreach (string b in new[] { "LeftAndRight", "Touch", "ContactUs" }) Button (panel.gameObject, b, panel.ButtonClick);
+		Fill (panel, "homepagePlane");
+	}
+
+	/// <summary>The store's buttons and its coin and jewel lists (home page and race).</summary>
+	static void Store (StoreUI panel)
+	{
+		panel.coinsUp = Button (panel.gameObject, "CoinsUp", panel.BtnClick, false).gameObject;
+		panel.coinsDown = Button (panel.gameObject, "CoinsDown", panel.BtnClick, false).gameObject;
+		panel.jewelUp = Button (panel.gameObject, "JewelUp", panel.BtnClick, false).gameObject;
+		panel.jewelDown = Button (panel.gameObject, "JewelDown", panel.BtnClick, false).gameObject;
+		foreach (string b in new[] { "Back", "GiftCode" }) Button (panel.gameObject, b, panel.BtnClick);
+		panel.coinsList = Child<UIScrollView> (panel.gameObject, "coinsList");
+		panel.jewelList = Child<UIScrollView> (panel.gameObject, "jewelList");
+		for (int i = 1; i <= 6; i++) {
+			Button (panel.coinsList.gameObject, "CoinsGet" + i, panel.Buy);
+			Button (panel.jewelList.gameObject, "JewelGet" + i, panel.Buy);
+		}
+		foreach (string pay in new[] { "pay1", "pay2" }) Button (panel.jewelList.gameObject, pay, panel.BtnClick);
+		panel.coinsList.gameObject.SetActive (false);
+		panel.jewelList.gameObject.SetActive (false);
+	}
+
 	static GameObject[] Items3D<T> (GameObject parent, int count) where T : Component
 	{
 		return Enumerable.Range (0, count).Select (i => {
-			T item = Make<T> (typeof(T).Name + i, parent);
+			T item = Make<T> (typeof(T).Name + i, parent, fill: false);
 			typeof(T).GetField ("index").SetValue (item, i);
+			// The card's buttons, by the names that SelectUI.BtnClick expects.
+			foreach (var button in new[] { ("selectBtn", "Select"), ("coinsUnlockBtn", "CoinslUnLock"), ("jewelUnlockBtn", "JewelUnLock"),
+				("upGradeBtn", item is PetItemUI ? "UpCradePet" : "UpCradeMoto") }) {
+				FieldInfo field = typeof(T).GetField (button.Item1);
+				if (field != null) field.SetValue (item, Button (item.gameObject, button.Item2, select.BtnClick).gameObject);
+			}
+			Fill (item);
 			foreach (var f in typeof(T).GetFields ().Where (f => f.FieldType == typeof(GameObject))) {
 				var go = (GameObject)f.GetValue (item);
 				Child<UILabel> (go, "UnlcokValue");
@@ -717,8 +886,18 @@ public class Scenes
 		select = home.selectPlane.AddComponent<SelectUI> ();
 		select.homepagePlane = root;
 		select.dialog = dialog;
+		select.leftBtn = Button (select.gameObject, "Left", select.BtnClick).gameObject;
+		select.rightBtn = Button (select.gameObject, "Right", select.BtnClick).gameObject;
+		select.selectMotoBtn = Button (select.gameObject, "SelectMoto", select.BtnClick).gameObject;
+		select.selectPlayerBtn = Button (select.gameObject, "SelectPlayer", select.BtnClick).gameObject;
+		select.selectPetBtn = Button (select.gameObject, "SelectPet", select.BtnClick).gameObject;
+		select.backBtn = Button (select.gameObject, "Back", select.BtnClick).gameObject;
 		Fill (select);
+		Button (select.unlockPage, "OK", select.BtnClick);
+		// The garage's own header shows the money that its purchases spend.
 		Fill (select.playerInfoUi);
+		foreach (Component shown in new Component[] { select.playerInfoUi, select.playerInfoUi.coins, select.playerInfoUi.jewel })
+			shown.gameObject.SetActive (true);
 		foreach (GameObject b in new[] { select.selectMotoBtn, select.selectPlayerBtn, select.selectPetBtn }) Child (b, "Block");
 		Child (select.unlockPage, "Item");
 		Child<UISprite> (select.unlockPage, "Title");
@@ -755,6 +934,7 @@ public class Scenes
 		bonus.pet = Viewer3D<Pet3D> (root, 7);
 		bonus.moto = Viewer3D<Moto3D> (root, 10);
 		bonus.tips = tipsUI;
+		bonus.getBtn = Button (bonus.gameObject, "getBtn", bonus.GetBouns);
 		Fill (bonus);
 		Fill (bonus.playerInfo);
 		Child<UISprite> (bonus.unlockPage, "Item");
@@ -763,15 +943,21 @@ public class Scenes
 		calendar = home.dailyRewardPlane.AddComponent<DailyRewardUI> ();
 		calendar.homepagePlane = root;
 		calendar.tips = tipsUI;
+		calendar.sign = Button (calendar.gameObject, "sign", calendar.AddDays).gameObject;
+		Button (calendar.gameObject, "Back", calendar.BtnClick);
 		Fill (calendar);
 		Fill (calendar.playerInfo);
-		calendar.sign.AddComponent<UIButton> ();
 		for (int d = 1; d <= 15; d++) Child<UISprite> (calendar.dailyGroup.gameObject, "Day" + d);
 
 		missions = home.missionPlane.AddComponent<MissionUI> ();
 		missions.homepagePlane = root;
 		missions.tips = tipsUI;
 		missions.tt = timer;
+		missions.reward1 = Button (missions.gameObject, "GetBtn1", missions.BtnClick);
+		missions.reward2 = Button (missions.gameObject, "GetBtn2", missions.BtnClick);
+		missions.reward3 = Button (missions.gameObject, "GetBtn3", missions.BtnClick);
+		missions.reward4 = Button (missions.gameObject, "GetBtn4", missions.BtnClick);
+		Button (missions.gameObject, "Back", missions.BtnClick);
 		Fill (missions);
 		Fill (missions.playerInfo);
 		foreach (var id in Enum.GetValues (typeof(DailyMissionID)).Cast<DailyMissionID> ()) {
@@ -793,26 +979,27 @@ public class Scenes
 		challenges.bottomColor = challenges.lineColor = Enumerable.Repeat (Color.white, 7).ToArray ();
 		challenges.missionObject = Enumerable.Range (0, 3).Select (i => {
 			GameObject m = Child (challenges.gameObject, "Type" + i);
-			foreach (string b in new[] { "Accept", "Challenge", "Completed", "Get" }) Child<UIButton> (m, b);
+			foreach (string b in new[] { "Accept", "Challenge", "Get" }) Button (m, b, challenges.BtnClick);
+			Child (m, "Completed");
 			Child<UILabel> (m, "Title"); Child<UISprite> (m, "Icon"); Child<UILabel> (m, "Desc"); Child<UILabel> (m, "Point");
 			return m;
 		}).ToArray ();
 		challenges.pointsObject = Enumerable.Range (0, 4).Select (i => {
 			GameObject p = Child (challenges.gameObject, "Point" + i);
-			foreach (string c in new[] { "Point", "PointValue", "Completed", "GetReward" }) Child (p, c);
+			foreach (string c in new[] { "Point", "PointValue", "Completed" }) Child (p, c);
+			Button (p, "GetReward", challenges.BtnClick);
 			return p;
 		}).ToArray ();
-		Child<UIButton> (challenges.gameObject, "Refresh");
-		Child<UIButton> (challenges.gameObject, "GiveUp");
+		foreach (string b in new[] { "Back", "Refresh", "GiveUp" }) Button (challenges.gameObject, b, challenges.BtnClick);
 	}
 
 	/// <summary>A button under the parent, named as its handler's switch expects, whose click calls
-	/// the handler with it (the scene's UIEventListener).</summary>
-	public static GameObject Button (GameObject parent, string name, UIEventListener.VoidDelegate handler, bool active = true)
+	/// the handler with it (the scene's UIButton.onClick, which a copy of the object keeps).</summary>
+	public static UIButton Button (GameObject parent, string name, UIEventListener.VoidDelegate handler, bool active = true)
 	{
-		GameObject button = Child (parent, name, active);
-		if (button.GetComponent<UIButton> () == null) button.AddComponent<UIButton> ();
-		UIEventListener.Get (button).onClick = handler;
+		UIButton button = Child<UIButton> (parent, name);
+		button.gameObject.SetActive (active);
+		button.onClick.Add (new EventDelegate ((MonoBehaviour)handler.Target, handler.Method.Name, button.gameObject));
 		return button;
 	}
 

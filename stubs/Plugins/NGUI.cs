@@ -7,13 +7,36 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
+/// <summary>A call that a widget makes. As NGUI serializes it, one made from a behaviour's method
+/// (or with arguments, such as the clicked button) is that target, method and arguments, so a copy
+/// of the object calls the copy's behaviour; any other callback is kept as it is.</summary>
+[Serializable]
 public class EventDelegate
 {
 	public delegate void Callback ();
-	readonly Callback callback;
+	public MonoBehaviour target;
+	public string methodName;
+	public UnityEngine.Object[] arguments = new UnityEngine.Object[0];
+	[NonSerialized] Callback callback;
 	public bool oneShot;
-	public EventDelegate (Callback call) { callback = call; }
-	public void Execute () { if (callback != null) callback (); }
+	public EventDelegate (Callback call)
+	{
+		if (call != null && call.Target is MonoBehaviour) { target = (MonoBehaviour)call.Target; methodName = call.Method.Name; }
+		else callback = call;
+	}
+	public EventDelegate (MonoBehaviour target, string methodName, params UnityEngine.Object[] arguments)
+	{
+		this.target = target;
+		this.methodName = methodName;
+		this.arguments = arguments;
+	}
+	public void Execute ()
+	{
+		if (target == null) { if (callback != null) callback (); return; }
+		Type[] types = arguments.Select (a => a.GetType ()).ToArray ();
+		target.GetType ().GetMethod (methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, types, null)
+			.Invoke (target, arguments);
+	}
 	public static void Set (List<EventDelegate> list, Callback call) { list.Clear (); list.Add (new EventDelegate (call)); }
 	public static void Add (List<EventDelegate> list, Callback call) { list.Add (new EventDelegate (call)); }
 	public static void Add (List<EventDelegate> list, Callback call, bool oneShot) { list.Add (new EventDelegate (call) { oneShot = oneShot }); }

@@ -424,6 +424,15 @@ namespace UnityEngine
 				foreach (object e in (IList)v) list.Add (RemapValue (e, map));
 				return list;
 			}
+			// A serialized class (such as an NGUI EventDelegate) is copied with the object, and what
+			// it points at inside the copied tree is the copy's.
+			if (v != null && !(v is Object) && !v.GetType ().IsValueType && v.GetType ().IsSerializable && v.GetType ().Assembly != typeof(object).Assembly
+				&& !typeof(Delegate).IsAssignableFrom (v.GetType ())) {
+				object copy = memberwiseClone.Invoke (v, null);
+				foreach (FieldInfo f in v.GetType ().GetFields (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+					if (!f.IsInitOnly) f.SetValue (copy, RemapValue (f.GetValue (copy), map));
+				return copy;
+			}
 			return v;
 		}
 	}

@@ -32,7 +32,7 @@ public class DailyTests : World
 		Engine.Run (0.3f);
 		Assert.True (bonus.gameObject.activeSelf);
 		Assert.Equal ("x 100", bonus.rewardNum.text);
-		bonus.GetBouns ();
+		Click (bonus, "getBtn");
 		Assert.Equal (100, GameDataManger.CurrentPlayerInfo.gold);
 		Assert.Equal (2, GameData.GetInt (GameKey.BounsTimes.ToString ()));
 		Assert.False (bonus.getBtn.isEnabled);
@@ -47,7 +47,7 @@ public class DailyTests : World
 		GameData.SetInt (GameKey.BounsTimes.ToString (), 3);
 		Home ();
 		Engine.Run (0.3f);
-		bonus.GetBouns ();
+		Click (bonus, "getBtn");
 		Assert.Equal (1, GameDataManger.GetPetStatus (7).status);
 		Assert.Equal (7, GameDataManger.GetPetIndex ());
 		Assert.Equal (400, GameDataManger.CurrentPlayerInfo.gold);
@@ -57,7 +57,7 @@ public class DailyTests : World
 		GameData.SetInt (GameKey.BounsTimes.ToString (), 7);
 		Home ();
 		Engine.Run (0.3f);
-		bonus.GetBouns ();
+		Click (bonus, "getBtn");
 		Assert.Equal (1, GameDataManger.GetMotoStatus (2).motoStatus);
 		Assert.Equal (400, GameDataManger.CurrentPlayerInfo.gold);
 		Assert.Equal (99, GameData.GetInt (GameKey.BounsTimes.ToString ()));
@@ -68,6 +68,15 @@ public class DailyTests : World
 		AssertNoErrors ();
 	}
 
+	/// <summary>Closes the calendar with Back and opens it again from the home page.</summary>
+	void ReopenCalendar ()
+	{
+		Click (calendar, "Back");
+		Engine.Run (0.3f);
+		UICamera.Click (home.dailyReward);
+		Frames ();
+	}
+
 	[Fact]
 	public void J35_TheCalendarSignsInOnceADayAndPaysTheDay ()
 	{
@@ -76,24 +85,24 @@ public class DailyTests : World
 		Frames ();
 		Assert.True (calendar.gameObject.activeSelf);
 		Assert.True (calendar.sign.GetComponent<UIButton> ().isEnabled);
-		calendar.AddDays ();
+		Click (calendar, "sign");
 		Assert.Equal (550, GameDataManger.CurrentPlayerInfo.gold);
 		Assert.False (calendar.sign.GetComponent<UIButton> ().isEnabled);
 		Assert.Equal (1, MissionController.MissionFinishTimes [(int)DailyMissionID.DailySign]);
-		calendar.AddDays ();
+		Click (calendar, "sign");
 		Assert.Equal (550, GameDataManger.CurrentPlayerInfo.gold);
 		Assert.False (home.dailyReward.transform.FindChild ("Tips").gameObject.activeSelf);
 
 		GameData.SetInt (GameKey.DailySignDate.ToString (), DateTime.Now.DayOfYear - 1);
 		GameData.SetInt (GameKey.DailySignDays.ToString (), 4);
-		calendar.AddDays ();
+		ReopenCalendar ();
+		Click (calendar, "sign");
 		Assert.Equal (550 + 750, GameDataManger.CurrentPlayerInfo.gold);
 		Assert.Equal (50, GameDataManger.CurrentPlayerInfo.jewels);
 
 		GameData.SetInt (GameKey.DailySignDate.ToString (), DateTime.Now.DayOfYear - 1);
 		GameData.SetInt (GameKey.DailySignDays.ToString (), 15);
-		Engine.Run (2);
-		calendar.gameObject.SetActive (true);
+		ReopenCalendar ();
 		Assert.Equal (0, GameData.GetInt (GameKey.DailySignDays.ToString ()));
 		Assert.Equal ("DailySignNo", calendar.desc.text);
 		AssertNoErrors ();
@@ -115,12 +124,12 @@ public class DailyTests : World
 		Assert.True (missions.reward1.isEnabled);
 		Assert.False (missions.reward2.isEnabled);
 		int gold = GameDataManger.CurrentPlayerInfo.gold;
-		missions.BtnClick (Button ("GetBtn1"));
-		missions.BtnClick (Button ("GetBtn1"));
+		Click (missions, "GetBtn1");
+		Click (missions, "GetBtn1");
 		Assert.Equal (gold + 100, GameDataManger.CurrentPlayerInfo.gold);
 		Assert.Equal ("2#0#0#0", GameData.GetString (GameKey.DailyMissionReward.ToString ()));
 
-		missions.BtnClick (missions.list.transform.FindChild ("Grid/JoinMultiGame/Play").gameObject);
+		Click (missions.list, "Grid/JoinMultiGame/Play");
 		Engine.Run (0.6f);
 		Assert.True (home.multiPlayerPlane.activeSelf);
 		Assert.False (missions.gameObject.activeSelf);
@@ -141,25 +150,25 @@ public class DailyTests : World
 		Assert.Equal (3, ChallengeModel.TodayChallenge.Select (c => c.ChallengeType).Distinct ().Count ());
 		Assert.Equal (5, GameData.GetInt (GameKey.TodayChallengeTimes.ToString ()));
 
-		challenges.BtnClick (Button ("Refresh"));
+		Click (challenges, "Refresh");
 		Assert.False (GameData.GetBool (GameKey.ChallengeFree.ToString (), true));
 		Assert.True (challenges.otherRefresh.activeSelf);
-		challenges.BtnClick (Button ("Refresh"));
+		Click (challenges, "Refresh");
 		Assert.True (dialog.noMoneyDialog.activeSelf);
 		GameDataManger.CurrentPlayerInfo.jewels = 25;
-		challenges.BtnClick (Button ("Refresh"));
+		Click (challenges, "Refresh");
 		Assert.Equal (5, GameDataManger.CurrentPlayerInfo.jewels);
 
 		ChallengeModel.TodayChallenge [0] = new ChallengeItemData (ChallengeType.WildRider);
-		challenges.BtnClick (challenges.missionObject [0].transform.FindChild ("Accept").gameObject);
+		Click (challenges.missionObject [0], "Accept");
 		Assert.Equal (ChallengeStatus.Challenge, ChallengeModel.TodayChallenge [0].Status);
 		Assert.True (challenges.transform.FindChild ("GiveUp").gameObject.activeSelf);
-		challenges.BtnClick (Button ("GiveUp"));
+		Click (challenges, "GiveUp");
 		Assert.Equal (ChallengeStatus.Accept, ChallengeModel.TodayChallenge [0].Status);
-		challenges.BtnClick (challenges.missionObject [0].transform.FindChild ("Accept").gameObject);
+		Click (challenges.missionObject [0], "Accept");
 
 		GameDataManger.CurrentPlayerInfo.Power = 10;
-		challenges.BtnClick (challenges.missionObject [0].transform.FindChild ("Challenge").gameObject);
+		Click (challenges.missionObject [0], "Challenge");
 		Assert.Equal (1, MissionController.MissionFinishTimes [(int)DailyMissionID.JoinChallengeGame]);
 		Frames (2);
 		Assert.Equal ("GamePlay", Application.loadedLevelName);
@@ -169,18 +178,18 @@ public class DailyTests : World
 		Engine.Run (3.6f);
 		Assert.Equal (ChallengeStatus.Get, ChallengeModel.TodayChallenge [0].Status);
 
-		gui.ToHome ();
+		Click (finished, "btnMenu");
 		Frames (2);
 		Assert.True (home.challenge.transform.FindChild ("Tips").gameObject.activeSelf);
 		UICamera.Click (home.challenge);
 		Frames ();
-		challenges.BtnClick (challenges.missionObject [0].transform.FindChild ("Get").gameObject);
+		Click (challenges.missionObject [0], "Get");
 		Assert.Equal (ChallengeStatus.Completed, ChallengeModel.TodayChallenge [0].Status);
 		Assert.Equal (5, GameData.GetInt (GameKey.TodayChallengePoints.ToString ()));
 		Assert.Equal (4, GameData.GetInt (GameKey.TodayChallengeTimes.ToString ()));
 		Assert.True (challenges.pointsObject [0].transform.FindChild ("GetReward").gameObject.activeSelf);
 		int gold = GameDataManger.CurrentPlayerInfo.gold;
-		challenges.BtnClick (challenges.pointsObject [0].transform.FindChild ("GetReward").gameObject);
+		Click (challenges.pointsObject [0], "GetReward");
 		Assert.Equal (gold + 150, GameDataManger.CurrentPlayerInfo.gold);
 		Assert.True (challenges.pointsObject [0].transform.FindChild ("Completed").gameObject.activeSelf);
 		AssertNoErrors ();

@@ -6,16 +6,20 @@ using Xunit;
 /// <summary>The bike, rider and pet pickers of the race's result panels, and the pet in a race.</summary>
 public class GarageTests : World
 {
-	/// <summary>A race, and its result panel's picker opened on bikes (0), riders (1) or pets (2).</summary>
+	/// <summary>A race to the finish, and the result panel's picker opened on bikes (0), riders (1)
+	/// or pets (2).</summary>
 	void Picker (int mode)
 	{
 		Configs ();
 		GameDataManger.SetMotoStatus (1, new MotoModel (1, 0, 1));
 		GameDataManger.SetRiderStatus (1, new RiderModel (1));
-		RacePrefabs (3);
+		RacePrefabs (3, new LevelConfig { ConditionIndex = 5, TypicalTime = 60 });
 		StartRace (3);
-		finished.BtnClick (Button (mode == 1 ? "SelRider" : "SelMoto"));
-		if (mode == 2) picker.BtnClick (Button ("petMode"));
+		Go ();
+		CrossFinishLine ();
+		Engine.Run (3.6f);
+		Click (finished, mode == 1 ? "SelRider" : "SelMoto");
+		if (mode == 2) Click (picker, "SelectPetManager/petMode");
 		Frames ();
 	}
 
@@ -31,11 +35,11 @@ public class GarageTests : World
 		Assert.True (Moto (2).btnGold.gameObject.activeSelf);
 		Assert.Equal ("2000", Moto (2).goldPrice.text);
 
-		Moto (2).ButtonClick (Button ("BtnGold"));
+		Click (Moto (2), "BtnGold");
 		Assert.True (gui.storeUI.activeSelf);
 		Assert.Equal (0, GameDataManger.GetMotoStatus (2).motoStatus);
 		GameDataManger.CurrentPlayerInfo.gold = 2500;
-		Moto (2).ButtonClick (Button ("BtnGold"));
+		Click (Moto (2), "BtnGold");
 		Assert.Equal (500, GameDataManger.CurrentPlayerInfo.gold);
 		Assert.Equal (1, GameDataManger.GetMotoStatus (2).motoStatus);
 		Assert.Equal (2, GameDataManger.GetMotoIndex ());
@@ -45,21 +49,21 @@ public class GarageTests : World
 
 		Assert.True (Moto (3).btnBadge.gameObject.activeSelf);
 		GameDataManger.CurrentPlayerInfo.badge = 30;
-		Moto (3).ButtonClick (Button ("btnBadge"));
+		Click (Moto (3), "btnBadge");
 		MotoModel trial = GameDataManger.GetMotoStatus (3);
 		Assert.Equal (2, trial.motoStatus);
 		Assert.InRange ((new DateTime (trial.time) - DateTime.Now).TotalHours, 71.9, 72);
 		Assert.True (Moto (3).remainTime1.transform.parent.gameObject.activeSelf);
 		Assert.Equal ("72HOURS", Moto (3).remainTime1.text + Moto (3).remainTime2.text + Moto (3).remainTimeUnit.text);
 
-		GameDataManger.CurrentPlayerInfo.jewels = 300;
-		Moto (3).ButtonClick (Button ("btnJewels"));
+		GameDataManger.CurrentPlayerInfo.jewels = 500;
+		Click (Moto (5), "btnJewels");
 		Assert.Equal (0, GameDataManger.CurrentPlayerInfo.jewels);
-		Assert.Equal (1, GameDataManger.GetMotoStatus (3).motoStatus);
+		Assert.Equal (1, GameDataManger.GetMotoStatus (5).motoStatus);
 
-		Moto (1).ButtonClick (Button ("btnSelect"));
+		Click (Moto (1), "btnSelect");
 		Assert.Equal (1, GameConfig.motorbikeIndex);
-		picker.BtnClick (Button ("btnClose"));
+		Click (picker, "btnClose");
 		Assert.False (picker.gameObject.activeSelf);
 		AssertNoErrors ();
 	}
@@ -71,19 +75,19 @@ public class GarageTests : World
 		SelectRiderItem rider = picker.GetComponent<SelectRiderManager> ().Items [1].GetComponent<SelectRiderItem> ();
 		Assert.True (rider.btnGold.gameObject.activeSelf);
 		Assert.Equal ("1000", rider.goldPrice.text);
-		rider.ButtonClick (Button ("btnGold"));
+		Click (rider, "btnGold");
 		Assert.True (gui.storeUI.activeSelf);
 		GameDataManger.CurrentPlayerInfo.gold = 1000;
-		rider.ButtonClick (Button ("btnGold"));
+		Click (rider, "btnGold");
 		Assert.Equal (0, GameDataManger.CurrentPlayerInfo.gold);
 		Assert.Equal (1, GameDataManger.GetRiderStatus (2).status);
 		Assert.Equal (2, GameDataManger.GetRiderIndex ());
 		Assert.True (rider.Selected.gameObject.activeSelf);
 		SelectRiderItem first = picker.GetComponent<SelectRiderManager> ().Items [0].GetComponent<SelectRiderItem> ();
-		first.ButtonClick (Button ("btnSelect"));
+		Click (first, "btnSelect");
 		Assert.Equal (1, GameConfig.playerIndex);
 		Assert.False (rider.Selected.gameObject.activeSelf);
-		picker.BtnClick (Button ("btnClose"));
+		Click (picker, "btnClose");
 		Assert.Equal (GameConfig.RiderSpriteName [0], finished.CurCharactor.spriteName);
 	}
 
@@ -96,16 +100,16 @@ public class GarageTests : World
 		SelectPetItem pet = picker.GetComponent<SelectPetManager> ().Items [2].GetComponent<SelectPetItem> ();
 		Assert.True (pet.lockImg.gameObject.activeSelf);
 		GameDataManger.CurrentPlayerInfo.gold = 3000;
-		pet.ButtonClick (Button ("btnJewels"));
+		Click (pet, "btnJewels");
 		Assert.True (gui.storeUI.activeSelf);
 		GameDataManger.CurrentPlayerInfo.jewels = 300;
-		pet.ButtonClick (Button ("btnJewels"));
+		Click (pet, "btnJewels");
 		Assert.Equal (60, GameDataManger.CurrentPlayerInfo.jewels);
 		Assert.Equal (1, GameDataManger.GetPetStatus (3).status);
 		Assert.Equal (3, GameConfig.currPetIndex);
 		GameDataManger.SetPetStatus (3, new PetModel (1, 3));
 
-		gui.Replay ();
+		Click (finished, "btnReplay");
 		Frames ();
 		PetController follower = UnityEngine.Object.FindObjectOfType<PetController> ();
 		Assert.NotNull (follower.petAnimator.transform.FindChild ("pet3_3(Clone)"));
@@ -131,33 +135,69 @@ public class GarageTests : World
 		GameData.SetBool (GameKey.NewbieStatus.ToString (), false);
 		RegisterHomePage (services: false);
 		LoadHomePage ();
-		home.ButtonClick ("Moto");
+		UICamera.Click (home.moto);
 		Engine.Run (0.6f);
 		Assert.True (select.gameObject.activeSelf);
 		MotoItemUI moto = select.moto3D.GetComponent<Moto3D> ().moto [0].GetComponent<MotoItemUI> ();
 		Assert.True (moto.upGradeBtn.activeSelf);
 		Assert.Equal ("100", moto.upGradeInfo.transform.FindChild ("Value").GetComponent<UILabel> ().text);
 
-		select.BtnClick (Button ("UpCradeMoto"));
+		Click (moto, "UpCradeMoto");
 		Assert.True (dialog.noMoneyDialog.activeSelf);
 		Assert.Equal (1, GameDataManger.GetMotoLv (1));
 		GameDataManger.CurrentPlayerInfo.jewels = 1000;
-		for (int i = 0; i < 4; i++) select.BtnClick (Button ("UpCradeMoto"));
+		for (int i = 0; i < 4; i++) Click (moto, "UpCradeMoto");
 		Assert.Equal (5, GameDataManger.GetMotoLv (1));
 		Assert.Equal (0, GameDataManger.CurrentPlayerInfo.jewels);
 		Assert.False (moto.upGradeBtn.activeSelf);
 		Assert.Equal ("MAX", moto.speedText.text);
 		Assert.Equal (4, MissionController.MissionFinishTimes [(int)DailyMissionID.UpgrageMoto]);
 
-		select.SetChoose (2);
-		select.BtnClick (Button ("SelectPet"));
+		Click (select, "SelectPet");
+		Engine.Run (0.3f);
+		PetItemUI pet = select.pet3D.GetComponent<Pet3D> ().pet [1].GetComponent<PetItemUI> ();
 		GameDataManger.CurrentPlayerInfo.gold = 150;
-		select.BtnClick (Button ("UpCradePet"));
+		Click (pet, "UpCradePet");
 		Assert.Equal (2, GameDataManger.GetPetStatus (2).level);
-		select.BtnClick (Button ("UpCradePet"));
+		Click (pet, "UpCradePet");
 		Assert.Equal (2, GameDataManger.GetPetStatus (2).level);
 		Assert.True (dialog.noMoneyDialog.activeSelf);
 		Assert.Equal (1, MissionController.MissionFinishTimes [(int)DailyMissionID.PetUpgrade]);
+		AssertNoErrors ();
+	}
+
+	[Fact]
+	public void J28_TheGaragesArrowsBrowseBikesAndALockedOneIsBoughtWithCoins ()
+	{
+		Assert.NotNull (Server);
+		GameDataManger.CurrentPlayerInfo.gold = 2500;
+		GameData.SetBool (GameKey.NewbieStatus.ToString (), false);
+		RegisterHomePage (services: false);
+		LoadHomePage ();
+		UICamera.Click (home.moto);
+		Engine.Run (0.6f);
+		Click (select, "Right");
+		Engine.Run (0.3f);
+		GameObject[] bikes = select.moto3D.GetComponent<Moto3D> ().moto;
+		Assert.True (bikes [1].activeSelf && !bikes [0].activeSelf);
+		Assert.True (select.lockIcon.activeSelf);
+		MotoItemUI second = bikes [1].GetComponent<MotoItemUI> ();
+		Assert.Equal ("2000", second.coinsUnlockBtn.transform.FindChild ("UnlcokValue").GetComponent<UILabel> ().text);
+		Click (second, "CoinslUnLock");
+		Assert.Equal (500, GameDataManger.CurrentPlayerInfo.gold);
+		Assert.Equal (1, GameDataManger.GetMotoStatus (2).motoStatus);
+		Assert.Equal (2, GameDataManger.GetMotoIndex ());
+		Assert.Equal ("500", select.playerInfoUi.coins.text);
+		Assert.True (select.unlockPage.activeSelf);
+		Click (select.unlockPage, "OK");
+		Assert.False (select.unlockPage.activeSelf);
+		Assert.True (select.swooshIcon.activeSelf);
+		Click (select, "Left");
+		Assert.True (bikes [0].activeSelf);
+		Assert.False (select.lockIcon.activeSelf || select.swooshIcon.activeSelf);
+		Click (select, "Back");
+		Engine.Run (0.6f);
+		Assert.False (select.gameObject.activeSelf);
 		AssertNoErrors ();
 	}
 }

@@ -13,20 +13,19 @@ public class HomeTests : World
 	}
 
 	[Fact]
-	public void J3_HomeButtonsOpenTheirPanelsAndTheBackKeyClosesThemThenAsksToQuit ()
+	public void J3_HomeButtonsOpenTheirPanelsWhoseBackClosesThemAndTheBackKeyAsksToQuit ()
 	{
 		GameData.SetBool (GameKey.NewbieStatus.ToString (), false);
 		Home ();
-		foreach (var pair in new[] { ("Store", home.storePlane), ("Mission", home.missionPlane), ("Challenge", home.challengePlane), ("DailyReward", home.dailyRewardPlane) }) {
-			UICamera.Click (pair.Item1 == "Store" ? home.store : pair.Item1 == "Mission" ? home.mission : pair.Item1 == "Challenge" ? home.challenge : home.dailyReward);
-			Frames ();
-			Assert.True (pair.Item2.activeSelf, pair.Item1);
-			pair.Item2.SetActive (false);
+		foreach (var pair in new[] { (home.store, home.storePlane), (home.mission, home.missionPlane), (home.challenge, home.challengePlane),
+			(home.dailyReward, home.dailyRewardPlane), (home.multiplayers, home.multiPlayerPlane) }) {
+			UICamera.Click (pair.Item1);
+			Engine.Run (0.3f);
+			Assert.True (pair.Item2.activeSelf, pair.Item1.name);
+			Click (pair.Item2, "Back");
+			Engine.Run (1.1f);
+			Assert.False (pair.Item2.activeSelf, pair.Item1.name);
 		}
-		home.ButtonClick ("MultiPlayers");
-		Engine.Run (0.3f);
-		Assert.True (home.multiPlayerPlane.activeSelf);
-		home.multiPlayerPlane.SetActive (false);
 		UICamera.Click (home.setting);
 		Frames ();
 		Assert.True (setting.gameObject.activeSelf);
@@ -52,7 +51,7 @@ public class HomeTests : World
 	}
 
 	[Fact]
-	public void J3_TheQuitPanelAndTheProfileDialogs ()
+	public void J3_TheQuitPanelAndTheHeadersDialogs ()
 	{
 		Home (services: true);
 		PromoListFetched ();
@@ -61,71 +60,86 @@ public class HomeTests : World
 		Frames ();
 		GameObject quit = UnityEngine.Object.FindObjectOfType<Recommendation> ().quitUINoNetWork;
 		Assert.Equal (400, quit.transform.localPosition.y);
-		UICamera.Click (quit.transform.FindChild ("ButtonNo").gameObject);
+		Click (quit, "ButtonNo");
 		Assert.Equal (-800, quit.transform.localPosition.y);
 		Assert.False (Application.QuitCalled);
-		UICamera.Click (quit.transform.FindChild ("ButtonYes").gameObject);
+		Click (quit, "ButtonYes");
 		Assert.True (Application.QuitCalled);
 
-		DialogManger manager = home.GetComponent<DialogManger> ();
-		manager.BtnClick (Button ("Name"));
+		Click (home.playerInfo, "Name");
 		Assert.True (dialog.updateNameDialog.activeSelf);
 		GameDataManger.CurrentPlayerInfo.Power = 10;
-		manager.BtnClick (Button ("AddHp"));
+		Click (home.playerInfo, "AddHp");
 		Assert.True (dialog.noMoneyDialog.activeSelf);
 		GameDataManger.CurrentPlayerInfo.jewels = 5;
-		manager.BtnClick (Button ("AddHp"));
+		Click (home.playerInfo, "AddHp");
 		Assert.True (dialog.addheartDialog.activeSelf);
 		GameDataManger.CurrentPlayerInfo.Power = GameConfig.MaxPower;
-		manager.BtnClick (Button ("AddHp"));
+		Click (home.playerInfo, "AddHp");
 		Assert.Equal ("DialogHeartFull", dialog.failedDialog.transform.FindChild ("Label").GetComponent<UILabel> ().text);
 	}
 
 	[Fact]
-	public void J4_TheTutorialRunsItsStepsOnAFirstRunAndIsSavedWhenDone ()
+	public void J4_TheTutorialIsPlayedThroughByClicksFromANewSaveAndSavedWhenDone ()
 	{
-		Home ();
-		Engine.Run (2.1f);
-		Assert.True (newbie.talk.activeSelf);
-		Assert.True (newbie.npc.activeSelf);
+		Assert.NotNull (Server);
+		Register ();
+		RacePrefabs (1, new LevelConfig { ConditionIndex = 5, TypicalTime = 60 });
+		LoadHomePage ();
+		PromoListFetched ();
+		// The home buttons wait for the tutorial.
+		UICamera.Click (home.store);
+		Engine.Run (2.5f);
+		Assert.False (home.storePlane.activeSelf);
 		Assert.Equal ("NewbieStep1", newbie.npcDesc.GetComponent<UILabel> ().text);
-		newbie.NextDialog ();
-		Assert.True (newbie.step [0].activeSelf);
+		Click (newbie.npc, "npcNext");
 		Assert.False (newbie.talk.activeSelf);
-		newbie.NewbieGoOn ();
-		Engine.Run (0.3f);
-		Assert.True (newbie.player.activeSelf);
+		Click (newbie.step [0], "Button");
+		Engine.Run (1.5f);
+		Assert.True (map.gameObject.activeSelf);
 		Assert.Equal ("Player", newbie.playerName.GetComponent<UILabel> ().text);
-		for (int i = 0; i < 3; i++) newbie.NextDialog ();
-		Assert.Equal (4, GameConfig.newbieIndex);
-		newbie.NextDialog ();
-		Assert.True (newbie.step [1].activeSelf);
-		newbie.NewbieGoOn ();
+		foreach (GameObject next in new[] { newbie.playerNext, newbie.npcNext, newbie.playerNext, newbie.npcNext }) {
+			Engine.Run (0.3f);
+			UICamera.Click (next);
+		}
+		Click (newbie.step [1], "Button");
+		Engine.Run (0.6f);
+		Click (newbie.npc, "npcNext");
 		Engine.Run (0.3f);
-		newbie.NextDialog ();
-		Assert.True (newbie.singlePlayer.detail.activeSelf);
-		newbie.NewbieGoOn ();
-		Engine.Run (0.3f);
+		// The first level's dialog, which only Go leaves while the tutorial lasts.
+		Click (map.detail, "Back");
+		Click (map.detail, "Go");
+		Frames (3);
+		Click (suggest, "btnStart");
+		Engine.Run (4.6f);
+		CrossFinishLine ();
+		Engine.Run (3.6f);
+		Click (finished, "btnLevel");
+		Frames (3);
+		Assert.Equal ("HomePage", Application.loadedLevelName);
+		Engine.Run (1.5f);
 		Assert.True (GameData.GetBool (GameKey.NewbieStatus.ToString (), true));
-		newbie.NextDialog ();
+		Click (newbie.npc, "npcNext");
 		Assert.False (GameData.GetBool (GameKey.NewbieStatus.ToString (), true));
 
 		LoadHomePage ();
-		NewbieUI again = UnityEngine.Object.FindObjectOfType<NewbieUI> ();
 		Engine.Run (3);
-		Assert.False (again.talk.activeSelf);
+		Assert.False (newbie.talk.activeSelf);
+		UICamera.Click (home.store);
+		Frames ();
+		Assert.True (home.storePlane.activeSelf);
+		AssertNoErrors ();
 	}
 
 	[Fact]
 	public void J5_SettingsAreToggledSavedAndApplied ()
 	{
+		GameData.SetBool (GameKey.NewbieStatus.ToString (), false);
 		Home ();
-		setting.gameObject.SetActive (true);
+		UICamera.Click (home.setting);
+		Frames ();
 		Assert.Equal ("on", setting.musicBtn.normalSprite);
-		setting.ButtonClick (Button ("MusicOn"));
-		setting.ButtonClick (Button ("SoundOn"));
-		setting.ButtonClick (Button ("VibrateOn"));
-		setting.ButtonClick (Button ("LeftAndRight"));
+		foreach (string toggle in new[] { "MusicOn", "SoundOn", "VibrateOn", "LeftAndRight" }) Click (setting, toggle);
 		Frames ();
 		Assert.Equal ("off", setting.musicBtn.normalSprite);
 		Assert.True (sounds.asHome.mute && sounds.asMap.mute);
@@ -134,8 +148,11 @@ public class HomeTests : World
 		Assert.False (GameData.GetBool (GameKey.GameSound.ToString (), true));
 		Assert.False (GameData.GetBool (GameKey.GameVibrate.ToString (), true));
 		Assert.False (GameData.GetBool (GameKey.GameControl.ToString (), true));
-		setting.ButtonClick (Button ("ContactUs"));
+		Click (setting, "ContactUs");
 		Assert.Single (AndroidJavaObject.CallsOf ("SendEmail"));
+		Click (setting, "Back");
+		Engine.Run (0.3f);
+		Assert.False (setting.gameObject.activeSelf);
 
 		Configs ();
 		RacePrefabs (3);
@@ -189,7 +206,7 @@ public class HomeTests : World
 		Assert.Equal ("1", labels.FindChild ("GameSaveTimes").GetComponent<UILabel> ().text);
 		Assert.Equal ("40", labels.FindChild ("Currency").GetComponent<UILabel> ().text);
 
-		home.GetComponent<DialogManger> ().BtnClick (Button ("Name"));
+		Click (home.playerInfo, "Name");
 		var rename = dialog.updateNameDialog.GetComponent<UpdateNameDialog> ();
 		Assert.Equal ("Player", rename.nameInput.value);
 		rename.nameInput.value = "";
@@ -210,29 +227,28 @@ public class HomeTests : World
 	}
 
 	[Fact]
-	public void J38_TheRankFallsAfterALongAbsenceAndRisesForStars ()
+	public void J38_TheHeadersRankFallsAfterALongAbsenceAndRisesForStars ()
 	{
-		var label = Make<RankingLabelUI> ();
-		label.gameObject.SetActive (true);
-		Frames ();
-		Assert.Equal ("25000", label.RankingLabel.text);
-		var ranking = new GameObject ("Ranking").AddComponent<Ranking> ();
-		Assert.InRange (GameDataManger.GetPlayRanking (), 1, 25000);
-		Assert.Equal (RankingType.Null, GameConfig.currentRankingType);
+		Home ();
 		int first = GameDataManger.GetPlayRanking ();
+		Assert.InRange (first, 1, 25000);
+		Assert.Equal (first.ToString (), rank.RankingLabel.text);
+		Assert.Equal (RankingType.Null, GameConfig.currentRankingType);
 
-		int up = ranking.CheckUpRankingForStar (3);
+		int up = home.GetComponent<Ranking> ().CheckUpRankingForStar (3);
 		Assert.Equal (RankingType.Up, GameConfig.currentRankingType);
 		Assert.Equal (first - up, GameDataManger.GetPlayRanking ());
 		Assert.Equal (300, GameDataManger.GetPlayerScore ());
-		Assert.Equal ((first - up).ToString (), label.RankingLabel.text);
+		Assert.Equal ((first - up).ToString (), rank.RankingLabel.text);
 
+		// The next start comes 13 hours after the last.
 		GameDataManger.SetNetWorkDateTime (DateTime.Now.AddHours (-13).ToString ());
 		int before = GameDataManger.GetPlayRanking ();
-		int down = ranking.CheckDownRanking ();
+		LoadHomePage ();
 		Assert.Equal (RankingType.Down, GameConfig.currentRankingType);
-		Assert.Equal (before + down, GameDataManger.GetPlayRanking ());
-		ranking.CheckDownRanking ();
+		Assert.True (GameDataManger.GetPlayRanking () > before);
+		Assert.Equal (GameDataManger.GetPlayRanking ().ToString (), rank.RankingLabel.text);
+		LoadHomePage ();
 		Assert.Equal (RankingType.Null, GameConfig.currentRankingType);
 	}
 

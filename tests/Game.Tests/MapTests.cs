@@ -33,13 +33,13 @@ public class MapTests : World
 		Map ();
 		worlds.gameObject.SetActive (true);
 		Assert.True (worlds.scene2.transform.FindChild ("Lock").gameObject.activeSelf);
-		worlds.ButtonClick (Button ("World1"));
+		Click (worlds, "World1");
 		Engine.Run (0.3f);
 		Assert.True (worlds.levelPlane.activeSelf);
 		Assert.True (worlds.lvGroup [0].activeSelf && !worlds.left.activeSelf && worlds.right.activeSelf);
-		worlds.ButtonClick (Button ("Right"));
+		Click (worlds, "Right");
 		Assert.True (worlds.lvGroup [1].activeSelf && worlds.left.activeSelf);
-		worlds.ButtonClick (Button ("Right"));
+		Click (worlds, "Right");
 		Assert.False (worlds.right.activeSelf);
 
 		OpenMap ();
@@ -100,11 +100,24 @@ public class MapTests : World
 		Assert.Equal (new[] { Color.white, Color.gray, Color.gray }, new[] { detail.star1.color, detail.star2.color, detail.star3.color });
 
 		GameDataManger.CurrentPlayerInfo.Power = 1;
-		detail.BtnClick (Button ("Go"));
+		Click (detail, "Go");
 		Assert.True (dialog.noHeartDialog.activeSelf);
 		Assert.Equal (1, GameDataManger.CurrentPlayerInfo.Power);
+		Assert.Equal ("29", dialog.noHeartDialog.GetComponent<HeartEmpty> ().jewelValue.text);
+		// Without hearts, the empty-heart dialog buys them with jewels; without jewels it opens the store.
+		Click (dialog.noHeartDialog, "AddHeartOK");
+		Frames ();
+		Assert.True (store.gameObject.activeSelf);
+		GameDataManger.CurrentPlayerInfo.jewels = 30;
+		Engine.Run (0.3f);
+		Click (detail, "Go");
+		Click (dialog.noHeartDialog, "AddHeartOK");
+		Assert.Equal (30, GameDataManger.CurrentPlayerInfo.Power);
+		Assert.Equal (1, GameDataManger.CurrentPlayerInfo.jewels);
+		Engine.Run (0.3f);
+		Assert.False (dialog.noHeartDialog.activeSelf);
 		GameDataManger.CurrentPlayerInfo.Power = 7;
-		detail.BtnClick (Button ("Go"));
+		Click (detail, "Go");
 		Assert.Equal (5, GameDataManger.CurrentPlayerInfo.Power);
 		Assert.Equal (3, GameData.Get<int> (GameKey.LevelIndex.ToString ()));
 		Frames ();
@@ -114,7 +127,9 @@ public class MapTests : World
 		Assert.Equal (SceneMode.HighScoreSingle, SceneManager.gameMode);
 
 		Go ();
-		gui.ToSelectLevelUI ();
+		Input.PressKey (KeyCode.Escape);
+		Frames ();
+		Click (GUIController.Instance.GetComponent<PlayTime> ().pauseInterface, "btnLevel");
 		Frames (3);
 		Assert.Equal ("HomePage", Application.loadedLevelName);
 		Engine.Run (0.5f);
@@ -128,16 +143,18 @@ public class MapTests : World
 	{
 		Map ();
 		OpenMap ();
+		// The UFO carries the bike to the jewel level, whose unlock dialog opens.
+		UICamera.Click (Level (41).transform.FindChild ("Button").gameObject);
+		Engine.Run (5);
 		LevelUnlockUI unlock = map.unlock.GetComponent<LevelUnlockUI> ();
-		unlock.levelValue = 41;
-		unlock.levelUi = Level (41);
-		unlock.gameObject.SetActive (true);
+		Assert.True (unlock.gameObject.activeSelf);
+		Assert.Equal (41, unlock.levelValue);
 		GameDataManger.CurrentPlayerInfo.jewels = 150;
-		unlock.UnlockLevel ();
+		Click (unlock, "Unlock");
 		Assert.True (dialog.noMoneyDialog.activeSelf);
 		Assert.Equal (-2, GameDataManger.GetCurrentLevel (41).lvStar);
 		GameDataManger.CurrentPlayerInfo.jewels = 250;
-		unlock.UnlockLevel ();
+		Click (unlock, "Unlock");
 		Assert.Equal (50, GameDataManger.CurrentPlayerInfo.jewels);
 		Assert.Equal (0, GameDataManger.GetCurrentLevel (41).lvStar);
 		Assert.Equal ("level_an_1", Level (41).transform.FindChild ("Button").GetComponent<UIButton> ().normalSprite);
@@ -189,17 +206,17 @@ public class MapTests : World
 		Assert.Equal ("suggest_dh", suggest.motoStatusImg.spriteName);
 		Assert.Equal ("suggest_xz", suggest.petStatusImg.spriteName);
 
-		suggest.BtnClick (Button ("btnRider"));
+		Click (suggest, "btnRider");
 		Assert.True (gui.storeUI.activeSelf);
 		Assert.Equal (1, GameConfig.playerIndex);
 		GameDataManger.CurrentPlayerInfo.jewels = 120;
-		suggest.BtnClick (Button ("btnRider"));
+		Click (suggest, "btnRider");
 		Assert.Equal (20, GameDataManger.CurrentPlayerInfo.jewels);
 		Assert.Equal (1, GameDataManger.GetRiderStatus (2).status);
 		Assert.Equal (2, GameDataManger.GetRiderIndex ());
-		suggest.BtnClick (Button ("btnPet"));
+		Click (suggest, "btnPet");
 		Assert.Equal (3, GameDataManger.GetPetIndex ());
-		suggest.BtnClick (Button ("btnStart"));
+		Click (suggest, "btnStart");
 		Assert.False (SuggestUI.isFirst);
 		Frames ();
 		Assert.NotNull (SceneManager.moto.transform.FindChild ("MotoBody/Player2(Clone)"));

@@ -6,10 +6,12 @@ using Xunit;
 /// <summary>Wager matches between two devices through the server stand-in.</summary>
 public class OnlineTests : World
 {
-	void Scenes (int level = 1)
+	/// <summary>The home page and the race, with world 1's easy and normal levels (1 and 2).</summary>
+	void Scenes ()
 	{
 		Assert.NotNull (Server);
-		RacePrefabs (level, new LevelConfig { ConditionIndex = 5, TypicalTime = 60 });
+		RacePrefabs (1);
+		RacePrefabs (2);
 		RegisterHomePage (services: false);
 		RegisterGamePlay ();
 	}
@@ -18,34 +20,33 @@ public class OnlineTests : World
 	JoinGameUI JoinPanel { get { return home.multiPlayerPlane.GetComponent<MultiPlayersUI> ().joinPlane.GetComponent<JoinGameUI> (); } }
 	GameMessageUI MessagePanel { get { return home.multiPlayerPlane.GetComponent<MultiPlayersUI> ().messagePlane.GetComponent<GameMessageUI> (); } }
 
-	/// <summary>Device A creates an easy match for 200 gold; its race (mode 2) is past the countdown.</summary>
-	void Create ()
+	/// <summary>Device A creates a match in world 1 (easy: a bet of 200 gold) from the home page;
+	/// its race (mode 2) is past the countdown.</summary>
+	void Create (string difficulty = "Easy", int bet = 200)
 	{
 		GameDataManger.CurrentPlayerInfo.gold = 1000;
 		GameDataManger.CurrentPlayerInfo.name = "Ann";
+		GameData.SetBool (GameKey.NewbieStatus.ToString (), false);
 		Scenes ();
 		LoadHomePage ();
-		GameData.SetBool (GameKey.NewbieStatus.ToString (), false);
-		home.ButtonClick ("MultiPlayers");
+		UICamera.Click (home.multiplayers);
 		Engine.Run (0.3f);
-		MultiPlayersUI hub = home.multiPlayerPlane.GetComponent<MultiPlayersUI> ();
-		hub.ButtonClick (Button ("Create"));
+		Click (home.multiPlayerPlane, "Create");
 		Frames ();
-		GameObject easy = CreatePanel.transform.FindChild ("Difficulty/Easy").gameObject;
-		UICamera.Click (easy);
-		Assert.Equal ("200", CreatePanel.betLabel.text);
-		CreatePanel.BtnClick (Button ("World1"));
+		Click (CreatePanel, "Difficulty/" + difficulty);
+		Assert.Equal (bet.ToString (), CreatePanel.betLabel.text);
+		Click (CreatePanel, "World1");
 		Frames (3);
 		Assert.Equal ("GamePlay", Application.loadedLevelName);
 		Assert.Equal (SceneMode.CreatGame, SceneManager.gameMode);
-		Assert.Equal (800, GameDataManger.CurrentPlayerInfo.gold);
+		Assert.Equal (1000 - bet, GameDataManger.CurrentPlayerInfo.gold);
 		Go ();
 	}
 
-	/// <summary>Device A creates an easy match for 200 gold and races it in the given seconds.</summary>
-	int CreateAndRace (float seconds)
+	/// <summary>Device A creates a match and races it in the given seconds.</summary>
+	int CreateAndRace (float seconds, string difficulty = "Easy", int bet = 200)
 	{
-		Create ();
+		Create (difficulty, bet);
 		Engine.Run (seconds);
 		CrossFinishLine ();
 		Engine.Run (3.6f);
@@ -55,9 +56,10 @@ public class OnlineTests : World
 	[Fact]
 	public void J24_CreatingAMatchTakesTheBetRecordsTheRunAndUploadsItWithTheScore ()
 	{
-		int game = CreateAndRace (20);
+		int game = CreateAndRace (20, "Normal", 500);
 		MultiPlayerModel model = MultiPlayersGame.MultiPlayerModels [game.ToString ()];
 		Assert.Equal (MultiGameStatus.CREATER_FINISHED, model.status);
+		Assert.Equal (500, model.bet);
 		Assert.InRange (model.creater_score, 19500, 20500);
 		Assert.True (gui.creatGameInterface.activeSelf);
 		Assert.NotNull (Server.GetFile (model.creater_file));
@@ -84,7 +86,7 @@ public class OnlineTests : World
 			Crash ();
 		}
 		Assert.True (gui.savemeInterface.activeSelf);
-		gui.NotSaveMe ();
+		Click (gui.savemeInterface, "btnNotSaveMe");
 		MultiPlayerModel model = MultiPlayersGame.MultiPlayerModels [GameConfig.currMultiGameId.ToString ()];
 		string path = MultiPlayersGame.GetFilePath (model.creater_file);
 		Assert.Equal (180, new PlayRecDataModel.PlayRecData (path).HeadInfo.FinishPosition, 1);
@@ -101,15 +103,15 @@ public class OnlineTests : World
 		GameData.SetBool (GameKey.NewbieStatus.ToString (), false);
 		Scenes ();
 		LoadHomePage ();
-		home.ButtonClick ("MultiPlayers");
+		UICamera.Click (home.multiplayers);
 		Engine.Run (0.3f);
-		home.multiPlayerPlane.GetComponent<MultiPlayersUI> ().ButtonClick (Button ("Join"));
+		Click (home.multiPlayerPlane, "Join");
 		Frames ();
 		RoomUI room = JoinPanel.roomList.GetComponentsInChildren<RoomUI> ().Single ();
 		Assert.Equal ("Ann", room.name.text);
 		Assert.Equal ("200", room.coins.text);
 
-		room.BtnClick (room.transform.FindChild ("Challenge").gameObject);
+		Click (room, "Challenge");
 		Assert.Equal (300, GameDataManger.CurrentPlayerInfo.gold);
 		Assert.Equal (5, GameDataManger.CurrentPlayerInfo.Power);
 		Assert.True (File.Exists (MultiPlayersGame.GetFilePath (MultiPlayersGame.MultiPlayerModels [game.ToString ()].creater_file)));
@@ -124,6 +126,11 @@ public class OnlineTests : World
 		Assert.Equal (MultiGameStatus.CHALLENGER_FINISHED, model.status);
 		Assert.True (gui.multipleResultInterface.activeSelf);
 		Assert.NotNull (Server.GetFile (model.challenger_file));
+		// The result's OK leads to the match list.
+		Click (gui.multipleResultInterface, "btnOK");
+		Frames (3);
+		Engine.Run (0.6f);
+		Assert.True (MessagePanel.gameObject.activeSelf);
 		AssertNoErrors ();
 	}
 
@@ -135,7 +142,7 @@ public class OnlineTests : World
 		Assert.True (dialog.confimDialog.activeSelf);
 		GameDataManger.CurrentPlayerInfo.gold = 1000;
 		GameDataManger.CurrentPlayerInfo.Power = 2;
-		room.BtnClick (room.transform.FindChild ("Challenge").gameObject);
+		Click (room, "Challenge");
 		Assert.True (dialog.addheartDialog.activeSelf);
 		Assert.Equal (1000, GameDataManger.CurrentPlayerInfo.gold);
 		Assert.Equal ("HomePage", Application.loadedLevelName);
@@ -149,11 +156,12 @@ public class OnlineTests : World
 		GameData.SetBool (GameKey.NewbieStatus.ToString (), false);
 		Scenes ();
 		LoadHomePage ();
-		home.multiPlayerPlane.SetActive (true);
-		home.multiPlayerPlane.GetComponent<MultiPlayersUI> ().ButtonClick (Button ("Join"));
+		UICamera.Click (home.multiplayers);
+		Engine.Run (0.3f);
+		Click (home.multiPlayerPlane, "Join");
 		Frames ();
 		RoomUI room = JoinPanel.roomList.GetComponentInChildren<RoomUI> ();
-		room.BtnClick (room.transform.FindChild ("Challenge").gameObject);
+		Click (room, "Challenge");
 		return room;
 	}
 
@@ -194,12 +202,11 @@ public class OnlineTests : World
 	/// match is unseen), and the rows' coin flights end.</summary>
 	void OpenPlayed ()
 	{
-		home.ButtonClick ("MultiPlayers");
+		UICamera.Click (home.multiplayers);
 		Engine.Run (0.6f);
-		if (!MessagePanel.gameObject.activeSelf) home.multiPlayerPlane.GetComponent<MultiPlayersUI> ().ButtonClick (Button ("Message"));
+		if (!MessagePanel.gameObject.activeSelf) Click (home.multiPlayerPlane, "Message");
 		Frames ();
-		MessagePanel.played.value = true;
-		MessagePanel.BtnClick (Button ("Played"));
+		Click (MessagePanel, "Played");
 		Engine.Run (2.5f);
 	}
 
@@ -240,22 +247,21 @@ public class OnlineTests : World
 		Assert.Equal ("1", Badge.transform.FindChild ("Label").GetComponent<UILabel> ().text);
 		Assert.Equal (MultiGameStatus.CHALLENGER_FINISHED, MultiPlayersGame.MultiPlayerModels [game.ToString ()].status);
 
-		home.ButtonClick ("MultiPlayers");
+		UICamera.Click (home.multiplayers);
 		Engine.Run (0.6f);
 		GameMessageUI messages = MessagePanel;
 		Assert.True (messages.gameObject.activeSelf);
-		messages.played.value = true;
-		messages.BtnClick (Button ("Played"));
+		Click (messages, "Played");
 		GameResultUI row = messages.room.transform.parent.GetComponentsInChildren<GameResultUI> ().First (r => r.gameObject.activeSelf);
 		Assert.Equal ("Won", row.resultLabel.text);
 		Assert.Equal (800, GameDataManger.CurrentPlayerInfo.gold);
 		Engine.Run (2.5f);
 		Assert.Equal (1200, GameDataManger.CurrentPlayerInfo.gold);
-		messages.BtnClick (Button ("Played"));
+		Click (messages, "Played");
 		Engine.Run (2.5f);
 		Assert.Equal (1200, GameDataManger.CurrentPlayerInfo.gold);
 
-		row.BtnClick (Button ("Replay"));
+		Click (row, "Replay");
 		Frames (3);
 		Assert.Equal (SceneMode.ReplayNoTouch, SceneManager.gameMode);
 		Assert.Equal (2, Object.FindObjectsOfType (typeof(TransformPlay)).Length);
@@ -269,15 +275,10 @@ public class OnlineTests : World
 	{
 		int game = PlayMatch ();
 		MultiPlayerModel model = MultiPlayersGame.MultiPlayerModels [game.ToString ()];
-		home.multiPlayerPlane.SetActive (true);
-		MultiPlayersUI hub = home.multiPlayerPlane.GetComponent<MultiPlayersUI> ();
-		hub.ButtonClick (Button ("Message"));
-		Frames ();
-		MessagePanel.played.value = true;
-		MessagePanel.BtnClick (Button ("Played"));
+		OpenPlayed ();
 		GameResultUI row = MessagePanel.room.transform.parent.GetComponentsInChildren<GameResultUI> ().First (r => r.gameObject.activeSelf);
 		Assert.True (row.delete.isEnabled);
-		row.BtnClick (Button ("Delete"));
+		Click (row, "Delete");
 		Yes (dialog.confimDialog);
 		Assert.False (MultiPlayersGame.MultiPlayerModels.ContainsKey (game.ToString ()));
 		Assert.False (MultiPlayersGame.FileExists (model.creater_file));

@@ -54,25 +54,31 @@ public class RideTests : World
 	{
 		Race ();
 		Transform rear = Bike.rearWheel;
-		gui.AccBtnOnPress ();
+		GameObject hud = gui.playInterface;
+		Press (hud, "Acc");
 		Frames (5);
 		Assert.True (rear.rigidbody.angularVelocity.x > 0);
-		gui.AccBtnOnRelease ();
-		gui.BreakBtnOnPress ();
+		// Let go, the throttle stops driving the wheel.
+		Press (hud, "Acc", false);
+		Frames ();
 		Vector3 spin = rear.rigidbody.angularVelocity;
 		Frames (5);
+		Assert.True (rear.rigidbody.angularVelocity.x <= spin.x);
+		Press (hud, "Brake");
+		spin = rear.rigidbody.angularVelocity;
+		Frames (5);
 		Assert.True (rear.rigidbody.angularVelocity.x < spin.x);
-		gui.BreakBtnOnRelease ();
+		Press (hud, "Brake", false);
 
-		gui.LeftBtnOnPress ();
+		Press (hud, "Left");
 		Frames ();
 		Assert.True (Bike.body.angularVelocity.x < 0);
 		Assert.Contains ("BackLeap", Bike.Rider.GetComponent<Animator> ().Triggers);
-		gui.LeftBtnOnRelease ();
+		Press (hud, "Left", false);
 
 		int gas = GameDataManger.CurrentPlayerInfo.gas;
 		float speed = Bike.GetSpeed ();
-		gui.UseGas ();
+		Click (hud, "Gas Button");
 		Assert.Equal (gas - 1, GameDataManger.CurrentPlayerInfo.gas);
 		Assert.Equal (speed + GameConfig.gasIncreaseSpeed, Bike.GetSpeed ());
 		Assert.False (gui.useGasBtn.isEnabled);
@@ -136,6 +142,21 @@ public class FinishTests : World
 		Assert.Equal (1, MissionController.MissionFinishTimes [(int)DailyMissionID.FinishLevelWithoutCrash]);
 		Engine.Run (4);
 		Assert.True (finished.stars.All (s => s.gameObject.activeSelf));
+
+		// Next: the map drives the bike on to the unlocked level and opens its dialog.
+		Assert.NotNull (Server);
+		GameData.SetBool (GameKey.NewbieStatus.ToString (), false);
+		RegisterHomePage (services: false);
+		Click (finished, "btnNext");
+		Frames (3);
+		Assert.Equal ("HomePage", Application.loadedLevelName);
+		Assert.Equal (4, GameData.Get<int> (GameKey.LevelIndex.ToString ()));
+		// This test began at the race, so the home page's first load shows the title.
+		UICamera.Click (startButton);
+		Engine.Run (4);
+		Assert.True (map.gameObject.activeSelf);
+		Assert.True (map.detail.activeSelf);
+		Assert.Equal (4, map.detail.GetComponent<LevelDetailUI> ().levelValue);
 		AssertNoErrors ();
 	}
 
@@ -188,18 +209,18 @@ public class FailTests : World
 		Assert.True (gui.savemeInterface.activeSelf);
 		Assert.Equal ("200", gui.savemeInterface.transform.FindChild ("price").GetComponent<UILabel> ().text);
 		Assert.Equal ("coin", gui.savemeInterface.transform.FindChild ("Jewel").GetComponent<UISprite> ().spriteName);
-		gui.SaveMe ();
+		Click (gui.savemeInterface, "btnSaveMe");
 		Assert.Equal (50, GameDataManger.CurrentPlayerInfo.gold);
 		Frames ();
 
 		Go ();
 		Crash ();
 		Assert.Equal ("50", gui.savemeInterface.transform.FindChild ("price").GetComponent<UILabel> ().text);
-		gui.SaveMe ();
+		Click (gui.savemeInterface, "btnSaveMe");
 		Assert.True (gui.storeUI.activeSelf);
 		Assert.Equal (10, GameDataManger.CurrentPlayerInfo.jewels);
 
-		gui.NotSaveMe ();
+		Click (gui.savemeInterface, "btnNotSaveMe");
 		Assert.True (failed.gameObject.activeSelf);
 		Assert.True (Failed.failedFlag);
 		Assert.Contains (AndroidJavaObject.CallsOf ("TrackEvent"), c => (string)c [1] == "game_failed");
@@ -209,14 +230,15 @@ public class FailTests : World
 	[Fact]
 	public void J18_AReplayAfterAFinishCostsPower ()
 	{
-		GameDataManger.CurrentPlayerInfo.Power = 1;
 		Race ();
 		CrossFinishLine ();
-		gui.Replay ();
+		Engine.Run (3.6f);
+		GameDataManger.CurrentPlayerInfo.Power = 1;
+		Click (finished, "btnReplay");
 		Assert.True (gui.buyPowerInterface.activeSelf);
 		Assert.Equal (1, GameDataManger.CurrentPlayerInfo.Power);
 		GameDataManger.CurrentPlayerInfo.Power = 5;
-		gui.Replay ();
+		Click (finished, "btnReplay");
 		Assert.Equal (3, GameDataManger.CurrentPlayerInfo.Power);
 		Frames ();
 		Assert.False (Finished.finishFlag);
@@ -224,13 +246,17 @@ public class FailTests : World
 	}
 
 	[Fact]
-	public void J19_PauseStopsTheClockAndEscapeResumesIt ()
+	public void J19_ThePauseButtonStopsTheClockAndResumeStartsIt ()
 	{
+		Race ();
+		// The pause button waits for the end of the tutorial.
+		Assert.False (playUI.btnPause.activeSelf);
+		GameData.SetBool (GameKey.NewbieStatus.ToString (), false);
 		Race ();
 		double start = PlayTime.ts.TotalSeconds;
 		Engine.Run (2);
 		Assert.InRange (PlayTime.ts.TotalSeconds - start, 1.9, 2.1);
-		Input.PressKey (KeyCode.Escape);
+		Click (gui.playInterface, "Pause Button");
 		Frames ();
 		Assert.Equal (0, Time.timeScale);
 		Assert.True (AudioListener.pause);
@@ -238,7 +264,7 @@ public class FailTests : World
 		double paused = PlayTime.ts.TotalSeconds;
 		Engine.Run (3);
 		Assert.Equal (paused, PlayTime.ts.TotalSeconds);
-		GUIController.Instance.GetComponent<PlayTime> ().pauseInterface.GetComponent<PauseUI> ().BtnClick (Button ("btnResume"));
+		Click (GUIController.Instance.GetComponent<PlayTime> ().pauseInterface, "btnResume");
 		Assert.Equal (1, Time.timeScale);
 		Assert.False (AudioListener.pause);
 		Engine.Run (1);
@@ -252,24 +278,29 @@ public class FailTests : World
 		GameDataManger.CurrentPlayerInfo.jewels = 150;
 		GameDataManger.CurrentPlayerInfo.Power = 10;
 		Race ();
-		gui.UseGas ();
+		Click (gui.playInterface, "Gas Button");
 		Frames ();
 		Assert.True (gui.buyGasInterface.activeSelf);
 		Assert.Equal (0, Time.timeScale);
-		gui.buyGasInterface.GetComponent<BuyGas> ().ButtonClick (Button ("btnBuy"));
+		Click (gui.buyGasInterface, "btnBuy");
 		Assert.Equal (50, GameDataManger.CurrentPlayerInfo.jewels);
 		Assert.Equal (10, GameDataManger.CurrentPlayerInfo.gas);
 		Assert.Equal ("x10", gui.GasCount.text);
 		Assert.Equal (1, Time.timeScale);
 
+		// Replaying the finished level wants two hearts: the buy-power dialog sells the missing ones.
+		CrossFinishLine ();
+		Engine.Run (3.6f);
+		GameDataManger.CurrentPlayerInfo.Power = 1;
 		GameDataManger.CurrentPlayerInfo.jewels = 30;
-		gui.DialogShow (PlayGameDialogType.BuyPower);
+		Click (finished, "btnReplay");
 		Frames ();
-		gui.buyPowerInterface.GetComponent<BuyPower> ().ButtonClick (Button ("btnBuy"));
+		Assert.True (gui.buyPowerInterface.activeSelf);
+		Click (gui.buyPowerInterface, "btnBuy");
 		Assert.True (gui.storeUI.activeSelf);
-		Assert.Equal (10, GameDataManger.CurrentPlayerInfo.Power);
-		GameDataManger.CurrentPlayerInfo.jewels = 40;
-		gui.buyPowerInterface.GetComponent<BuyPower> ().ButtonClick (Button ("btnBuy"));
+		Assert.Equal (1, GameDataManger.CurrentPlayerInfo.Power);
+		GameDataManger.CurrentPlayerInfo.jewels = 58;
+		Click (gui.buyPowerInterface, "btnBuy");
 		Assert.Equal (30, GameDataManger.CurrentPlayerInfo.Power);
 		Assert.Equal (0, GameDataManger.CurrentPlayerInfo.jewels);
 		AssertNoErrors ();
@@ -293,10 +324,10 @@ public class BossTests : World
 		TransformPlay ghost = Object.FindObjectOfType<TransformPlay> ();
 		Assert.Equal ("Moto2(Clone)", ghost.name);
 
-		suggest.BtnClick (Button ("btnStart"));
+		Click (suggest, "btnStart");
 		Engine.Run (1);
 		Assert.False (SceneManager.isGameStarted);
-		boss.btnNextClick ();
+		Click (boss, "btnNext");
 		Engine.Run (4.6f);
 		Assert.True (SceneManager.isGameStarted);
 		Engine.Run (1);
@@ -318,8 +349,8 @@ public class BossTests : World
 		SampleRun (10, 3000);
 		StartRace (10);
 		Assert.True (playUI.gameObject.activeSelf);
-		suggest.BtnClick (Button ("btnStart"));
-		gui.bossDialogInterface.GetComponent<BossDialogUI> ().btnNextClick ();
+		Click (suggest, "btnStart");
+		Click (gui.bossDialogInterface, "btnNext");
 		Engine.Run (4.6f + 5);
 		CrossFinishLine ();
 		Assert.True (failed.gameObject.activeSelf);

@@ -22,7 +22,7 @@ public class RecordTests : World
 		Bike.rearFork.GetComponent<WheelCollider> ().isGrounded = true;
 		for (int i = 0; i < 100; i++) {
 			body.localPosition += new Vector3 (0, 0, 0.1f);
-			if (i == 50) gui.JumpBtnOnPress ();
+			if (i == 50) Press (gui.playInterface, "Jump");
 			Frames ();
 		}
 		SceneManager.moto.GetComponent<TransformRec> ().StopRecord (12345);
@@ -70,7 +70,7 @@ public class RecordTests : World
 		Assert.Contains ("jump", Bike.Rider.GetComponent<Animator> ().Triggers);
 		Engine.Run (3);
 		Assert.True (gui.replayFinishInterface.activeSelf);
-		gui.replayFinishInterface.GetComponent<ReplayFinishUI> ().BtnClick (Button ("btnResume"));
+		Click (gui.replayFinishInterface, "btnResume");
 		Assert.Equal (0, SceneManager.gameMode);
 		Frames ();
 		Assert.True (Bike.enabled);

@@ -25,23 +25,34 @@ public class ServiceTests : World
 		Home ();
 		UIButton bonus = reward.btnBg.transform.parent.GetComponent<UIButton> ();
 		Assert.False (bonus.isEnabled);
-		reward.GetReward ();
+		UICamera.Click (bonus.gameObject);
+		Assert.False (dialog.videoDialog.activeSelf);
+
+		// A video that is gone by the time the dialog's button is pressed is not shown.
+		string zone = ADCAdManager.GetZoneIdByKey (ADCAdManager.HomePageAdZone);
+		AdColony.Ads.SetAvailable (zone, true);
+		Assert.True (bonus.isEnabled);
+		Click (reward, "Bonus");
+		Assert.True (dialog.videoDialog.activeSelf);
+		AdColony.Ads.SetAvailable (zone, false);
+		Click (dialog.videoDialog, "GetReward");
 		Assert.Equal ("DialogAdWarning", dialog.failedDialog.transform.FindChild ("Label").GetComponent<UILabel> ().text);
 		Assert.Empty (AdColony.Ads.Shown);
+		Yes (dialog.failedDialog);
 
-		AdColony.Ads.SetAvailable (ADCAdManager.GetZoneIdByKey (ADCAdManager.HomePageAdZone), true);
-		Assert.True (bonus.isEnabled);
-		reward.BtnClick (Button ("Bonus"));
-		Assert.True (dialog.videoDialog.activeSelf);
+		AdColony.Ads.SetAvailable (zone, true);
+		Click (reward, "Bonus");
 		int wealth = GameDataManger.CurrentPlayerInfo.gold + GameDataManger.CurrentPlayerInfo.jewels;
-		reward.GetReward ();
+		Click (dialog.videoDialog, "GetReward");
+		Assert.False (dialog.videoDialog.activeSelf);
 		Assert.Equal (1, GameData.GetInt (ADCAdManager.HomePageAdZone));
 		Engine.Run (0.6f);
 		Assert.True (GameDataManger.CurrentPlayerInfo.gold + GameDataManger.CurrentPlayerInfo.jewels > wealth);
 		Assert.Contains (tipsUI.transform.Cast<Transform> (), t => t.name == "tips(Clone)");
 
 		GameData.SetInt (ADCAdManager.HomePageAdZone, 19);
-		reward.GetReward ();
+		Click (reward, "Bonus");
+		Click (dialog.videoDialog, "GetReward");
 		Engine.Run (0.6f);
 		Assert.Equal (20, GameData.GetInt (ADCAdManager.HomePageAdZone));
 		Assert.False (bonus.isEnabled);
@@ -65,10 +76,10 @@ public class ServiceTests : World
 		AdColony.Ads.SetAvailable (ADCAdManager.GetZoneIdByKey (ADCAdManager.PlaySceneAdZone), true);
 		Assert.True (saveMe.btnPlayAds.isEnabled);
 
-		gui.AskIfPlayAds (Button ("btnRevive"));
+		Click (gui.savemeInterface, "btnVideo");
 		Engine.Run (0.3f);
 		int wealth = GameDataManger.CurrentPlayerInfo.gold + GameDataManger.CurrentPlayerInfo.jewels;
-		gui.askPlayAdsInterface.GetComponent<AskPlayAdsUI> ().BtnClick (Button ("btnYes"));
+		Click (gui.askPlayAdsInterface, "btnYes");
 		Assert.Equal (new[] { "vz-playscene" }, AdColony.Ads.Shown);
 		Engine.Run (0.6f);
 		Assert.Equal (1, GameData.GetInt (ADCAdManager.PlaySceneAdZone));

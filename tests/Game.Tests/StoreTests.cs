@@ -12,8 +12,8 @@ public class StoreTests : World
 		RegisterHomePage (services: false);
 		LoadHomePage ();
 		GameData.SetBool (GameKey.NewbieStatus.ToString (), false);
-		home.ButtonClick ("Store");
-		Frames ();
+		UICamera.Click (home.store);
+		Engine.Run (0.3f);
 	}
 
 	[Fact]
@@ -22,17 +22,17 @@ public class StoreTests : World
 		Home ();
 		Assert.True (store.gameObject.activeSelf);
 		Assert.NotNull (GameObject.Find ("EventListener"));
-		store.BtnClick (Button ("pay1"));
+		Click (store.jewelList, "pay1");
 		Assert.Equal (0, GameDataManger.CurrentPlayerInfo.jewels);
 		object[] pay = AndroidJavaObject.CallsOf ("doPay").Single ();
 		Assert.Equal (new object[] { "doPay", "200 jewels", "jewel_200", "0.99" }, pay);
 		Assert.Contains ("Log: Pay failed: jewel_200", Engine.Log);
 
 		AndroidJavaObject.AnswerNextPayPaid ();
-		store.BtnClick (Button ("pay1"));
+		Click (store.jewelList, "pay1");
 		Assert.Equal (200, GameDataManger.CurrentPlayerInfo.jewels);
 		Assert.Equal ("200", store.playerJewels.text);
-		store.BtnClick (Button ("pay2"));
+		Click (store.jewelList, "pay2");
 		Assert.Equal (200, GameDataManger.CurrentPlayerInfo.jewels);
 		Assert.Equal ("6", ProductProperties.GetPruductPriceForCNY ("jewel_200"));
 		Assert.Equal ("", ProductProperties.GetPruductPriceForCNY ("none"));
@@ -43,17 +43,18 @@ public class StoreTests : World
 	public void J31_JewelsAreExchangedForCoinsAtTheirRates ()
 	{
 		Home ();
-		store.Buy (Button ("CoinsGet1"));
+		Click (store.coinsList, "CoinsGet1");
 		Assert.True (dialog.failedDialog.activeSelf);
 		Assert.Equal (0, GameDataManger.CurrentPlayerInfo.gold);
+		Yes (dialog.failedDialog);
 		GameDataManger.CurrentPlayerInfo.jewels = 600;
-		store.Buy (Button ("CoinsGet2"));
+		Click (store.coinsList, "CoinsGet2");
 		Assert.Equal (20000, GameDataManger.CurrentPlayerInfo.gold);
 		Assert.Equal (100, GameDataManger.CurrentPlayerInfo.jewels);
-		store.Buy (Button ("CoinsGet1"));
+		Click (store.coinsList, "CoinsGet1");
 		Assert.Equal (24000, GameDataManger.CurrentPlayerInfo.gold);
 		Assert.Equal (0, GameDataManger.CurrentPlayerInfo.jewels);
-		store.Buy (Button ("JewelGet1"));
+		Click (store.jewelList, "JewelGet1");
 		Assert.True (dialog.payDialog.activeSelf);
 	}
 
@@ -67,20 +68,24 @@ public class StoreTests : World
 		Go ();
 		CrossFinishLine ();
 		Engine.Run (3.6f);
-		finished.BtnClick (Button ("AddCoins"));
+		Click (finished, "AddCoins");
+		Engine.Run (0.3f);
 		StoreUI raceStore = gui.storeUI.GetComponent<StoreUI> ();
 		Assert.True (raceStore.gameObject.activeSelf);
 		Assert.Equal ("150", raceStore.playerJewels.text);
 		int gold = GameDataManger.CurrentPlayerInfo.gold;
-		raceStore.Buy (Button ("CoinsGet1"));
+		Click (raceStore.coinsList, "CoinsGet1");
 		Assert.Equal (gold + 4000, GameDataManger.CurrentPlayerInfo.gold);
 		Assert.Equal ("50", raceStore.playerJewels.text);
 		Assert.Contains (raceStore.tips.transform.Cast<Transform> (), t => t.name == "tips(Clone)");
-		raceStore.Buy (Button ("CoinsGet1"));
+		Click (raceStore.coinsList, "CoinsGet1");
 		Assert.Equal (gold + 4000, GameDataManger.CurrentPlayerInfo.gold);
 		Engine.Run (0.3f);
 		Assert.True (gui.payFailedInterface.activeSelf);
-		raceStore.BtnClick (Button ("Back"));
+		Click (gui.payFailedInterface, "btnOK");
+		Engine.Run (0.3f);
+		Assert.False (gui.payFailedInterface.activeSelf);
+		Click (raceStore, "Back");
 		Engine.Run (0.3f);
 		Assert.False (raceStore.gameObject.activeSelf);
 		AssertNoErrors ();
@@ -91,7 +96,7 @@ public class StoreTests : World
 	{
 		Home ();
 		Server.AddGiftCode ("ABCDEFGH12345678", 500, 20);
-		store.BtnClick (Button ("GiftCode"));
+		Click (store, "GiftCode");
 		GiftCodeUI gift = dialog.giftCodeDialog.GetComponent<GiftCodeUI> ();
 		Assert.True (gift.gameObject.activeSelf);
 
@@ -137,30 +142,15 @@ public class StoreTests : World
 
 		GameDataManger.CurrentPlayerInfo.Power = 10;
 		GameDataManger.CurrentPlayerInfo.jewels = 25;
-		home.GetComponent<DialogManger> ().BtnClick (Button ("AddHp"));
+		Click (home.playerInfo, "AddHp");
 		AddHeart add = dialog.addheartDialog.GetComponent<AddHeart> ();
 		Assert.Equal ("20", add.jewelValue.text);
-		UICamera.Click (add.transform.FindChild ("RecoveryHeart").gameObject);
+		Click (add, "RecoveryHeart");
 		Assert.Equal (30, GameDataManger.CurrentPlayerInfo.Power);
 		Assert.Equal (5, GameDataManger.CurrentPlayerInfo.jewels);
 		Assert.Equal ("30/30", header.heart.text);
 		Engine.Run (0.3f);
 		Assert.False (add.gameObject.activeSelf);
-
-		GameDataManger.CurrentPlayerInfo.Power = 0;
-		GameDataManger.CurrentPlayerInfo.jewels = 0;
-		store.gameObject.SetActive (false);
-		dialog.ShowDialog (DialogType.HeartEmpty);
-		HeartEmpty empty = dialog.noHeartDialog.GetComponent<HeartEmpty> ();
-		Assert.Equal ("30", empty.jewelValue.text);
-		UICamera.Click (empty.transform.FindChild ("AddHeartOK").gameObject);
-		Frames ();
-		Assert.True (store.gameObject.activeSelf);
-		GameDataManger.CurrentPlayerInfo.jewels = 40;
-		dialog.ShowDialog (DialogType.HeartEmpty);
-		UICamera.Click (empty.transform.FindChild ("AddHeartOK").gameObject);
-		Assert.Equal (30, GameDataManger.CurrentPlayerInfo.Power);
-		Assert.Equal (10, GameDataManger.CurrentPlayerInfo.jewels);
 		AssertNoErrors ();
 	}
 
@@ -187,7 +177,7 @@ public class StoreTests : World
 		Assert.True (GameDataManger.GetRewardHeartStatus ());
 
 		GameDataManger.CurrentPlayerInfo.Power = 10;
-		home.ButtonClick ("RateUs");
+		UICamera.Click (home.rateUs);
 		RewardHeart reward = dialog.rewardHeartDialog.GetComponent<RewardHeart> ();
 		Assert.True (reward.gameObject.activeSelf);
 		Assert.True (reward.getReward.isEnabled);

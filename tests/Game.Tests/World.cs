@@ -10,10 +10,27 @@ using Xunit;
 /// </summary>
 public class World : GameTest
 {
+	/// <summary>A touch on the panel's button at the path below it, where the panel shows it.</summary>
+	protected static void Click (GameObject panel, string path)
+	{
+		Transform button = panel.transform.FindChild (path);
+		Assert.True (button != null && button.gameObject.activeInHierarchy, path + " is not shown in " + panel.name);
+		UICamera.Click (button.gameObject);
+	}
+	protected static void Click (Component panel, string path) { Click (panel.gameObject, path); }
+
+	/// <summary>A touch held down on the panel's button, or let go.</summary>
+	protected static void Press (GameObject panel, string path, bool pressed = true)
+	{
+		Transform button = panel.transform.FindChild (path);
+		Assert.True (button != null && button.gameObject.activeInHierarchy, path + " is not shown in " + panel.name);
+		button.SendMessage ("OnPress", pressed);
+	}
+
 	/// <summary>The Yes button of an open home-page dialog.</summary>
 	protected void Yes (GameObject openDialog)
 	{
-		dialog.BtnClick (Child (openDialog, "Yes"));
+		Click (openDialog, "Yes");
 		Engine.Run (0.3f);
 	}
 
@@ -48,13 +65,10 @@ public class World : GameTest
 		Thread.Sleep (50);
 	}
 
-	/// <summary>A click on a button of a panel whose handler dispatches on the button's name.</summary>
-	protected static GameObject Button (string name) { return new GameObject (name); }
-
 	/// <summary>Closes the pre-race suggestion with Start, as the player does, and runs the countdown.</summary>
 	protected void Go ()
 	{
-		if (suggest.gameObject.activeSelf) suggest.BtnClick (Button ("btnStart"));
+		if (suggest.gameObject.activeSelf) Click (suggest, "btnStart");
 		Engine.Run (4.6f);
 	}
 
