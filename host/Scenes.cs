@@ -590,7 +590,7 @@ public class Scenes
 		gift.uiInput.gameObject.SetActive (true);
 		gift.btOK.gameObject.SetActive (true);
 		gift.btClose.gameObject.SetActive (true);
-		EventDelegate.Set (gift.btClose.onClick, () => dialog.Close (gift.gameObject));
+		gift.btClose.onClick.Add (new EventDelegate (dialog, "Close", gift.gameObject));
 
 		var rate = dialog.rateUsDialog.AddComponent<RateUS> ();
 		rate.tips = tipsUI;

@@ -128,6 +128,8 @@ public class HomeTests : World
 		UICamera.Click (home.store);
 		Frames ();
 		Assert.True (home.storePlane.activeSelf);
+		// Three loads of the home page; after the tutorial, the first checks for an update.
+		PromoListFetched (3, 1);
 		AssertNoErrors ();
 	}
 

@@ -57,11 +57,12 @@ public class World : GameTest
 	}
 
 	/// <summary>Waits until the promo threads (RecommendModel) of the home pages loaded so far have
-	/// fetched the promo list from the server stand-in; with nothing to download, that is each
-	/// thread's last step.</summary>
-	protected void PromoListFetched (int loads = 1)
+	/// fetched the promo list from the server stand-in, with nothing to download their last step, and
+	/// the update check (UpdateUI) has fetched the update file the given number of times.</summary>
+	protected void PromoListFetched (int loads = 1, int updateChecks = 0)
 	{
-		Assert.True (Wait (() => Server.Requests.ToArray ().Count (r => r == "www.publisher.example/recommend/more_android.json") >= loads));
+		Assert.True (Wait (() => Server.Requests.ToArray ().Count (r => r == "www.publisher.example/recommend/more_android.json") >= loads
+			&& Server.Requests.ToArray ().Count (r => r.StartsWith ("updates.example")) >= updateChecks));
 		Thread.Sleep (50);
 	}
 
