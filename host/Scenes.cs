@@ -832,10 +832,11 @@ public class Scenes
 	/// <summary>The store's buttons and its coin and jewel lists (home page and race).</summary>
 	static void Store (StoreUI panel)
 	{
+		// The lists start at their top: they scroll down, and up once scrolled.
 		panel.coinsUp = Button (panel.gameObject, "CoinsUp", panel.BtnClick, false).gameObject;
-		panel.coinsDown = Button (panel.gameObject, "CoinsDown", panel.BtnClick, false).gameObject;
+		panel.coinsDown = Button (panel.gameObject, "CoinsDown", panel.BtnClick).gameObject;
 		panel.jewelUp = Button (panel.gameObject, "JewelUp", panel.BtnClick, false).gameObject;
-		panel.jewelDown = Button (panel.gameObject, "JewelDown", panel.BtnClick, false).gameObject;
+		panel.jewelDown = Button (panel.gameObject, "JewelDown", panel.BtnClick).gameObject;
 		foreach (string b in new[] { "Back", "GiftCode" }) Button (panel.gameObject, b, panel.BtnClick);
 		panel.coinsList = Child<UIScrollView> (panel.gameObject, "coinsList");
 		panel.jewelList = Child<UIScrollView> (panel.gameObject, "jewelList");

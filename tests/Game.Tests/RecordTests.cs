@@ -59,7 +59,12 @@ public class RecordTests : World
 		Configs ();
 		RacePrefabs (3);
 		SampleRun (3, 3000);
-		StartRace (3, SceneMode.Rollback);
+		StartRace (3);
+		Go ();
+		// The HUD's video button replays the level's sample run.
+		Click (gui.playInterface, "Video Button");
+		Frames ();
+		Assert.Equal (SceneMode.Rollback, SceneManager.gameMode);
 		Assert.Equal (2, MissionController.MissionFinishTimes [(int)DailyMissionID.WatchSampleVideo] + 1);
 		Assert.Equal ("Moto2(Clone)", SceneManager.moto.name);
 		Assert.False (Bike.enabled);

@@ -202,7 +202,9 @@ public class ServiceTests : World
 		RecommendModel.Init ((a, b) => { banner = a; quitIcon = b; });
 		LoadHomePage ();
 		Assert.Equal (new[] { 165, 346 }, new[] { banner.width, quitIcon.width });
-		// The new download thread fails to fetch the list, keeps the cached one and ends by handing it on.
+		// The new download thread fails to fetch the list, keeps the cached one and ends by handing it
+		// on to the new page's Recommendation.
+		shown = UnityEngine.Object.FindObjectOfType<Recommendation> ();
 		Assert.True (Wait (() => shown.OnQuitIcon.mainTexture != null));
 	}
 

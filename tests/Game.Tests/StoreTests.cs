@@ -56,6 +56,11 @@ public class StoreTests : World
 		Assert.Equal (0, GameDataManger.CurrentPlayerInfo.jewels);
 		Click (store.jewelList, "JewelGet1");
 		Assert.True (dialog.payDialog.activeSelf);
+
+		// The arrow scrolls the list a page down, where only the up arrow shows.
+		Click (store, "CoinsDown");
+		Engine.Run (0.5f);
+		Assert.True (store.coinsUp.activeSelf && !store.coinsDown.activeSelf);
 	}
 
 	[Fact]
