@@ -2,7 +2,9 @@
 // prefabs that Resources holds, built in code as the editor would have saved them. Only the objects
 // that the game's classes look up or are wired to (their inspector fields) are made; Fill gives a
 // behaviour's null public GameObject and Component fields blank inactive children, as a scene would.
-// Missing art is a blank placeholder. The start and the tests build their scenes here.
+// Each button stands under the name its handler's switch expects and is wired as the scene's NGUI
+// event would be (Button, Touch). Missing art is a blank placeholder. The start and the tests build
+// their scenes here.
 using System;
 using System.Collections.Generic;
 using System.Linq;
