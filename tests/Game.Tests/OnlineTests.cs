@@ -97,17 +97,8 @@ public class OnlineTests : World
 	public void J25_AnotherPlayerJoinsDownloadsTheRecordingAndRacesIt ()
 	{
 		int game = CreateAndRace (20);
-		UseDevice ("B");
-		GameDataManger.CurrentPlayerInfo.gold = 500;
+		RoomUI room = MatchListAsB (500);
 		GameDataManger.CurrentPlayerInfo.Power = 10;
-		GameData.SetBool (GameKey.NewbieStatus.ToString (), false);
-		Scenes ();
-		LoadHomePage ();
-		UICamera.Click (home.multiplayers);
-		Engine.Run (0.3f);
-		Click (home.multiPlayerPlane, "Join");
-		Frames ();
-		RoomUI room = JoinPanel.roomList.GetComponentsInChildren<RoomUI> ().Single ();
 		Assert.Equal ("Ann", room.name.text);
 		Assert.Equal ("200", room.coins.text);
 
@@ -148,8 +139,8 @@ public class OnlineTests : World
 		Assert.Equal ("HomePage", Application.loadedLevelName);
 	}
 
-	/// <summary>Device B, with the gold, opens the match list and challenges the first room.</summary>
-	RoomUI JoinAsB (int gold)
+	/// <summary>Device B, with the gold, opens the match list, which holds A's match alone.</summary>
+	RoomUI MatchListAsB (int gold)
 	{
 		UseDevice ("B");
 		GameDataManger.CurrentPlayerInfo.gold = gold;
@@ -160,7 +151,13 @@ public class OnlineTests : World
 		Engine.Run (0.3f);
 		Click (home.multiPlayerPlane, "Join");
 		Frames ();
-		RoomUI room = JoinPanel.roomList.GetComponentInChildren<RoomUI> ();
+		return JoinPanel.roomList.GetComponentsInChildren<RoomUI> ().Single ();
+	}
+
+	/// <summary>Device B, with the gold, opens the match list and challenges A's match.</summary>
+	RoomUI JoinAsB (int gold)
+	{
+		RoomUI room = MatchListAsB (gold);
 		Click (room, "Challenge");
 		return room;
 	}
