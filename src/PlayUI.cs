@@ -309,7 +309,7 @@ public class PlayUI : MonoBehaviour
                     {
                         TaskStatus.spriteName = taskComplete;
                         TaskStatusEnd.spriteName = taskNotComplete;
-                        progressLabel.text = "0 / " + str;
+                        progressLabel.text = taskItemCount + " / " + str;
                     }
                     else
                     {

@@ -32,6 +32,8 @@ public class DailyTests : World
 		Engine.Run (0.3f);
 		Assert.True (bonus.gameObject.activeSelf);
 		Assert.Equal ("x 100", bonus.rewardNum.text);
+		Assert.Equal ("Day [FF0000]1[-] login reward", bonus.loginDay.text);
+		Assert.Equal ("Log in on day [FF00FF]3[-] to get", bonus.futureLoginDay.text);
 		Click (bonus, "getBtn");
 		Assert.Equal (100, GameDataManger.CurrentPlayerInfo.gold);
 		Assert.Equal (2, GameData.GetInt (GameKey.BounsTimes.ToString ()));
@@ -87,6 +89,7 @@ public class DailyTests : World
 		Assert.True (calendar.sign.GetComponent<UIButton> ().isEnabled);
 		Click (calendar, "sign");
 		Assert.Equal (550, GameDataManger.CurrentPlayerInfo.gold);
+		Assert.Equal ("Signed in [FF0000]1[-] days", calendar.desc.text);
 		Assert.False (calendar.sign.GetComponent<UIButton> ().isEnabled);
 		Assert.Equal (1, MissionController.MissionFinishTimes [(int)DailyMissionID.DailySign]);
 		Click (calendar, "sign");
@@ -162,6 +165,7 @@ public class DailyTests : World
 		ChallengeModel.TodayChallenge [0] = new ChallengeItemData (ChallengeType.WildRider);
 		Click (challenges.missionObject [0], "Accept");
 		Assert.Equal (ChallengeStatus.Challenge, ChallengeModel.TodayChallenge [0].Status);
+		Assert.Equal ("Get 3 stars in level (1-3)", challenges.missionObject [0].transform.FindChild ("Desc").GetComponent<UILabel> ().text);
 		Assert.True (challenges.transform.FindChild ("GiveUp").gameObject.activeSelf);
 		Click (challenges, "GiveUp");
 		Assert.Equal (ChallengeStatus.Accept, ChallengeModel.TodayChallenge [0].Status);

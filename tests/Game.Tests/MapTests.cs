@@ -201,6 +201,7 @@ public class MapTests : World
 		StartRace (3);
 		Assert.True (suggest.gameObject.activeSelf);
 		Assert.Equal (0, Time.timeScale);
+		Assert.Equal ("Collect 3 stars", suggest.conditionLabel.text);
 		Assert.Equal ("100", suggest.riderPrice.text);
 		Assert.Equal ("suggest_th", suggest.riderStatusImg.spriteName);
 		Assert.Equal ("suggest_dh", suggest.motoStatusImg.spriteName);

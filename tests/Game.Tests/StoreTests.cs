@@ -115,7 +115,7 @@ public class StoreTests : World
 		Frames ();
 		Assert.Equal (500, GameDataManger.CurrentPlayerInfo.gold);
 		Assert.Equal (20, GameDataManger.CurrentPlayerInfo.jewels);
-		Assert.Equal ("DialogGiftCodeCoinGem", gift.lbInfo.text);
+		Assert.Equal ("You got 500 coins and 20 jewels", gift.lbInfo.text);
 		Assert.Equal ("", gift.uiInput.value);
 
 		gift.uiInput.value = "ABCDEFGH12345678";

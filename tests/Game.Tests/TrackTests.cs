@@ -173,18 +173,20 @@ public class TrackTests : World
 	[Fact]
 	public void J15_TheDeathTaskIsLostPastItsLimitAndShownOnTheResult ()
 	{
-		RaceWithTask (5, 3, 5, 2, 2, 0, 1, 90);
+		RaceWithTask (5);
 		Crash ();
 		Assert.True (PlayUI.isSingleTaskCompletedFor56);
 		Frames ();
 		Go ();
+		Assert.Equal ("1 / 2", playUI.progressLabel.text);
 		Crash ();
-		Assert.False (PlayUI.isSingleTaskCompletedFor56);
 		Frames ();
 		Go ();
-		CrossFinishLine ();
+		Crash ();
+		Assert.False (PlayUI.isSingleTaskCompletedFor56);
+		Click (gui.savemeInterface, "btnNotSaveMe");
 		Assert.True (failed.gameObject.activeSelf);
-		Assert.Equal ("2 / 1", failed.progressLabel.text);
+		Assert.Equal ("3 / 2", failed.progressLabel.text);
 		Assert.Equal ("tb_tishi", failed.TaskStatus.spriteName);
 	}
 
