@@ -1,7 +1,8 @@
 // The engine's part: the game's scenes (HomePage, Loading, GamePlay), its config objects and the
 // prefabs that Resources holds, built in code as the editor would have saved them. Only the objects
 // that the game's classes look up or are wired to (their inspector fields) are made; Fill gives a
-// behaviour's null public GameObject and Component fields blank inactive children, as a scene would.
+// behaviour's null public GameObject and Component fields blank children, as a scene would: the
+// labels, bars and inputs that the code fills in are shown, what the code shows itself is hidden.
 // Each button stands under the name its handler's switch expects and is wired as the scene's NGUI
 // event would be (Button, Touch). Missing art is a blank placeholder. The start and the tests build
 // their scenes here.
@@ -56,14 +57,15 @@ public class Scenes
 		RidePrefabs ();
 	}
 
-	/// <summary>Config objects with 10 bikes, 9 riders, 7 pets of 5 levels, 80 levels and two jewel packs.</summary>
+	/// <summary>Config objects with 10 bikes (from bike 2 on, in turn: gold, jewels or badges, a jewel
+	/// trial, jewels only), 9 riders, 7 pets of 5 levels, 80 levels and two jewel packs.</summary>
 	public static void Configs ()
 	{
 		var root = new GameObject ("Configs");
 		root.SetActive (false);
 		var moto = root.AddComponent<MotoConfig> ();
 		moto._motoPropertys = Enumerable.Range (1, 10).Select (i => new MotoProperty {
-			Name = "Moto" + i, GoldPrice = 1000 * i, JewelsPrice = 100 * i, BadgePrice = 10 * i, CanTryOut = i % 2,
+			Name = "Moto" + i, GoldPrice = 1000 * i, JewelsPrice = 100 * i, BadgePrice = 10 * i, CanTryOut = (i + 2) % 4,
 			upgradeCostType = i % 2, upgradePriceInc = new[] { 100, 200, 300, 400 }
 		}).ToList ();
 		var rider = root.AddComponent<RiderConfig> ();
@@ -1026,8 +1028,11 @@ public class Scenes
 		return behaviour;
 	}
 
+	// The labels that the code shows and hides itself (MultipleResultUI, PlayUI and Failed).
+	static readonly string[] shownByCode = { "youscore", "youNotFinish", "opponetscore", "opponetNotFinish", "progressLabel" };
+
 	/// <summary>Fills the behaviour's null public GameObject and Component fields, but those named
-	/// to skip, with blank children.</summary>
+	/// to skip, with blank children; a label, bar or input is shown unless the code shows it.</summary>
 	public static void Fill (Component behaviour, params string[] skip)
 	{
 		foreach (FieldInfo f in behaviour.GetType ().GetFields (BindingFlags.Instance | BindingFlags.Public)) {
@@ -1035,7 +1040,8 @@ public class Scenes
 			if (f.FieldType == typeof(GameObject)) {
 				f.SetValue (behaviour, Child (behaviour.gameObject, f.Name, false));
 			} else if (typeof(Component).IsAssignableFrom (f.FieldType) && !f.FieldType.IsAbstract) {
-				GameObject child = Child (behaviour.gameObject, f.Name, false);
+				bool shown = new[] { typeof(UILabel), typeof(UIProgressBar), typeof(UISlider), typeof(UIInput) }.Contains (f.FieldType) && !shownByCode.Contains (f.Name);
+				GameObject child = Child (behaviour.gameObject, f.Name, shown);
 				f.SetValue (behaviour, f.FieldType == typeof(Transform) ? child.transform : child.AddComponent (f.FieldType));
 			}
 		}

@@ -167,7 +167,7 @@ public class GarageTests : World
 	}
 
 	[Fact]
-	public void J28_TheGaragesArrowsBrowseBikesAndALockedOneIsBoughtWithCoins ()
+	public void J28_TheGaragesArrowsBrowseBikesAndLockedOnesAreBoughtWithCoinsOrTriedForJewels ()
 	{
 		Assert.NotNull (Server);
 		GameDataManger.CurrentPlayerInfo.gold = 2500;
@@ -195,6 +195,18 @@ public class GarageTests : World
 		Click (select, "Left");
 		Assert.True (bikes [0].activeSelf);
 		Assert.False (select.lockIcon.activeSelf || select.swooshIcon.activeSelf);
+
+		for (int i = 0; i < 3; i++) Click (select, "Right");
+		Engine.Run (0.3f);
+		MotoItemUI fourth = bikes [3].GetComponent<MotoItemUI> ();
+		Assert.Equal ("400", fourth.jewelUnlockBtn.transform.FindChild ("UnlcokValue").GetComponent<UILabel> ().text);
+		GameDataManger.CurrentPlayerInfo.jewels = 400;
+		Click (fourth, "JewelUnLock");
+		MotoModel trial = GameDataManger.GetMotoStatus (4);
+		Assert.Equal (2, trial.motoStatus);
+		Assert.InRange ((new DateTime (trial.time) - DateTime.Now).TotalHours, 71.9, 72);
+		Assert.Equal (0, GameDataManger.CurrentPlayerInfo.jewels);
+		Click (select.unlockPage, "OK");
 		Click (select, "Back");
 		Engine.Run (0.6f);
 		Assert.False (select.gameObject.activeSelf);

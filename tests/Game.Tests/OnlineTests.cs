@@ -20,9 +20,9 @@ public class OnlineTests : World
 	JoinGameUI JoinPanel { get { return home.multiPlayerPlane.GetComponent<MultiPlayersUI> ().joinPlane.GetComponent<JoinGameUI> (); } }
 	GameMessageUI MessagePanel { get { return home.multiPlayerPlane.GetComponent<MultiPlayersUI> ().messagePlane.GetComponent<GameMessageUI> (); } }
 
-	/// <summary>Device A creates a match in world 1 (easy: a bet of 200 gold) from the home page;
-	/// its race (mode 2) is past the countdown.</summary>
-	void Create (string difficulty = "Easy", int bet = 200)
+	/// <summary>Device A creates a match in world 1 (easy: a bet of 200 gold, or the bet at the
+	/// slider's step) from the home page; its race (mode 2) is past the countdown.</summary>
+	void Create (string difficulty = "Easy", int bet = 200, int step = -1)
 	{
 		GameDataManger.CurrentPlayerInfo.gold = 1000;
 		GameDataManger.CurrentPlayerInfo.name = "Ann";
@@ -34,6 +34,10 @@ public class OnlineTests : World
 		Click (home.multiPlayerPlane, "Create");
 		Frames ();
 		Click (CreatePanel, "Difficulty/" + difficulty);
+		if (step >= 0) {
+			Assert.True (CreatePanel.moneySlider.gameObject.activeInHierarchy && CreatePanel.betLabel.gameObject.activeInHierarchy);
+			CreatePanel.moneySlider.value = step / 9f;
+		}
 		Assert.Equal (bet.ToString (), CreatePanel.betLabel.text);
 		Click (CreatePanel, "World1");
 		Frames (3);
@@ -44,9 +48,9 @@ public class OnlineTests : World
 	}
 
 	/// <summary>Device A creates a match and races it in the given seconds.</summary>
-	int CreateAndRace (float seconds, string difficulty = "Easy", int bet = 200)
+	int CreateAndRace (float seconds, string difficulty = "Easy", int bet = 200, int step = -1)
 	{
-		Create (difficulty, bet);
+		Create (difficulty, bet, step);
 		Engine.Run (seconds);
 		CrossFinishLine ();
 		Engine.Run (3.6f);
@@ -56,16 +60,18 @@ public class OnlineTests : World
 	[Fact]
 	public void J24_CreatingAMatchTakesTheBetRecordsTheRunAndUploadsItWithTheScore ()
 	{
-		int game = CreateAndRace (20, "Normal", 500);
+		int game = CreateAndRace (20, "Normal", 1000, step: 1);
 		MultiPlayerModel model = MultiPlayersGame.MultiPlayerModels [game.ToString ()];
 		Assert.Equal (MultiGameStatus.CREATER_FINISHED, model.status);
-		Assert.Equal (500, model.bet);
+		Assert.Equal (1000, model.bet);
 		Assert.InRange (model.creater_score, 19500, 20500);
 		Assert.True (gui.creatGameInterface.activeSelf);
 		Assert.NotNull (Server.GetFile (model.creater_file));
 		Assert.True (MultiPlayersGame.HasRegisted ());
 		Assert.Equal (1, MissionController.MissionFinishTimes [(int)DailyMissionID.CreateMultiGame]);
 		AssertNoErrors ();
+		// Another player sees the match at the server with that bet.
+		Assert.Equal ("1000", MatchListAsB (0).coins.text);
 	}
 
 	[Fact]
@@ -101,6 +107,7 @@ public class OnlineTests : World
 		GameDataManger.CurrentPlayerInfo.Power = 10;
 		Assert.Equal ("Ann", room.name.text);
 		Assert.Equal ("200", room.coins.text);
+		Assert.True (room.name.gameObject.activeInHierarchy && room.coins.gameObject.activeInHierarchy);
 
 		Click (room, "Challenge");
 		Assert.Equal (300, GameDataManger.CurrentPlayerInfo.gold);
@@ -190,6 +197,7 @@ public class OnlineTests : World
 		MultipleResultUI result = gui.multipleResultInterface.GetComponent<MultipleResultUI> ();
 		Assert.True (result.BGLOSE.activeSelf);
 		Assert.Equal ("-200", result.gold.text);
+		Assert.True (result.gold.gameObject.activeInHierarchy);
 		Assert.Equal (300, GameDataManger.CurrentPlayerInfo.gold);
 		RestartA ();
 		return game;
@@ -251,6 +259,7 @@ public class OnlineTests : World
 		Click (messages, "Played");
 		GameResultUI row = messages.room.transform.parent.GetComponentsInChildren<GameResultUI> ().First (r => r.gameObject.activeSelf);
 		Assert.Equal ("Won", row.resultLabel.text);
+		Assert.True (row.resultLabel.gameObject.activeInHierarchy && row.coins.gameObject.activeInHierarchy);
 		Assert.Equal (800, GameDataManger.CurrentPlayerInfo.gold);
 		Engine.Run (2.5f);
 		Assert.Equal (1200, GameDataManger.CurrentPlayerInfo.gold);
