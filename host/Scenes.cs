@@ -521,7 +521,6 @@ public class Scenes
 		Garage (root);
 		DailyPanels (root);
 		HomeDialogs ();
-		if (services) Services (root);
 		if (panels != null) panels (root);
 
 		title = Make<TitleUI> (fill: false);
@@ -530,6 +529,7 @@ public class Scenes
 		Fill (title);
 		startButton = Child (title.gameObject, "Start");
 		EventDelegate.Set (startButton.AddComponent<UIButton> ().onClick, title.StartGame);
+		if (services) Services (root);
 		title.gameObject.SetActive (true);
 	}
 
@@ -604,12 +604,14 @@ public class Scenes
 		Button (dialog.videoDialog, "GetReward", reward.GetReward);
 	}
 
-	/// <summary>The update check, and the promo model with its banner and its two quit panels.</summary>
+	/// <summary>The update check on the home menu; the promo model on its own object, awake from the
+	/// page's load; the promo's banner and its two quit panels on the title, where no other back
+	/// handler runs.</summary>
 	static void Services (GameObject root)
 	{
 		root.AddComponent<UpdateUI> ().dialog = dialog;
-		root.AddComponent<RecommendModel> ();
-		var promo = Make<Recommendation> ("Recommendation", root, fill: false);
+		new GameObject ("RecommendModel").AddComponent<RecommendModel> ();
+		var promo = Make<Recommendation> ("Recommendation", title.gameObject, fill: false);
 		promo.buttonObj = Child (promo.gameObject, "Banner");
 		promo.button = promo.buttonObj.AddComponent<UITexture> ();
 		promo.quitUI = QuitPanel (promo.gameObject, "QuitUI");

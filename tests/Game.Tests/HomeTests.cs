@@ -16,7 +16,9 @@ public class HomeTests : World
 	public void J3_HomeButtonsOpenTheirPanelsWhoseBackClosesThemAndTheBackKeyAsksToQuit ()
 	{
 		GameData.SetBool (GameKey.NewbieStatus.ToString (), false);
-		Home ();
+		Home (services: true);
+		PromoListFetched ();
+		Recommendation promo = title.transform.FindChild ("Recommendation").GetComponent<Recommendation> ();
 		foreach (var pair in new[] { (home.store, home.storePlane), (home.mission, home.missionPlane), (home.challenge, home.challengePlane),
 			(home.dailyReward, home.dailyRewardPlane), (home.multiplayers, home.multiPlayerPlane) }) {
 			UICamera.Click (pair.Item1);
@@ -39,6 +41,8 @@ public class HomeTests : World
 		Frames ();
 		Assert.True (dialog.confimDialog.activeSelf);
 		Assert.Equal ("DialogQuitGame", dialog.confimDialog.transform.FindChild ("Label").GetComponent<UILabel> ().text);
+		// The promo's quit panels stand on the title and stay away.
+		Assert.Equal (-800, promo.quitUINoNetWork.transform.localPosition.y);
 		Input.PressKey (KeyCode.Escape);
 		Engine.Run (0.3f);
 		Assert.False (dialog.confimDialog.activeSelf);
@@ -51,14 +55,16 @@ public class HomeTests : World
 	}
 
 	[Fact]
-	public void J3_TheQuitPanelAndTheHeadersDialogs ()
+	public void J3_AtTheTitleTheBackKeyShowsThePromosQuitPanelAndTheHeaderOpensItsDialogs ()
 	{
-		Home (services: true);
+		Assert.NotNull (Server);
+		RegisterHomePage ();
+		LoadHomePage (start: false);
 		PromoListFetched ();
-		// No promo was downloaded: the back key brings up the plain quit panel.
+		// At the title, with no promo downloaded, the back key brings up the plain quit panel.
 		Input.PressKey (KeyCode.Escape);
 		Frames ();
-		GameObject quit = UnityEngine.Object.FindObjectOfType<Recommendation> ().quitUINoNetWork;
+		GameObject quit = title.GetComponentInChildren<Recommendation> ().quitUINoNetWork;
 		Assert.Equal (400, quit.transform.localPosition.y);
 		Click (quit, "ButtonNo");
 		Assert.Equal (-800, quit.transform.localPosition.y);
@@ -66,6 +72,8 @@ public class HomeTests : World
 		Click (quit, "ButtonYes");
 		Assert.True (Application.QuitCalled);
 
+		UICamera.Click (startButton);
+		Frames (2);
 		Click (home.playerInfo, "Name");
 		Assert.True (dialog.updateNameDialog.activeSelf);
 		GameDataManger.CurrentPlayerInfo.Power = 10;

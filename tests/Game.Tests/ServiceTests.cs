@@ -167,12 +167,13 @@ public class ServiceTests : World
 
 	Recommendation shown;
 
-	/// <summary>The start's home page, whose promo model starts its download thread on each load.</summary>
+	/// <summary>The start's home page at the title of a first start, whose promo model starts its
+	/// download thread on each load.</summary>
 	void Promo ()
 	{
 		RegisterHomePage ();
-		LoadHomePage ();
-		shown = UnityEngine.Object.FindObjectOfType<Recommendation> ();
+		LoadHomePage (start: false);
+		shown = title.GetComponentInChildren<Recommendation> ();
 	}
 
 	[Fact]
@@ -199,13 +200,13 @@ public class ServiceTests : World
 
 		Server.Dispose ();
 		Texture2D banner = null, quitIcon = null;
-		RecommendModel.Init ((a, b) => { banner = a; quitIcon = b; });
+		int handed = 0;
+		RecommendModel.Init ((a, b) => { banner = a; quitIcon = b; handed++; });
 		LoadHomePage ();
 		Assert.Equal (new[] { 165, 346 }, new[] { banner.width, quitIcon.width });
 		// The new download thread fails to fetch the list, keeps the cached one and ends by handing it
-		// on to the new page's Recommendation.
-		shown = UnityEngine.Object.FindObjectOfType<Recommendation> ();
-		Assert.True (Wait (() => shown.OnQuitIcon.mainTexture != null));
+		// on again.
+		Assert.True (Wait (() => handed == 2));
 	}
 
 	[Fact]

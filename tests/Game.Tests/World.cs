@@ -35,12 +35,13 @@ public class World : GameTest
 	}
 
 	/// <summary>Starts the game at the home page: what the test has set is the save file that the
-	/// title loads; a first start shows the intro, and Start is pressed.</summary>
-	protected void LoadHomePage ()
+	/// title loads; a first start shows the intro, and Start is pressed unless the test stays there.</summary>
+	protected void LoadHomePage (bool start = true)
 	{
 		GameData.Save ();
 		Application.LoadLevel ("HomePage");
 		Frames ();
+		if (!start) return;
 		if (title.gameObject.activeSelf) UICamera.Click (startButton);
 		Frames (2);
 	}
