@@ -539,8 +539,7 @@ public class Scenes
 	{
 		header = home.playerInfo.AddComponent<PlayerInfoUI> ();
 		Fill (header);
-		foreach (Component shown in new Component[] { header.name, header.coins, header.jewel, header.heart, header.level, header.playerIcon, header.exp })
-			shown.gameObject.SetActive (true);
+		header.playerIcon.gameObject.SetActive (true);
 		DialogManger manager = root.GetComponent<DialogManger> ();
 		foreach (string b in new[] { "Name", "AddHp", "Addbadge" }) Button (home.playerInfo, b, manager.BtnClick);
 		Child<UILabel> (home.playerInfo, "DeadTimes").gameObject.AddComponent<DeadTimes> ();
@@ -591,7 +590,6 @@ public class Scenes
 		gift.storeUI = store;
 		Fill (gift);
 		gift.uiInput.gameObject.AddComponent<BoxCollider> ();
-		gift.uiInput.gameObject.SetActive (true);
 		gift.btOK.gameObject.SetActive (true);
 		gift.btClose.gameObject.SetActive (true);
 		gift.btClose.onClick.Add (new EventDelegate (dialog, "Close", gift.gameObject));
@@ -903,8 +901,7 @@ public class Scenes
 		Button (select.unlockPage, "OK", select.BtnClick);
 		// The garage's own header shows the money that its purchases spend.
 		Fill (select.playerInfoUi);
-		foreach (Component shown in new Component[] { select.playerInfoUi, select.playerInfoUi.coins, select.playerInfoUi.jewel })
-			shown.gameObject.SetActive (true);
+		select.playerInfoUi.gameObject.SetActive (true);
 		foreach (GameObject b in new[] { select.selectMotoBtn, select.selectPlayerBtn, select.selectPetBtn }) Child (b, "Block");
 		Child (select.unlockPage, "Item");
 		Child<UISprite> (select.unlockPage, "Title");
@@ -1042,7 +1039,8 @@ public class Scenes
 			if (f.FieldType == typeof(GameObject)) {
 				f.SetValue (behaviour, Child (behaviour.gameObject, f.Name, false));
 			} else if (typeof(Component).IsAssignableFrom (f.FieldType) && !f.FieldType.IsAbstract) {
-				bool shown = new[] { typeof(UILabel), typeof(UIProgressBar), typeof(UISlider), typeof(UIInput) }.Contains (f.FieldType) && !shownByCode.Contains (f.Name);
+				bool shown = (f.FieldType == typeof(UILabel) || typeof(UIProgressBar).IsAssignableFrom (f.FieldType) || f.FieldType == typeof(UIInput))
+					&& !shownByCode.Contains (f.Name);
 				GameObject child = Child (behaviour.gameObject, f.Name, shown);
 				f.SetValue (behaviour, f.FieldType == typeof(Transform) ? child.transform : child.AddComponent (f.FieldType));
 			}
