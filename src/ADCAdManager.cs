@@ -72,6 +72,11 @@ public class ADCAdManager
 		Ads.OnAdAvailabilityChange += method;
 	}
 
+	public static void RemoveOnAdAvailabilityChangeMethod(Action<bool, string> method)
+	{
+		Ads.OnAdAvailabilityChange -= method;
+	}
+
 	/// <summary>
 	/// The pop-ups before and after a rewarded video are not shown by the SDK used here.
 	/// </summary>

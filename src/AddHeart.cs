@@ -22,7 +22,7 @@ public class AddHeart : MonoBehaviour {
 	/// the price to match current Power and jewels.
 	/// </summary>
 	public void RecoveryHeart(){
-		if (GameDataManger.CurrentPlayerInfo.jewels >= heart) {
+		if (GameDataManger.CurrentPlayerInfo.jewels > 0 && GameDataManger.CurrentPlayerInfo.jewels >= heart) {
 			GameDataManger.CurrentPlayerInfo.jewels -= heart;
 			GameDataManger.CurrentPlayerInfo.Power += heart;
 			if(GameDataManger.CurrentPlayerInfo.Power>30){
@@ -31,9 +31,11 @@ public class AddHeart : MonoBehaviour {
 			Dictionary<string,string> data = new Dictionary<string,string> ();
 			data.Add("Cost_on","BuyHeart");
 			UmengInterface.TrackEvent(UmengEvent.jewels_cost,data);
-			// stop timer
-			tt.StopCountDown();
-			tt.heartTime.text = "MAX";
+			// stop timer once Power is full
+			if(GameDataManger.CurrentPlayerInfo.Power>=GameConfig.MaxPower){
+				tt.StopCountDown();
+				tt.heartTime.text = "MAX";
+			}
 		}else if(GameDataManger.CurrentPlayerInfo.jewels == 0){
 			// redirect store
 			this.transform.parent.parent.parent.GetComponent<HomePageUI>().ButtonClick("Store"); 

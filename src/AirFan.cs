@@ -67,7 +67,7 @@ public class AirFan : MonoBehaviour {
 	void OnTriggerExit(Collider col) {
 		if(!isHijacked) return;
 		if(col.name == "MotoBody"){ // exit
-			motoBody = null;
+			ReleaseMoto();
 		}
 	}
 

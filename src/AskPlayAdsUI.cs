@@ -14,6 +14,11 @@ public class AskPlayAdsUI : MonoBehaviour
 		bool isVideoAvailable = ADCAdManager.IsVideoAvailableByZoneKey(zoneIdKey);
 		ADCAdManager.AddOnAdAvailabilityChangeMethod(OnAvailabilityChange);
 	}
+
+	void OnDestroy()
+	{
+		ADCAdManager.RemoveOnAdAvailabilityChangeMethod(OnAvailabilityChange);
+	}
 	
 	void OnEnable()
 	{

@@ -14,6 +14,8 @@ public class ChallengeBonusPrompt : MonoBehaviour {
         // timer.
         waitTime = Time.realtimeSinceStartup;
         msgLabel.text = Localization.Get(msgKey);
+        // A tip still shown gives way to this one, so its icon goes.
+        if (isShow) GameObject.Destroy(iconGo);
         iconGo = GameObject.Instantiate(go) as GameObject;
         // Setting parent keeps the world transform, so local position, rotation and scale are
         // reset to seat the copy on the anchor.

@@ -354,15 +354,15 @@ public class ChallengeItemData
                 this.Level = ChallengeModel.Instance.levelConfig.safeDrive[Random.Range(0, ChallengeModel.Instance.levelConfig.safeDrive.Length)];
                 break;
             case ChallengeType.Challenger:
-                this.SubType = Random.Range(0, 1);
+                this.SubType = Random.Range(0, 2);
                 break;
             case ChallengeType.Fancier:
                 break;
             case ChallengeType.PetOwner:
-                this.SubType = Random.Range(0, 1);
+                this.SubType = Random.Range(0, 2);
                 break;
             case ChallengeType.RichBoy:
-                this.SubType = Random.Range(0, 1);
+                this.SubType = Random.Range(0, 2);
                 break;
         }
     }
@@ -432,7 +432,7 @@ public class ChallengeItemData
             case ChallengeType.SafeDrive:
                 // The level becomes a "scene-level" label. With levelCountInScene 10, Level 13
                 // gives "(2-3)".
-                var l = "(" + ((Level - 1) / GameConfig.levelCountInScene + 1) + "-" + Level % GameConfig.levelCountInScene + ")";
+                var l = "(" + ((Level - 1) / GameConfig.levelCountInScene + 1) + "-" + ((Level - 1) % GameConfig.levelCountInScene + 1) + ")";
                 return string.Format(ci.Desc, l);
             case ChallengeType.Challenger:
             case ChallengeType.RichBoy:
@@ -440,7 +440,7 @@ public class ChallengeItemData
                 // Desc holds variants separated by '/', and SubType picks one.
                 return ci.Desc.Split('/')[this.SubType];
             case ChallengeType.TalentOfSkills:
-                var l1 = "(" + ((Level - 1) / GameConfig.levelCountInScene + 1) + "-" + Level % GameConfig.levelCountInScene + ")";
+                var l1 = "(" + ((Level - 1) / GameConfig.levelCountInScene + 1) + "-" + ((Level - 1) % GameConfig.levelCountInScene + 1) + ")";
                 // The chosen variant takes the level label as {0} and Count as {1}.
                 return string.Format(ci.Desc.Split('/')[this.SubType], l1, this.Count);
         }

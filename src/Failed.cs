@@ -85,11 +85,7 @@ public class Failed : MonoBehaviour
 
 
         // Keeps the currency labels current after a purchase made from this scene.
-        BuyEventOccur.BuyInPlayGameSceneEvent += delegate()
-        {
-            goldLabel.text = GameDataManger.CurrentPlayerInfo.gold.ToString();
-            jewelsLabel.text = GameDataManger.CurrentPlayerInfo.jewels.ToString();
-        };
+        BuyEventOccur.BuyInPlayGameSceneEvent += RefreshCurrency;
         // For the Chinese language the ad button stays disabled and no ad availability callback is
         // registered.
         if (Localization.language == "Chinese")
@@ -104,6 +100,18 @@ public class Failed : MonoBehaviour
             ADCAdManager.AddOnAdAvailabilityChangeMethod(OnAvailabilityChange);
         }
         InitRiderIcon();
+    }
+
+    void RefreshCurrency()
+    {
+        goldLabel.text = GameDataManger.CurrentPlayerInfo.gold.ToString();
+        jewelsLabel.text = GameDataManger.CurrentPlayerInfo.jewels.ToString();
+    }
+
+    void OnDestroy()
+    {
+        BuyEventOccur.BuyInPlayGameSceneEvent -= RefreshCurrency;
+        ADCAdManager.RemoveOnAdAvailabilityChangeMethod(OnAvailabilityChange);
     }
 
     void OnEnable()
@@ -220,12 +228,12 @@ public class Failed : MonoBehaviour
         }
     }
     /// <summary>
-    /// Re-enables the ad button when the play-scene zone reports a change, under the same language
-    /// and count limit used in OnEnable; the availability value itself is not checked.
+    /// Re-enables the ad button when the play-scene zone reports a video available, under the same
+    /// language and count limit used in OnEnable.
     /// </summary>
     public void OnAvailabilityChange(bool availability, string zoneId)
     {
-        if (ADCAdManager.GetZoneIdByKey(ADCAdManager.PlaySceneAdZone) == zoneId && Localization.language != "Chinese" &&
+        if (ADCAdManager.GetZoneIdByKey(ADCAdManager.PlaySceneAdZone) == zoneId && availability && Localization.language != "Chinese" &&
             GameData.GetInt(ADCAdManager.PlaySceneAdZone) < 20)
         {
             btnPlayAds.isEnabled = true;

@@ -95,6 +95,7 @@ public class Finished : MonoBehaviour
         if (level.lvTime > elapsedTime)
         {
             level.lvTime = elapsedTime;
+            bestTimeLabel.text = timeLabel.text;
         }
         if (conf.TypicalTime * 1000 >= elapsedTime)
         {
@@ -234,15 +235,22 @@ public class Finished : MonoBehaviour
         gameObject.SetActive(false);
         finishFlag = false;
 
-        BuyEventOccur.BuyInPlayGameSceneEvent += delegate()
-        {
-            goldLabel.text = GameDataManger.CurrentPlayerInfo.gold.ToString();
-            jewelsLabel.text = GameDataManger.CurrentPlayerInfo.jewels.ToString();
-        };
+        BuyEventOccur.BuyInPlayGameSceneEvent += RefreshCurrency;
         guiController = sceneManager.GetComponent<GUIController>();
 
         InitRiderIcon();
 
+    }
+
+    void RefreshCurrency()
+    {
+        goldLabel.text = GameDataManger.CurrentPlayerInfo.gold.ToString();
+        jewelsLabel.text = GameDataManger.CurrentPlayerInfo.jewels.ToString();
+    }
+
+    void OnDestroy()
+    {
+        BuyEventOccur.BuyInPlayGameSceneEvent -= RefreshCurrency;
     }
 
     public void InitRiderIcon()

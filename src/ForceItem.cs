@@ -65,6 +65,7 @@ public class ForceItem : MonoBehaviour
 	                    else if (endAction == EndAction.Restart)
 	                    {
 	                    	target.position = initPosition;
+	                    	target.rigidbody.velocity = Vector3.zero;
 	                    }
 	                    else if (endAction == EndAction.Disappear)
 	                    {
@@ -85,6 +86,7 @@ public class ForceItem : MonoBehaviour
 	                else if (endAction == EndAction.Restart)
                     {
                     	target.position = initPosition;
+                    	target.rigidbody.velocity = Vector3.zero;
                     }
                     else if (endAction == EndAction.Disappear)
 	                {

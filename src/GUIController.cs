@@ -351,7 +351,9 @@ public class GUIController : SingleModeTask
 		}else
 		{
 			// The per-game statics are reset before the power is charged, so a refused charge
-			// still leaves retryCount, the save-me price and the flip counts reset.
+			// still leaves retryCount, the save-me price and the flip counts reset. The lives left
+			// at the death are kept to decide the charge.
+			int livesLeft = retryCount;
 			ResetStaticVariable();
 			if(GameStatus == GuiStatus.FINISHED)
 			{
@@ -365,7 +367,7 @@ public class GUIController : SingleModeTask
 				}
 			}else if(GameStatus == GuiStatus.DIED)
 			{
-				if(retryCount == 0)
+				if(livesLeft == 0)
 				{
 					if(!Cost(GameConfig.powerCostForPerSingleGame,2))
 					{
@@ -472,6 +474,8 @@ public class GUIController : SingleModeTask
 	public void OpenStore ()
 	{
 		storeUI.SetActive (true);
+		// CloseStore leaves the store active at zero scale, so its size is brought back here.
+		TweenScale.Begin (storeUI, 0.25f, Vector3.one);
 	}
 
 	public void CloseStore ()
@@ -1030,9 +1034,7 @@ public class GUIController : SingleModeTask
 	public void SaveMe ()
 	{
 		MotoSoundManager.Instance.PlaySceneSound (SoundType.BtnClick);
-		// CommonSingle is not handled in this branch, so the revive buttons do nothing in that
-		// mode.
-		if (SceneManager.gameMode == SceneMode.HighScoreSingle) {
+		if (SceneManager.gameMode == SceneMode.HighScoreSingle || SceneManager.gameMode == SceneMode.CommonSingle) {
 			SingleSaveMe ();
 		} else if (SceneManager.gameMode == SceneMode.MultipleGame || SceneManager.gameMode == SceneMode.CreatGame) {
 			MultipleSaveMe ();
@@ -1042,7 +1044,7 @@ public class GUIController : SingleModeTask
 	public void NotSaveMe ()
 	{
 		MotoSoundManager.Instance.PlaySceneSound (SoundType.BtnClose);
-		if (SceneManager.gameMode == SceneMode.HighScoreSingle) {
+		if (SceneManager.gameMode == SceneMode.HighScoreSingle || SceneManager.gameMode == SceneMode.CommonSingle) {
 			SingleNotSaveMe ();
 		} else if (SceneManager.gameMode == SceneMode.MultipleGame || SceneManager.gameMode == SceneMode.CreatGame) {
 			MultipleNotSaveMe ();

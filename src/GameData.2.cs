@@ -448,10 +448,10 @@ public class GameDataManger : MonoBehaviour
     }
     public static void SetMotoLv(int motoIndex, int lv)
     {
-        // This key is built from the literal "MotoLv" and is separate from the MotorStatus entry
-        // that GetMotoLv reads. A value set here is not returned by GetMotoLv.
-        GameData.SetInt("MotoLv" + motoIndex, lv);
-        GameData.Save(false);
+        // The level is kept in the motorbike's MotorStatus entry, which GetMotoLv reads.
+        MotoModel moto = GetMotoStatus(motoIndex);
+        moto.motoLevel = lv;
+        SetMotoStatus(motoIndex, moto);
     }
     public static void IncMotoLv(int motoIndex, int val = 1)
     {

@@ -203,11 +203,12 @@ public class GameData : MonoBehaviour
 	{
 		if (mapGameData.ContainsKey (key)) {
 			mapGameData.Remove (key);
+			hasChanged = true;
 		}
 	}
 
 	/// <summary>
-	/// Does nothing unless something was Set since load, or force is true.
+	/// Does nothing unless something was Set or Removed since load, or force is true.
 	/// </summary>
 	public static void Save (bool force = false)
 	{

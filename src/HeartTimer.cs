@@ -43,7 +43,8 @@ public class HeartTimer : MonoBehaviour {
 				time=0;
 			}else
 			{
-				time =(long)Mathf.Abs(MultiPlayersGame.TimeNow.Ticks-new DateTime(MultiPlayersGame.TimeNow.Year, MultiPlayersGame.TimeNow.Month, MultiPlayersGame.TimeNow.Day, 21, 0, 0).Ticks)/ 10000000;
+				// Claimed in the noon window: the evening window is next; after 19:00 it is the next day's noon.
+				time = ((MultiPlayersGame.TimeNow.Hour < 19 ? new DateTime(MultiPlayersGame.TimeNow.Year, MultiPlayersGame.TimeNow.Month, MultiPlayersGame.TimeNow.Day, 19, 0, 0) : new DateTime(MultiPlayersGame.TimeNow.Year, MultiPlayersGame.TimeNow.Month, MultiPlayersGame.TimeNow.Day, 12, 0, 0).AddDays(1)).Ticks - MultiPlayersGame.TimeNow.Ticks) / 10000000;
 			}
 			
 			// Only a zero, as set by the 12–14 and 19–21 branches, marks the reward as ready here.
@@ -95,7 +96,8 @@ public class HeartTimer : MonoBehaviour {
 			time = (new DateTime(MultiPlayersGame.TimeNow.Year, MultiPlayersGame.TimeNow.Month, MultiPlayersGame.TimeNow.Day, 19, 0, 0).Ticks - MultiPlayersGame.TimeNow.Ticks) / 10000000;
 		}else
 		{
-			time =(long)Mathf.Abs(MultiPlayersGame.TimeNow.Ticks-new DateTime(MultiPlayersGame.TimeNow.Year, MultiPlayersGame.TimeNow.Month, MultiPlayersGame.TimeNow.Day, 21, 0, 0).Ticks)/ 10000000;
+			// After the evening window the next one is the next day's noon.
+			time = (new DateTime(MultiPlayersGame.TimeNow.Year, MultiPlayersGame.TimeNow.Month, MultiPlayersGame.TimeNow.Day, 12, 0, 0).AddDays(1).Ticks - MultiPlayersGame.TimeNow.Ticks) / 10000000;
 		}
 
 		if(MultiPlayersGame.TimeNow.Hour<12)

@@ -261,7 +261,7 @@ public class JoinGameUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Destroys the rows, but the list itself keeps its entries.
+    /// Destroys the rows and empties the list.
     /// </summary>
     void ClearList()
     {
@@ -269,5 +269,6 @@ public class JoinGameUI : MonoBehaviour
         {
             Destroy(roomTempList[i]);
         }
+        roomTempList.Clear();
     }
 }

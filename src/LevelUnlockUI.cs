@@ -28,6 +28,7 @@ public class LevelUnlockUI : MonoBehaviour
     void OnEnable()
     {
         BackKeyEvent.Register(Back);
+        isClose = true;
         black.SetActive(true);
         TweenScale.Begin(gameObject, 0.25f, Vector3.one);
         InitUI();
@@ -37,8 +38,8 @@ public class LevelUnlockUI : MonoBehaviour
     {
         BackKeyEvent.UnRegister(Back);
         black.SetActive(false);
-        // Closing after purchase opens the detail panel for this level; Close sets isClose to
-        // suppress that.
+        // Closing after purchase opens the detail panel for this level; OnEnable and Close set
+        // isClose to suppress that.
         if (!isClose)
         {
             ShowDetail();

@@ -36,9 +36,8 @@ public class MainCameraController : MonoBehaviour
         }
         else if (axes == RotationAxes.MouseX)
         {
-            // In the MouseX mode the camera turns steadily by sensitivityX degrees per second and
-            // ignores mouse input.
-            transform.Rotate(0, Time.deltaTime * sensitivityX, 0);
+            // In the MouseX mode only the horizontal mouse turns the camera.
+            transform.Rotate(0, Input.GetAxis("Mouse X") * sensitivityX, 0);
         }
         else
         {

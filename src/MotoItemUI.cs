@@ -208,11 +208,14 @@ public class MotoItemUI : MonoBehaviour
                 coinsUnlockBtn.SetActive(false);
                 jewelUnlockBtn.SetActive(false);
                 badgelUnLockBtn.SetActive(false);
-                // Unlike the owned case, the select button is never hidden here, so it keeps any
-                // earlier active state when this is the current bike.
+                // The select button shows unless this is the current bike.
                 if (index + 1 != current)
                 {
                     selectBtn.SetActive(true);
+                }
+                else
+                {
+                    selectBtn.SetActive(false);
                 }
                 time.SetActive(true);
                 upGradeBtn.SetActive(false);

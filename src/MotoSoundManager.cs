@@ -162,6 +162,8 @@ public class MotoSoundManager : MonoBehaviour {
         if (!GameConfig.isSound)
         {
             StopAllMotoSound();
+            // Forgotten, so the same sound starts again once sound is back on.
+            last = SoundType.Default;
 
             return true;
         }

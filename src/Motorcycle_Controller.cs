@@ -268,10 +268,9 @@ public class Motorcycle_Controller : SingleModeTask {
 			}
 		}
 
-		// Vector3.Angle compares the world position with the facing direction, so this test
-		// depends on where the bike is, not only on its rotation. The flip flag blocks further
-		// counting until the angle drops below 10 again.
-		if(!flip && inAir && Vector3.Angle(body.position, body.transform.forward) > 150.0f && GUIController.GameStatus == GuiStatus.NOT_FINISH)
+		// Vector3.Angle compares the facing direction with the track's forward direction. The flip
+		// flag blocks further counting until the angle drops below 10 again.
+		if(!flip && inAir && Vector3.Angle(Vector3.forward, body.transform.forward) > 150.0f && GUIController.GameStatus == GuiStatus.NOT_FINISH)
 		{
 			flip = true;
 
@@ -293,7 +292,7 @@ public class Motorcycle_Controller : SingleModeTask {
 			}
 		}
 
-		if(flip && Vector3.Angle(body.position, body.transform.forward) < 10.0f) {
+		if(flip && Vector3.Angle(Vector3.forward, body.transform.forward) < 10.0f) {
 			flip = false;
 		}
 	

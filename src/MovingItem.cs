@@ -40,10 +40,10 @@ public class MovingItem : MonoBehaviour
         if (isRendering)
         {
             float timespend;
-            if (runOnVisible)
+            if (runOnVisible || runOnTrigger)
             {
-                // Visibility-started items count from when they became visible; all others count
-                // from level load, including trigger-started ones.
+                // Visibility- and trigger-started items count from when they started; all others
+                // count from level load.
                 timespend = Time.time - timeStart - startDelay;
             }
             else

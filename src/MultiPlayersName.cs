@@ -43,8 +43,8 @@ public class MultiPlayersName : MonoBehaviour {
     private static FollowPlayer[] followPlayers = null;
 
 	void Awake () {
-        // Slot 0 is player 1 and slot 1 is player 2; the static array is cleared on disable, so
-        // the setters need this object active.
+        // Slot 0 is player 1 and slot 1 is player 2; the static array is cleared on destroy, so
+        // the setters need this object in the scene.
         followPlayers = transform.GetComponentsInChildren<FollowPlayer>();
         foreach (FollowPlayer fp in followPlayers)
         {
@@ -52,7 +52,7 @@ public class MultiPlayersName : MonoBehaviour {
         }
 	}
 
-    void OnDisable()
+    void OnDestroy()
     {
         followPlayers = null;
     }

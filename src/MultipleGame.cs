@@ -61,10 +61,10 @@ public class MultiPlayersGame
         {
             // After one successful sync, time advances by the local millisecond tick count since
             // that sync. Environment.TickCount is an int that wraps after about 24.8 days of
-            // uptime.
+            // uptime; the difference is taken in int, so it stays right across the wrap.
             if (lastTicksValue != 0)
             {
-                return lastNetTime.AddMilliseconds(Environment.TickCount - lastTicksValue);
+                return lastNetTime.AddMilliseconds(Environment.TickCount - (int)lastTicksValue);
             }
 
             // Before any sync, this starts a request and returns DateTime.MinValue. Callers must

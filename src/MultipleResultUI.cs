@@ -15,6 +15,8 @@ public class MultipleResultUI : MonoBehaviour
 	public GameObject BGDRAW;
 	
 	private GUIController sceneManager;
+	// The match whose result was credited, so showing the panel again pays nothing more.
+	private int paidGameId;
 	
 	void Start()
 	{
@@ -33,6 +35,8 @@ public class MultipleResultUI : MonoBehaviour
 	private void InitUI()
 	{
 		string symbol = string.Empty;
+		bool pay = paidGameId != GameConfig.currMultiGameId;
+		paidGameId = GameConfig.currMultiGameId;
 		
 		// The creator score is compared as the player's own result; higher means a win, which pays
 		// back twice the bet.
@@ -40,8 +44,10 @@ public class MultipleResultUI : MonoBehaviour
 		{
 			result = 0;
 			symbol = "+";
+			if (pay) {
             GameDataManger.CurrentPlayerInfo.gold += GameConfig.curMultipleResult.bet * 2;
 			GameDataManger.SavePlayerInfo();
+			}
 		}
 		else if (GameConfig.curMultipleResult.creater_score < GameConfig.curMultipleResult.challenger_score)
 		{
@@ -52,8 +58,10 @@ public class MultipleResultUI : MonoBehaviour
 		{
 			result = 2;
 			// A draw returns the bet; a loss credits nothing.
+			if (pay) {
 			GameDataManger.CurrentPlayerInfo.gold += GameConfig.curMultipleResult.bet;
 			GameDataManger.SavePlayerInfo();
+			}
 		}
 		
 		BGWIN.SetActive(false);

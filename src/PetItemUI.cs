@@ -187,7 +187,7 @@ public class PetItemUI : MonoBehaviour {
 		{
 			// Ability entries are per level, 1-based like the upgrade prices.
 			PetAbility ability = petProperty.ability[petStatus.level - 1];
-			if(ability.Speed > 0)
+			if(ability.Speed > 0 && attrValue < attrVector.Length)
 			{
 				speedAttr.SetActive(true);
 				speedAttr.transform.FindChild("Value").GetComponent<UILabel>().text = "+" + ability.displaySpeed;
@@ -199,7 +199,7 @@ public class PetItemUI : MonoBehaviour {
 				speedAttr.SetActive(false);
 			}
 			
-			if(ability.Skill > 0)
+			if(ability.Skill > 0 && attrValue < attrVector.Length)
 			{
 				skillAttr.SetActive(true);
 				skillAttr.transform.FindChild("Value").GetComponent<UILabel>().text = "+" + ability.displaySkill;
@@ -211,7 +211,7 @@ public class PetItemUI : MonoBehaviour {
 				skillAttr.SetActive(false);
 			}
 			
-			if(ability.JumpForce > 0)
+			if(ability.JumpForce > 0 && attrValue < attrVector.Length)
 			{
 				jumpAttr.SetActive(true);
 				jumpAttr.transform.FindChild("Value").GetComponent<UILabel>().text = "+" + ability.displayJump;
@@ -223,7 +223,7 @@ public class PetItemUI : MonoBehaviour {
 				jumpAttr.SetActive(false);
 			}
 			
-			if(ability.AddLife > 0)
+			if(ability.AddLife > 0 && attrValue < attrVector.Length)
 			{
 				addLifeAttr.SetActive(true);
 				addLifeAttr.transform.FindChild("Value").GetComponent<UILabel>().text = "+" + ability.AddLife;
@@ -235,7 +235,7 @@ public class PetItemUI : MonoBehaviour {
 				addLifeAttr.SetActive(false);
 			}
 			
-			if(ability.AddGold > 0)
+			if(ability.AddGold > 0 && attrValue < attrVector.Length)
 			{
 				addGoldAttr.SetActive(true);
 				// Bonuses are stored as fractions, so 0.15 shows as "+15%".
@@ -248,7 +248,7 @@ public class PetItemUI : MonoBehaviour {
 				addGoldAttr.SetActive(false);
 			}
 			
-			if(ability.AddExp > 0)
+			if(ability.AddExp > 0 && attrValue < attrVector.Length)
 			{
 				addExpAttr.SetActive(true);
 				addExpAttr.transform.FindChild("Value").GetComponent<UILabel>().text = "+" + ((ability.AddExp) * 100) + "%";
@@ -260,7 +260,7 @@ public class PetItemUI : MonoBehaviour {
 				addExpAttr.SetActive(false);
 			}
 			
-			if(ability.GetTime > 0)
+			if(ability.GetTime > 0 && attrValue < attrVector.Length)
 			{
 				addItemAttr.SetActive(true);
 				addItemAttr.transform.FindChild("Value").GetComponent<UILabel>().text = "+" + ((ability.GetTime) * 100) + "%";

@@ -27,7 +27,7 @@ public class PlayerInfoUI : MonoBehaviour
 	/// </summary>
 	void OnDisable()
 	{
-        instance = null;
+        if (instance == this) instance = null;
 	}
 	
 	void OnEnable () {

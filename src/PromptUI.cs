@@ -27,4 +27,8 @@ public class PromptUI : MonoBehaviour {
 		promptInstanceFlag = false;
 		Destroy(this.gameObject);
 	}
+
+	void OnDestroy() {
+		promptInstanceFlag = false;
+	}
 }

@@ -55,7 +55,7 @@ public class RacingNetworkHelper : MonoBehaviour
 
     public void SetPlayer(int player_id, int player_image, string player_name, int player_level)
     {
-        if (_player_name == null)
+        if (player_name == null)
             throw new Exception("Player name must not be empty");
 
         _player_id = player_id;
@@ -66,7 +66,7 @@ public class RacingNetworkHelper : MonoBehaviour
 
     public void RegPlayer(int player_image, string player_name, Action<int, int> callback)
     {
-        if (_player_name == null)
+        if (player_name == null)
             throw new Exception("Player name must not be empty");
 
         _player_image = player_image;
@@ -143,7 +143,7 @@ public class RacingNetworkHelper : MonoBehaviour
         _game_ids = string.Empty;
         foreach (var i in game_ids)
             _game_ids += i.ToString() + ",";
-        _game_ids = _game_ids.Substring(0, _game_ids.Length - 1);
+        _game_ids = _game_ids.TrimEnd(',');
 
         retryCount = 1;
         StartCoroutine(StartRequest(URLKind.QueryResult, callback));
@@ -291,6 +291,7 @@ public class RacingNetworkHelper : MonoBehaviour
             yield return new WaitForSeconds(0.2f);
 
         responseHandler(urlKind, request, callback);
+        request.Dispose();
     }
 
     void responseHandler(URLKind urlKind, WWW request, object callback)

@@ -21,7 +21,7 @@ public class RankingLabelUI : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		// The delegate is kept so OnDisable can remove the same handler.
+		// The delegate is kept so OnDestroy can remove the same handler.
 		rce = new GameDataManger.RankingChangeEventHandler(SetRankingLabel);
 		GameDataManger.RankingChangeEvent += rce;
 		Debug.Log(GameConfig.isNetWork);
@@ -29,7 +29,7 @@ public class RankingLabelUI : MonoBehaviour {
 		GameDataManger.IncreaseRanking();
 	}
 	
-	void OnDisable(){
+	void OnDestroy(){
 		GameDataManger.RankingChangeEvent -= rce;
 	}
 }

@@ -60,6 +60,8 @@ public class RecommendModel : MonoBehaviour
 	public static void Init(RefreshHandle refresher)
 	{
 		Refreshed = refresher;
+		// Awake ran before this handler was registered, so the cached list is shown now.
+		ReadRecommendConfig();
 	}
 	
 	void Awake ()
@@ -100,7 +102,7 @@ public class RecommendModel : MonoBehaviour
 		{
 			WriteRecommendConfig();
 			bool flag = DownloadImages();
-            // The flag reports only the last image attempted, so an earlier failure can be hidden.
+            // The flag is false if any image failed to download.
             if (flag) RecommendModel.hasDownloaded = true;
 		}
 	}
@@ -186,11 +188,11 @@ public class RecommendModel : MonoBehaviour
 			// Existing files are kept, so a changed banner under the same name is never refreshed.
 			if (!File.Exists(recommendDataPath + "/" + fm.name + ".png"))
 			{
-                flag	= DownloadWebImage(fm.icon, recommendDataPath + "/" + fm.name + ".png");
+                flag	&= DownloadWebImage(fm.icon, recommendDataPath + "/" + fm.name + ".png");
 			}
 			if (!File.Exists(recommendDataPath + "/" + fm.name + "2.png"))
 			{
-                flag	= DownloadWebImage(fm.icon2, recommendDataPath + "/" + fm.name + "2.png");
+                flag	&= DownloadWebImage(fm.icon2, recommendDataPath + "/" + fm.name + "2.png");
 			}
 		}
 		return flag;
@@ -198,13 +200,16 @@ public class RecommendModel : MonoBehaviour
 
 	static bool DownloadWebImage(string Url, string Path)
 	{
+		WebResponse wResp	= null;
+		Stream s			= null;
+		FileStream fs		= null;
 		try
 		{
 			WebRequest wReq		= WebRequest.Create(Url);
-			WebResponse wResp	= wReq.GetResponse();
-			Stream s			= wResp.GetResponseStream();
+			wResp				= wReq.GetResponse();
+			s					= wResp.GetResponseStream();
 			// FileMode.Create truncates any earlier partial file.
-			FileStream fs		= File.Open(Path, FileMode.Create);
+			fs					= File.Open(Path, FileMode.Create);
 			byte[] buffer		= new byte[1024];
 			int downLength		= 1;
             while (downLength > 0)
@@ -225,6 +230,10 @@ public class RecommendModel : MonoBehaviour
 		catch (Exception e)
 		{
 			Debug.LogError("DownloadWebImage: " + e.ToString());
+			// A partial image is removed, so the next start downloads it again.
+			if (fs != null) { fs.Close(); File.Delete(Path); }
+			if (s != null) s.Close();
+			if (wResp != null) wResp.Close();
 		}
 
         return false;

@@ -106,7 +106,7 @@ public class Recommendation : MonoBehaviour
 				{
 		        	// The button is drawn only after textures arrive, while showButton is set and
 		        	// the banner texture is not null.
-		        	if (GUI.Button(new Rect(0,0,buttonTexture.height, buttonTexture.width), buttonTexture, buttonStyle))
+		        	if (GUI.Button(new Rect(0,0,buttonTexture.width, buttonTexture.height), buttonTexture, buttonStyle))
 		        	{
 		            	OpenRecommendation();
 		        	}

@@ -45,6 +45,7 @@ public class RewardUI : MonoBehaviour
 
 	//开启动画
 	public void StartAnim(){
+		CancelInvoke ("BtnAnim");
 		InvokeRepeating ("BtnAnim",0,0.12f);
 	}
 
@@ -111,6 +112,10 @@ public class RewardUI : MonoBehaviour
 	}
 
 	void OnEnable(){
+	}
+
+	void OnDestroy(){
+		ADCAdManager.RemoveOnAdAvailabilityChangeMethod (OnAvailabilityChange);
 	}
 
 	void Update(){

@@ -21,6 +21,11 @@ public class SaveMeUI : MonoBehaviour {
         }
     }
 
+    void OnDestroy()
+    {
+        ADCAdManager.RemoveOnAdAvailabilityChangeMethod(OnAvailabilityChange);
+    }
+
     void OnEnable()
     {
         if (Localization.language == "Chinese")
@@ -42,7 +47,7 @@ public class SaveMeUI : MonoBehaviour {
     public void OnAvailabilityChange(bool availability,string zoneId)
     {
         // Callbacks come for all zones, so only the play-scene zone is acted on.
-        if (ADCAdManager.GetZoneIdByKey(ADCAdManager.PlaySceneAdZone) == zoneId && Localization.language != "Chinese" && GameData.GetInt(ADCAdManager.PlaySceneAdZone, 0) < 20)
+        if (ADCAdManager.GetZoneIdByKey(ADCAdManager.PlaySceneAdZone) == zoneId && availability && Localization.language != "Chinese" && GameData.GetInt(ADCAdManager.PlaySceneAdZone, 0) < 20)
         {  
             btnPlayAds.isEnabled = true;
         }

@@ -284,7 +284,9 @@ public class SceneManager : MonoBehaviour {
 				break;
 			Thread.Sleep(50);
 		}
-		File.WriteAllBytes(path, www.bytes);
+		// A read that failed or did not finish in time writes nothing.
+		if (www.isDone && string.IsNullOrEmpty(www.error))
+			File.WriteAllBytes(path, www.bytes);
 		return path;
 	}
 	// Use this for initialization

@@ -137,7 +137,7 @@ public class SelectPetItem : BuyEventOccur
 			speed.SetActive(true);
 			SetProperty(abilityItems[1], speed, speedProperty);
 		}
-		if(abilityItems.Count == 3)
+		if(abilityItems.Count >= 3)
 		{
 			speed.SetActive(true);
 			SetProperty(abilityItems[1], speed, speedProperty);

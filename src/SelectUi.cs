@@ -76,6 +76,7 @@ public class SelectUI : MonoBehaviour
     /// </summary>
     private void HideUI()
     {
+        GameConfig.isSelect = false;
         lockIcon.SetActive(false);
 
         TweenScale.Begin(leftBtn, 0.25f, Vector3.zero);

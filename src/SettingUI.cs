@@ -156,6 +156,8 @@ public class SettingUI : MonoBehaviour
                 AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
                 AndroidJavaObject mActivity = jc.GetStatic<AndroidJavaObject>("currentActivity");
                 mActivity.Call("SendEmail");
+                mActivity.Dispose();
+                jc.Dispose();
                 break;
         }
     }

@@ -25,10 +25,12 @@ public class SimpleSelectUIManager : MonoBehaviour
 		gameObject.GetComponent<SelectPetManager>().RegisterRefreshUIEvent();
 		gameObject.GetComponent<SelectMotoManager>().RegisterRefreshUIEvent();
 		// Any purchase on a card refreshes the currency counters shown here.
-		BuyEventOccur.BuyInPlayGameSceneEvent += () =>
-		{
-			RefreshPlayerInfo();
-		};
+		BuyEventOccur.BuyInPlayGameSceneEvent += RefreshPlayerInfo;
+	}
+
+	void OnDestroy()
+	{
+		BuyEventOccur.BuyInPlayGameSceneEvent -= RefreshPlayerInfo;
 	}
 
     void OnEnable()

@@ -11,8 +11,9 @@ public class SingleModeTask : MonoBehaviour
 
     public static void ConditionTrigger(SingleModeTaskType type, int count = 1)
     {
-       // Raising the event with no subscriber throws, so a listener must be registered first.
-       ConditionOccurHandle(type, count);
+       // With no listener registered the report is dropped.
+       if (ConditionOccurHandle != null)
+           ConditionOccurHandle(type, count);
     }
 
 }

@@ -573,6 +573,7 @@ public class SinglePlayerUI : MonoBehaviour
 
     IEnumerator UFOMove()
     {
+        Vector3 motoScale = player.transform.localScale;
         // The saucer starts at height 40 above the bike, drops to 16, and later climbs back to 40
         // at the target.
         ufo.transform.position = new Vector3(player.transform.position.x, 40, player.transform.position.z);
@@ -598,8 +599,8 @@ public class SinglePlayerUI : MonoBehaviour
         player.SetActive(true);
 
         MotoScale();
-        TweenScale.Begin(player, 0, Vector3.one);
-        particle.transform.position = new Vector3(player.transform.position.x, 0, player.transform.position.z);
+        TweenScale.Begin(player, 0, motoScale);
+        particle.transform.position = new Vector3(player.transform.position.x, 0.5f, player.transform.position.z);
         particle.SetActive(true);
         yield return new WaitForSeconds(1f);
 

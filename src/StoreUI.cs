@@ -54,8 +54,8 @@ public class StoreUI : BuyEventOccur {
         }
 
         if(coinsMoveDirection != 0) {
-            coinsList.MoveRelative(new Vector3(0f, Time.deltaTime * (coinsMoveDirection < 0 ? -1000 : 1000), 0f));
-            coinsMoveOffset += Time.deltaTime * 1000f;
+            coinsList.MoveRelative(new Vector3(0f, Time.unscaledDeltaTime * (coinsMoveDirection < 0 ? -1000 : 1000), 0f));
+            coinsMoveOffset += Time.unscaledDeltaTime * 1000f;
             if(coinsMoveOffset >= 350f) {
                 coinsMoveDirection = 0;
                 coinsList.Press(false);
@@ -65,8 +65,8 @@ public class StoreUI : BuyEventOccur {
 
         }
         if(jewelMoveDirection != 0) {
-            jewelList.MoveRelative(new Vector3(0f, Time.deltaTime * (jewelMoveDirection < 0 ? -1000 : 1000), 0f));
-            jewelMoveOffset += Time.deltaTime * 1000f;
+            jewelList.MoveRelative(new Vector3(0f, Time.unscaledDeltaTime * (jewelMoveDirection < 0 ? -1000 : 1000), 0f));
+            jewelMoveOffset += Time.unscaledDeltaTime * 1000f;
             if(jewelMoveOffset >= 350f) {
                 jewelMoveDirection = 0;
                 jewelList.Press(false);

@@ -42,6 +42,7 @@ public class TipMessage : MonoBehaviour {
     public void ShowTip(string msgKey, GameObject go) {
         waitTime = Time.realtimeSinceStartup;
         msgLabel.text = Localization.Get(msgKey);
+        if (iconGo != null) Destroy(iconGo);
         iconGo = Instantiate(go) as GameObject;
         iconGo.transform.parent = icon;
 
@@ -58,7 +59,7 @@ public class TipMessage : MonoBehaviour {
         GameDataManger.TipMessageEvent += tipEvent;
     }
 
-    void OnDisable() {
+    void OnDestroy() {
         GameDataManger.TipMessageEvent -= tipEvent;
     }
 

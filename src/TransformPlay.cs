@@ -283,9 +283,8 @@ public class TransformPlay : MonoBehaviour
 		root.gameObject.layer = layer;
 		if (deep <= 2) {
 			foreach (Transform child in root) {
-				// deep++ passes the value before it is incremented, so every child gets the same
-				// depth as its parent.
-				ChangeLayer(child, layer, deep++);
+				// Each child is one level deeper than its parent.
+				ChangeLayer(child, layer, deep + 1);
 			}
 		}
 	}

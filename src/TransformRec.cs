@@ -83,9 +83,9 @@ public class TransformRec : MonoBehaviour
 			MotoBody = moto_ctrl.body.transform;
 			FrontWheel = moto_ctrl.frontWheel;
 			RearWheel = moto_ctrl.rearWheel;
-			// The same PlayRecData object is reused, so lastRecData may point at it and be cleared
-			// along with it.
-			playRecData.Clear();
+			// A new PlayRecData is started, so a run kept in lastRecData is not cleared with it.
+			playRecData = new PlayRecData();
+			playRecData.HeadInfo.version = version;
 			playRecData.HeadInfo.moto_id = (short)moto_id;
 			playRecData.HeadInfo.rider_id = (short)rider_id;
 			playRecData.HeadInfo.pet_id = (short)pet_id;
@@ -105,8 +105,8 @@ public class TransformRec : MonoBehaviour
 			playRecData.HeadInfo.score = score;
 			playRecData.HeadInfo.FinishTime = (float)PlayTime.ts.TotalSeconds;
 			float position = 0;
-			// With a single sample the finish position stays 0.
-			if (playRecData.MotoBody.Count > 1) {
+			// With no sample the finish position stays 0.
+			if (playRecData.MotoBody.Count > 0) {
 				position = playRecData.MotoBody[playRecData.MotoBody.Count - 1].localPosition.z;
 			}
 			playRecData.HeadInfo.FinishPosition = position;

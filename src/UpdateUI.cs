@@ -7,7 +7,7 @@ using UnityEngine;
 
 public class UpdateUI : MonoBehaviour {
     public DialogUI dialog;
-    private static string uri = "http://updates.example/update/mastermoto2_update.xml";
+    private static string uri = "https://updates.example/update/mastermoto2_update.xml";
 
     private static string nodePathName = "google_iab";
     private string link;

@@ -52,6 +52,20 @@ namespace UnityEngine
 #pragma warning restore SYSLIB0014
 			}
 			client = new HttpClient (handler) { Timeout = TimeSpan.FromSeconds (30) };
+#pragma warning disable SYSLIB0014
+			WebRequest.RegisterPrefix ("https://", new PlainHttp ());
+#pragma warning restore SYSLIB0014
+		}
+
+		/// <summary>WebClient/WebRequest's secure addresses go to the stand-in unencrypted, as WWW's do.</summary>
+		class PlainHttp : IWebRequestCreate
+		{
+			public WebRequest Create (Uri uri)
+			{
+#pragma warning disable SYSLIB0014
+				return WebRequest.CreateHttp (viaStandIn ? new Uri ("http://" + uri.Authority + uri.PathAndQuery) : uri);
+#pragma warning restore SYSLIB0014
+			}
 		}
 
 		public string url { get; private set; }
