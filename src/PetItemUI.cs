@@ -28,8 +28,8 @@ public class PetItemUI : MonoBehaviour {
 	private int attrValue = 0;
 	private readonly Vector3 unSelect = new Vector3 (0.8f , 0.8f , 0.8f);
 	/// <summary>
-	/// Only three slots, so at most three stat rows can be shown; a fourth positive stat would
-	/// index past the end of this array.
+	/// Only three slots, so at most three stat rows are shown; a fourth positive stat stays
+	/// hidden.
 	/// </summary>
 	private readonly Vector3[] attrVector = new Vector3[]{new Vector3(-300f , 136 , 0) , new Vector3(-300f , 98 , 0) ,new Vector3(-300 , 60f , 0)};
 	

@@ -198,4 +198,23 @@ public class DailyTests : World
 		Assert.True (challenges.pointsObject [0].transform.FindChild ("Completed").gameObject.activeSelf);
 		AssertNoErrors ();
 	}
+
+	[Fact]
+	public void J37_TheMatchShopAndPetChallengesOfferBothTasksAndTheSecondIsWonToo ()
+	{
+		GameDataManger.CurrentPlayerInfo.jewels = 100;
+		Home ();
+		UICamera.Click (home.challenge);
+		Frames ();
+		foreach (ChallengeType type in new[] { ChallengeType.Challenger, ChallengeType.PetOwner })
+			Assert.Contains (Enumerable.Range (0, 20).Select (i => new ChallengeItemData (type)), c => c.SubType == 1);
+		ChallengeModel.TodayChallenge [0] = Enumerable.Range (0, 20).Select (i => new ChallengeItemData (ChallengeType.RichBoy)).First (c => c.SubType == 1);
+		Click (challenges.missionObject [0], "Accept");
+		Assert.Equal ("Exchange jewels for coins in the store", challenges.missionObject [0].transform.FindChild ("Desc").GetComponent<UILabel> ().text);
+		Click (challenges.missionObject [0], "Challenge");
+		Engine.Run (0.3f);
+		Click (store.coinsList, "CoinsGet1");
+		Assert.Equal (ChallengeStatus.Get, ChallengeModel.TodayChallenge [0].Status);
+		AssertNoErrors ();
+	}
 }

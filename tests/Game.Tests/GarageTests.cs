@@ -153,9 +153,14 @@ public class GarageTests : World
 		Assert.Equal ("MAX", moto.speedText.text);
 		Assert.Equal (4, MissionController.MissionFinishTimes [(int)DailyMissionID.UpgrageMoto]);
 
+		// Speed, skill and jump bonuses and the item time: the card shows the first three.
+		PetConfig.PetPropertys [1].ability [0].Skill = 1;
+		PetConfig.PetPropertys [1].ability [0].JumpForce = 1;
 		Click (select, "SelectPet");
 		Engine.Run (0.3f);
 		PetItemUI pet = select.pet3D.GetComponent<Pet3D> ().pet [1].GetComponent<PetItemUI> ();
+		Assert.True (pet.jumpAttr.activeSelf);
+		Assert.False (pet.addItemAttr.activeSelf);
 		GameDataManger.CurrentPlayerInfo.gold = 150;
 		Click (pet, "UpCradePet");
 		Assert.Equal (2, GameDataManger.GetPetStatus (2).level);

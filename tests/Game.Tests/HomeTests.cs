@@ -251,6 +251,14 @@ public class HomeTests : World
 		Assert.Equal (300, GameDataManger.GetPlayerScore ());
 		Assert.Equal ((first - up).ToString (), rank.RankingLabel.text);
 
+		// A rank within 1000-2499 rises by 50 to 74 places; the label, hidden and shown again, follows.
+		GameDataManger.SetPlayRanking (2000);
+		rank.gameObject.SetActive (false);
+		rank.gameObject.SetActive (true);
+		up = home.GetComponent<Ranking> ().CheckUpRankingForStar (3);
+		Assert.InRange (up, 50, 74);
+		Assert.Equal ((2000 - up).ToString (), rank.RankingLabel.text);
+
 		// The next start comes 13 hours after the last.
 		GameDataManger.SetNetWorkDateTime (DateTime.Now.AddHours (-13).ToString ());
 		int before = GameDataManger.GetPlayRanking ();

@@ -67,6 +67,7 @@ public class MapTests : World
 		Engine.Run (5);
 		Assert.Equal (12, GameConfig.currentLevel);
 		Assert.Equal (map.map1Vector [11], bike.transform.localPosition);
+		Assert.Equal (new Vector3 (2.5f, 2, 2.5f), bike.transform.localScale);
 		Assert.Equal (new Vector3 (map.map1Vector [11].x, 40, map.map1Vector [11].z), map.ufo.transform.position);
 		Assert.True (map.detail.activeSelf);
 		AssertNoErrors ();
@@ -210,6 +211,12 @@ public class MapTests : World
 		Click (suggest, "btnRider");
 		Assert.True (gui.storeUI.activeSelf);
 		Assert.Equal (1, GameConfig.playerIndex);
+		// The race waits at time scale 0, and the store's arrow still scrolls a page.
+		StoreUI raceStore = gui.storeUI.GetComponent<StoreUI> ();
+		Engine.Run (0.3f);
+		Click (raceStore, "CoinsDown");
+		Engine.Run (0.5f);
+		Assert.True (raceStore.coinsUp.activeSelf && !raceStore.coinsDown.activeSelf);
 		GameDataManger.CurrentPlayerInfo.jewels = 120;
 		Click (suggest, "btnRider");
 		Assert.Equal (20, GameDataManger.CurrentPlayerInfo.jewels);

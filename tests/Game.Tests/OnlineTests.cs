@@ -144,6 +144,12 @@ public class OnlineTests : World
 		Assert.True (dialog.addheartDialog.activeSelf);
 		Assert.Equal (1000, GameDataManger.CurrentPlayerInfo.gold);
 		Assert.Equal ("HomePage", Application.loadedLevelName);
+		// Without jewels to buy hearts with, the dialog leads to the store.
+		Assert.Equal (0, GameDataManger.CurrentPlayerInfo.jewels);
+		Click (dialog.addheartDialog, "RecoveryHeart");
+		Engine.Run (0.3f);
+		Assert.True (store.gameObject.activeSelf);
+		Assert.Equal (2, GameDataManger.CurrentPlayerInfo.Power);
 	}
 
 	/// <summary>Device B, with the gold, opens the match list, which holds A's match alone.</summary>
@@ -237,6 +243,13 @@ public class OnlineTests : World
 	public void J26_ALostMatchClearsTheBadgeAcrossARestart ()
 	{
 		Match (10);
+		// B's result panel, shown again, pays the winnings once.
+		MultipleResultUI result = gui.multipleResultInterface.GetComponent<MultipleResultUI> ();
+		Assert.True (result.BGWIN.activeSelf);
+		int gold = GameDataManger.CurrentPlayerInfo.gold;
+		result.gameObject.SetActive (false);
+		result.gameObject.SetActive (true);
+		Assert.Equal (gold, GameDataManger.CurrentPlayerInfo.gold);
 		RestartA ();
 		Assert.True (Badge.activeSelf);
 		OpenPlayed ();

@@ -133,6 +133,11 @@ public class PropTests : World
 		mover.position = new Vector3 (0, 0, 20);
 		mover.duration = 2;
 		mover.gameObject.SetActive (true);
+		var lift = Make<MovingItem> (fill: false);
+		lift.position = new Vector3 (0, 0, 20);
+		lift.duration = 2;
+		lift.runOnTrigger = true;
+		lift.gameObject.SetActive (true);
 		var spinner = Make<MoveRotate> ();
 		spinner.gameObject.SetActive (true);
 		var pendulum = Make<Pendulum> (fill: false);
@@ -166,6 +171,14 @@ public class PropTests : World
 		Enter (crane, PlayerCollider);
 		Engine.Run (1.1f);
 		Assert.Equal (-6, crane.transform.localPosition.z, 3);
+
+		// A lift started by the bike moves from its start, however long the level has run.
+		Assert.Equal (0, lift.transform.localPosition.z);
+		Enter (lift, MotoBody);
+		Frames ();
+		Assert.Equal (0, lift.transform.localPosition.z, 0);
+		Engine.Run (1);
+		Assert.Equal (10, lift.transform.localPosition.z, 0);
 		AssertNoErrors ();
 	}
 
@@ -249,6 +262,11 @@ public class PropTests : World
 		Assert.False (stop.enabled);
 		Assert.Equal (0, restart.transform.position.z, 3);
 		Assert.False (vanish.gameObject.activeSelf);
+		// Each restart starts again from rest.
+		Frames (20);
+		restart.transform.position = new Vector3 (0, 0, 2.5f);
+		Frames ();
+		Assert.Equal (0.01f, restart.rigidbody.velocity.z, 3);
 
 		var roller = Make<RollingItem> (fill: false);
 		roller.gameObject.AddComponent<Rigidbody> ();

@@ -1,4 +1,6 @@
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -176,6 +178,18 @@ public class FinishTests : World
 	}
 
 	[Fact]
+	public void J17_AFasterRunIsShownAsTheNewBestTime ()
+	{
+		GameDataManger.SaveLevel (3, new LevelModel (3, 90000));
+		Race (3);
+		Engine.Run (10);
+		CrossFinishLine ();
+		Engine.Run (3.6f);
+		Assert.True (GameDataManger.GetCurrentLevel (3).lvTime < 90000);
+		Assert.Equal (finished.timeLabel.text, finished.bestTimeLabel.text);
+	}
+
+	[Fact]
 	public void J17_AnUnmetTaskTurnsTheFinishIntoAFailure ()
 	{
 		Race (3, 0);
@@ -224,6 +238,10 @@ public class FailTests : World
 		Assert.True (failed.gameObject.activeSelf);
 		Assert.True (Failed.failedFlag);
 		Assert.Contains (AndroidJavaObject.CallsOf ("TrackEvent"), c => (string)c [1] == "game_failed");
+		// With no lives left, a restart costs power.
+		GameDataManger.CurrentPlayerInfo.Power = 5;
+		Click (failed, "btnReplay");
+		Assert.Equal (3, GameDataManger.CurrentPlayerInfo.Power);
 		AssertNoErrors ();
 	}
 
@@ -243,6 +261,19 @@ public class FailTests : World
 		Frames ();
 		Assert.False (Finished.finishFlag);
 		Assert.Equal ("GamePlay", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void J20_ARestartedRaceLeavesNoPurchaseOrVideoHandlerOnTheOldScene ()
+	{
+		Race ();
+		Engine.Run (5);
+		Crash ();
+		Frames ();
+		Assert.Equal ("GamePlay", Application.loadedLevelName);
+		var buy = (System.Delegate)typeof(BuyEventOccur).GetField ("BuyInPlayGameSceneEvent", BindingFlags.NonPublic | BindingFlags.Static).GetValue (null);
+		var video = (System.Delegate)typeof(AdColony.Ads).GetField ("OnAdAvailabilityChange", BindingFlags.NonPublic | BindingFlags.Static).GetValue (null);
+		Assert.All (buy.GetInvocationList ().Concat (video.GetInvocationList ()), h => Assert.True ((Object)h.Target != null, h.Method.DeclaringType + " is gone"));
 	}
 
 	[Fact]
@@ -323,6 +354,9 @@ public class BossTests : World
 		Assert.Equal (30000, GUIController.recDataScore);
 		TransformPlay ghost = Object.FindObjectOfType<TransformPlay> ();
 		Assert.Equal ("Moto2(Clone)", ghost.name);
+		// The ghost's parts down to three levels below it are on the Ghost layer.
+		int Depth (Transform t) { int d = 0; for (; t != ghost.transform; t = t.parent) d++; return d; }
+		Assert.All (ghost.GetComponentsInChildren<Transform> (true).Where (t => Depth (t) <= 3), t => Assert.Equal (LayerMask.NameToLayer ("Ghost"), t.gameObject.layer));
 
 		Click (suggest, "btnStart");
 		Engine.Run (1);
@@ -338,6 +372,17 @@ public class BossTests : World
 		Assert.True (boss.gameObject.activeSelf);
 		Assert.Equal (1, boss.status);
 		Assert.Equal ("BossFinish", boss.dialog.text);
+		AssertNoErrors ();
+	}
+
+	[Fact]
+	public void J21_ABossLevelWithoutItsSampleRunIsRacedAlone ()
+	{
+		Configs ();
+		RacePrefabs (20, new LevelConfig { ConditionIndex = 5, TypicalTime = 60 });
+		StartRace (20);
+		Assert.Null (Object.FindObjectOfType<TransformPlay> ());
+		Assert.False (File.Exists (MultiPlayersGame.GetFilePath ("L20")));
 		AssertNoErrors ();
 	}
 

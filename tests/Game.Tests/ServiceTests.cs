@@ -198,15 +198,12 @@ public class ServiceTests : World
 		UICamera.Click (shown.OnQuitIcon.gameObject);
 		Assert.Equal ("market://racing", Application.OpenedUrls.Last ());
 
-		Server.Dispose ();
-		Texture2D banner = null, quitIcon = null;
-		int handed = 0;
-		RecommendModel.Init ((a, b) => { banner = a; quitIcon = b; handed++; });
-		LoadHomePage ();
-		Assert.Equal (new[] { 165, 346 }, new[] { banner.width, quitIcon.width });
-		// The new download thread fails to fetch the list, keeps the cached one and ends by handing it
-		// on again.
-		Assert.True (Wait (() => handed == 2));
+		// Started again with no promo on the server, the cached one is shown at once.
+		Server.Promos.Clear ();
+		Restart ();
+		Promo ();
+		Assert.Equal (346, shown.OnQuitIcon.width);
+		PromoListFetched (2);
 	}
 
 	[Fact]

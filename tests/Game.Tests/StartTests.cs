@@ -81,6 +81,17 @@ public class StartTests : GameTest
 		Assert.Equal (1L << 40, GameData.Get<long> ("l"));
 		Assert.Equal (2.25, GameData.Get<double> ("d"));
 		Assert.Equal ("text", GameData.GetString ("s"));
+
+		// A bike's level raised through the facade and a removed key stay so after a fresh load.
+		GameDataManger.IncMotoLv (3);
+		Restart ();
+		GameData.Load ();
+		GameData.Remove ("s");
+		GameData.Save ();
+		Restart ();
+		GameData.Load ();
+		Assert.Equal (4, GameDataManger.GetMotoLv (3));
+		Assert.False (GameData.HasKey ("s"));
 	}
 
 	[Fact]

@@ -160,6 +160,24 @@ public class StoreTests : World
 	}
 
 	[Fact]
+	public void J33_JewelsShortOfAFullRefillBuyWhatTheyCoverAndTheRefillGoesOn ()
+	{
+		GameDataManger.CurrentPlayerInfo.Power = 22;
+		GameDataManger.CurrentPlayerInfo.jewels = 5;
+		Home ();
+		Click (store, "Back");
+		Engine.Run (0.3f);
+		Click (home.playerInfo, "AddHp");
+		AddHeart add = dialog.addheartDialog.GetComponent<AddHeart> ();
+		Assert.Equal ("5", add.jewelValue.text);
+		Click (add, "RecoveryHeart");
+		Assert.Equal (27, GameDataManger.CurrentPlayerInfo.Power);
+		Engine.Run (301, 0.5f);
+		Assert.Equal (29, GameDataManger.CurrentPlayerInfo.Power);
+		Assert.NotEqual ("MAX", timer.heartTime.text);
+	}
+
+	[Fact]
 	public void J33_OnTheStartsHomePageHeartsRefillTwoEveryFiveMinutes ()
 	{
 		Assert.NotNull (Server);
@@ -196,6 +214,28 @@ public class StoreTests : World
 
 		clock.Init ();
 		Assert.False (clock.tx.activeSelf);
+	}
+
+	[Fact]
+	public void J33_AfterTheEveningWindowFreeHeartsWaitForTheNextNoon ()
+	{
+		Server.Clock = () => DateTime.Today.AddHours (20);
+		Home ();
+		GameDataManger.CurrentPlayerInfo.Power = 10;
+		UICamera.Click (home.rateUs);
+		UICamera.Click (dialog.rewardHeartDialog.GetComponent<RewardHeart> ().getReward.gameObject);
+		Assert.Equal (40, GameDataManger.CurrentPlayerInfo.Power);
+		Engine.Run (3700, 1);
+		Assert.False (heartTimer.tx.activeSelf);
+
+		// Started again at 22:00, the heart still waits.
+		Server.Clock = () => DateTime.Today.AddHours (22);
+		UseDevice ("A");
+		Home ();
+		Assert.False (heartTimer.tx.activeSelf);
+		Engine.Run (3700, 1);
+		Assert.False (heartTimer.tx.activeSelf);
+		Assert.False (GameDataManger.GetRewardHeartStatus ());
 	}
 
 	[Fact]

@@ -158,6 +158,8 @@ public class TrackTests : World
 		Motorcycle_Controller bike = SceneManager.moto.GetComponent<Motorcycle_Controller> ();
 		bike.frontFork.GetComponent<WheelCollider> ().isGrounded = false;
 		bike.rearFork.GetComponent<WheelCollider> ().isGrounded = false;
+		// High above the start of the track.
+		bike.body.transform.position = new Vector3 (0, 40, 2);
 		for (int i = 0; i < 2; i++) {
 			bike.body.angularVelocity = new Vector3 (3, 0, 0);
 			bike.body.transform.rotation = Quaternion.Euler (180, 0, 0);
