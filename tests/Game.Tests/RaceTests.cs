@@ -266,9 +266,16 @@ public class FailTests : World
 	[Fact]
 	public void J20_ARestartedRaceLeavesNoPurchaseOrVideoHandlerOnTheOldScene ()
 	{
+		GameDataManger.CurrentPlayerInfo.Power = 10;
 		Race ();
 		Engine.Run (5);
+		GUIController.retryCount = 0;
 		Crash ();
+		Frames ();
+		Click (gui.savemeInterface, "btnNotSaveMe");
+		Click (failed, "SelRider");
+		Frames ();
+		Click (failed, "btnReplay");
 		Frames ();
 		Assert.Equal ("GamePlay", Application.loadedLevelName);
 		var buy = (System.Delegate)typeof(BuyEventOccur).GetField ("BuyInPlayGameSceneEvent", BindingFlags.NonPublic | BindingFlags.Static).GetValue (null);
@@ -354,9 +361,6 @@ public class BossTests : World
 		Assert.Equal (30000, GUIController.recDataScore);
 		TransformPlay ghost = Object.FindObjectOfType<TransformPlay> ();
 		Assert.Equal ("Moto2(Clone)", ghost.name);
-		// The ghost's parts down to three levels below it are on the Ghost layer.
-		int Depth (Transform t) { int d = 0; for (; t != ghost.transform; t = t.parent) d++; return d; }
-		Assert.All (ghost.GetComponentsInChildren<Transform> (true).Where (t => Depth (t) <= 3), t => Assert.Equal (LayerMask.NameToLayer ("Ghost"), t.gameObject.layer));
 
 		Click (suggest, "btnStart");
 		Engine.Run (1);

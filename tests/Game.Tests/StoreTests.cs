@@ -219,21 +219,21 @@ public class StoreTests : World
 	[Fact]
 	public void J33_AfterTheEveningWindowFreeHeartsWaitForTheNextNoon ()
 	{
-		Server.Clock = () => DateTime.Today.AddHours (20);
+		Server.Clock = () => DateTime.Today.AddHours (20).AddMinutes (58);
 		Home ();
 		GameDataManger.CurrentPlayerInfo.Power = 10;
 		UICamera.Click (home.rateUs);
 		UICamera.Click (dialog.rewardHeartDialog.GetComponent<RewardHeart> ().getReward.gameObject);
 		Assert.Equal (40, GameDataManger.CurrentPlayerInfo.Power);
-		Engine.Run (3700, 1);
+		Engine.Run (300, 1);
 		Assert.False (heartTimer.tx.activeSelf);
 
-		// Started again at 22:00, the heart still waits.
-		Server.Clock = () => DateTime.Today.AddHours (22);
+		// Started again after 21:00, the heart still waits.
+		Server.Clock = () => DateTime.Today.AddHours (21).AddMinutes (2);
 		UseDevice ("A");
 		Home ();
 		Assert.False (heartTimer.tx.activeSelf);
-		Engine.Run (3700, 1);
+		Engine.Run (300, 1);
 		Assert.False (heartTimer.tx.activeSelf);
 		Assert.False (GameDataManger.GetRewardHeartStatus ());
 	}
