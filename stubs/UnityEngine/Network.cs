@@ -57,13 +57,19 @@ namespace UnityEngine
 #pragma warning restore SYSLIB0014
 		}
 
+		/// <summary>The stand-in serves plain HTTP; a secure address goes to it unencrypted.</summary>
+		static string ToStandIn (string url)
+		{
+			return viaStandIn && url.StartsWith ("https://") ? "http://" + url.Substring (8) : url;
+		}
+
 		/// <summary>WebClient/WebRequest's secure addresses go to the stand-in unencrypted, as WWW's do.</summary>
 		class PlainHttp : IWebRequestCreate
 		{
 			public WebRequest Create (Uri uri)
 			{
 #pragma warning disable SYSLIB0014
-				return WebRequest.CreateHttp (viaStandIn ? new Uri ("http://" + uri.Authority + uri.PathAndQuery) : uri);
+				return WebRequest.CreateHttp (ToStandIn (uri.AbsoluteUri));
 #pragma warning restore SYSLIB0014
 			}
 		}
@@ -101,9 +107,7 @@ namespace UnityEngine
 
 		void Request (byte[] postData, Dictionary<string, string> headers)
 		{
-			string target = url;
-			// The stand-in serves plain HTTP; a secure address goes to it unencrypted.
-			if (viaStandIn && target.StartsWith ("https://")) target = "http://" + target.Substring (8);
+			string target = ToStandIn (url);
 			var request = new HttpRequestMessage (postData == null ? HttpMethod.Get : HttpMethod.Post, target);
 			if (postData != null) {
 				request.Content = new ByteArrayContent (postData);
