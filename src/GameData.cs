@@ -88,7 +88,7 @@ public class GameData : MonoBehaviour
 
 	private static long ImporterFunc (int input)
 	{
-		return (long)input;
+		return input;
 	}
 
 	public static bool HasKey (string key)

@@ -742,7 +742,7 @@ public class GameDataManger : MonoBehaviour
         // -2 and all others to -1. SaveLevel reads these two markers to decide which level to
         // unlock next.
         return GameData.Get<LevelModel>(GameKey.Level.ToString() + index,
-            index > (GameConfig.levelCountInScene) && index % 2 == 1 ? new LevelModel(-2, 0) : new LevelModel(-1, 0));
+            index > (GameConfig.levelCountInScene) && index % 2 == 1 ? new LevelModel(LevelStatus.JEWEL, 0) : new LevelModel(LevelStatus.LOCK, 0));
     }
 
     public static void SaveMultipleGameData()
@@ -763,13 +763,13 @@ public class GameDataManger : MonoBehaviour
         // If the next level has not been reached (-1), it is unlocked. If it is a -2 slot, that
         // slot is skipped and the level after it is unlocked instead. Levels at or beyond maxLevel
         // unlock nothing.
-        if (currentLevel < GameConfig.maxLevel && next.lvStar == -1)
+        if (currentLevel < GameConfig.maxLevel && next.lvStar == LevelStatus.LOCK)
         {
-            GameData.Set<LevelModel>(GameKey.Level.ToString() + (currentLevel + 1).ToString(), new LevelModel(0, 0));
+            GameData.Set<LevelModel>(GameKey.Level.ToString() + (currentLevel + 1).ToString(), new LevelModel(LevelStatus.NOSTAR, 0));
         }
-        else if (currentLevel < GameConfig.maxLevel && next.lvStar == -2)
+        else if (currentLevel < GameConfig.maxLevel && next.lvStar == LevelStatus.JEWEL)
         {
-            GameData.Set<LevelModel>(GameKey.Level.ToString() + (currentLevel + 2).ToString(), new LevelModel(0, 0));
+            GameData.Set<LevelModel>(GameKey.Level.ToString() + (currentLevel + 2).ToString(), new LevelModel(LevelStatus.NOSTAR, 0));
         }
     }
 
@@ -779,7 +779,7 @@ public class GameDataManger : MonoBehaviour
     /// </summary>
     public static void UnlockLevel(int levelNum)
     {
-        GameData.Set<LevelModel>(GameKey.Level.ToString() + levelNum, new LevelModel(0, 0));
+        GameData.Set<LevelModel>(GameKey.Level.ToString() + levelNum, new LevelModel(LevelStatus.NOSTAR, 0));
 
         Dictionary<string, string> p = new Dictionary<string, string>();
         p.Add("LevelIndex", levelNum.ToString());
@@ -790,8 +790,7 @@ public class GameDataManger : MonoBehaviour
     {
         // Required experience grows as level^2.1. At level 1 it is 10 + 300 = 310, and at level 10
         // about 10*125.9 + 300 = 1558.
-        int exp = (int)(10 * Mathf.Pow(CurrentPlayerInfo.level, 2.1f) + 300);
-        return exp;
+        return (int)(10 * Mathf.Pow(CurrentPlayerInfo.level, 2.1f) + 300);
     }
 
     public static VideoRewardModel GetVideoReward()
