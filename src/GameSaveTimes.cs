@@ -1,5 +1,4 @@
 using UnityEngine;
-using AdColony;
 
 public class GameSaveTimes : MonoBehaviour
 {

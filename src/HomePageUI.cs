@@ -203,17 +203,17 @@ public class HomePageUI : MonoBehaviour
                 case "Character":
                     StartCoroutine(BtnAnimHide(0, true));
                     StartCoroutine(PlaneShow(selectPlane, 0.25f, false));
-                    (selectPlane.GetComponent<SelectUI>()).SetChoose(0);
+                    selectPlane.GetComponent<SelectUI>().SetChoose(0);
                     break;
                 case "Pet":
                     StartCoroutine(BtnAnimHide(0, true));
                     StartCoroutine(PlaneShow(selectPlane, 0.25f, false));
-                    (selectPlane.GetComponent<SelectUI>()).SetChoose(2);
+                    selectPlane.GetComponent<SelectUI>().SetChoose(2);
                     break;
                 case "Moto":
                     StartCoroutine(BtnAnimHide(0, true));
                     StartCoroutine(PlaneShow(selectPlane, 0.25f, false));
-                    (selectPlane.GetComponent<SelectUI>()).SetChoose(1);
+                    selectPlane.GetComponent<SelectUI>().SetChoose(1);
                     break;
                 case "RateUs":
                     gameObject.GetComponent<DialogManger>().dialog.ShowDialog(DialogType.RewardHeart, null, null, null, null);

@@ -157,7 +157,7 @@ public class NewbieUI:MonoBehaviour
                     break;
                 case 5:
                     talk.SetActive(false);
-                    GameObject lv = new GameObject("Level1");
+                    new GameObject("Level1");
                     singlePlayer.ShowLvDetail();
                     break;
                 case 6:

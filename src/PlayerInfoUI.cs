@@ -88,7 +88,7 @@ public class PlayerInfoUI : MonoBehaviour
         {
             // Fraction of the current level's experience; for example exp 30 with 120 needed to
             // level up gives 0.25.
-            exp.value = (float)GameDataManger.CurrentPlayerInfo.exp / (float)GameDataManger.GetPlayerLevelupExp();
+            exp.value = (float)GameDataManger.CurrentPlayerInfo.exp / GameDataManger.GetPlayerLevelupExp();
         }
         if (createCoins.gameObject.activeInHierarchy)
         {

@@ -64,7 +64,7 @@ public class SettingUI : MonoBehaviour
 
     private IEnumerator HideUI()
     {
-        TweenScale.Begin(gameObject.gameObject, 0.25f, Vector3.zero);
+        TweenScale.Begin(gameObject, 0.25f, Vector3.zero);
         yield return new WaitForSeconds(0.25f);
         gameObject.SetActive(false);
     }

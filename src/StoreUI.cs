@@ -103,7 +103,7 @@ public class StoreUI : BuyEventOccur {
     }
 
     void HideUI() {
-        TweenScale.Begin(gameObject.gameObject,0.25f,Vector3.zero);
+        TweenScale.Begin(gameObject,0.25f,Vector3.zero);
         coinsList.gameObject.SetActive(false);
         jewelList.gameObject.SetActive(false);
         closeTime = Time.unscaledTime;
