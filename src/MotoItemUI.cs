@@ -127,11 +127,11 @@ public class MotoItemUI : MonoBehaviour
                     jumpText.text = "+" + motoProperty.displayJump;
                     speedText.text = "+" + motoProperty.displaySpeed;
                     skillText.text = "+" + motoProperty.displaySkill;
-                    jumpValue.fillAmount = (float)motoProperty.displayJump / jumpMax;
+                    jumpValue.fillAmount = motoProperty.displayJump / jumpMax;
                     jumpUpValue.fillAmount = 0;
-                    speedValue.fillAmount = (float)motoProperty.displaySpeed / speedMax;
+                    speedValue.fillAmount = motoProperty.displaySpeed / speedMax;
                     speedUpValue.fillAmount = 0;
-                    skillValue.fillAmount = (float)motoProperty.displaySkill / skillMax;
+                    skillValue.fillAmount = motoProperty.displaySkill / skillMax;
                     skillUpValue.fillAmount = 0;
                 }
 				selectBtn.SetActive(false);

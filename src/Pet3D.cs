@@ -9,8 +9,8 @@ public class Pet3D : MonoBehaviour
 	public GameObject[] pet;
 	public Material[] petMaterial;
 	public GameObject smoke;
-	Color waite = new Color(0.58f, 0.58f, 0.58f);
-	Color gary = new Color(0.2f, 0.2f, 0.2f);
+	Color unlockColor = new Color(0.58f, 0.58f, 0.58f);
+	Color lockColor = new Color(0.2f, 0.2f, 0.2f);
 	Animator petAnimator;
 
 	void OnEnable()
@@ -44,7 +44,7 @@ public class Pet3D : MonoBehaviour
 	/// </summary>
 	public void LockAndUnlock(int isUnLock, int index)
 	{
-		petMaterial[index - 1].color = isUnLock == 1 ? waite : gary;
+		petMaterial[index - 1].color = isUnLock == 1 ? unlockColor : lockColor;
 	}
 
 	public void ChangePet(int index)

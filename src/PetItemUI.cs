@@ -35,7 +35,7 @@ public class PetItemUI : MonoBehaviour {
 	
 	private Animator petAnimator;
 	private float lastAnimTime;
-	private int lowSpeedCount;
+	private int idleAnimStep;
 	
 	void Start () {
 		lastAnimTime = Time.time;
@@ -50,7 +50,7 @@ public class PetItemUI : MonoBehaviour {
 		if(Time.time - lastAnimTime > 6)
 		{
 			lastAnimTime = Time.time;
-			switch (lowSpeedCount)
+			switch (idleAnimStep)
 			{
 				case 0:
 					if(Random.Range(0 , 100) < 50)
@@ -73,10 +73,10 @@ public class PetItemUI : MonoBehaviour {
 				default:
 					petAnimator.Play("PetSwing2");
 					// Set to -1 so the increment below brings the cycle back to 0.
-					lowSpeedCount = -1;
+					idleAnimStep = -1;
 					break;
 			}
-			lowSpeedCount ++;
+			idleAnimStep ++;
 		}
 	}
 	
@@ -279,15 +279,15 @@ public class PetItemUI : MonoBehaviour {
 	{
 		Lv.transform.FindChild("Lv1").localScale = isLv1 ? Vector3.one : unSelect;
 		Lv.transform.FindChild("Lv1").GetComponent<UISprite>().color = isLv1 ? Color.white : Color.gray;
-		petLevel[0].SetActive(isLv1 ? true : false);
+		petLevel[0].SetActive(isLv1);
 		
 		Lv.transform.FindChild("Lv2").localScale = isLv2 ? Vector3.one : unSelect;
 		Lv.transform.FindChild("Lv2").GetComponent<UISprite>().color = isLv2 ? Color.white : Color.gray;
-		petLevel[1].SetActive(isLv2 ? true : false);
+		petLevel[1].SetActive(isLv2);
 		
 		Lv.transform.FindChild("Lv3").localScale = isLv3 ? Vector3.one : unSelect;
 		Lv.transform.FindChild("Lv3").GetComponent<UISprite>().color = isLv3 ? Color.white : Color.gray;
-		petLevel[2].SetActive(isLv3 ? true : false);
+		petLevel[2].SetActive(isLv3);
 		
 		// Sprite names are 1-based per pet and per level, e.g. index 0 gives "select_pet1_1" to
 		// "select_pet1_3".

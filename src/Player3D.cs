@@ -12,8 +12,8 @@ public class Player3D : MonoBehaviour
 		public GameObject[] player;
 		public Material[] playerMaterial;
 		public GameObject smoke;
-		Color waite = new Color(0.58f, 0.58f, 0.58f);
-		Color gary = new Color(0.2f, 0.2f, 0.2f);
+		Color unlockColor = new Color(0.58f, 0.58f, 0.58f);
+		Color lockColor = new Color(0.2f, 0.2f, 0.2f);
 		Vector3 selectPostion = new Vector3(-0.04f, 0.25f, -0.15f);
 		Animator playerAnimator;
 
@@ -73,9 +73,9 @@ public class Player3D : MonoBehaviour
 		{
 				if (isUnLock == 1) {
 						// Tints the shared material, so every object using it changes colour.
-						playerMaterial [index - 1].color = waite;
+						playerMaterial [index - 1].color = unlockColor;
 				} else {
-						playerMaterial [index - 1].color = gary;
+						playerMaterial [index - 1].color = lockColor;
 				}
 		}
 

@@ -151,16 +151,16 @@ public class SelectMotoItem : BuyEventOccur
         }
         motoName.text = Localization.Get( motoProperty.Name);
         // 显示摩托车的属性
-        int tempJump = Mathf.CeilToInt(motoProperty.displayJump * Mathf.Pow(1.1f, (float)(motoStatus.motoLevel - 1)));
+        int tempJump = Mathf.CeilToInt(motoProperty.displayJump * Mathf.Pow(1.1f, motoStatus.motoLevel - 1));
         // The divisors 40, 800 and 100 are the bar maxima for jump, speed and skill.
         jump.value = (float)tempJump / 40f;
         jumpProperty.text = "+" + tempJump;
 
-        int tempSpeed = Mathf.CeilToInt(motoProperty.displaySpeed * Mathf.Pow(1.1f, (float)(motoStatus.motoLevel - 1)));
+        int tempSpeed = Mathf.CeilToInt(motoProperty.displaySpeed * Mathf.Pow(1.1f, motoStatus.motoLevel - 1));
         speed.value = (float)tempSpeed / 800f; 
         speedProperty.text = "+" + tempSpeed;
 
-        int tempSkill = Mathf.CeilToInt(motoProperty.displaySkill * Mathf.Pow(1.1f, (float)(motoStatus.motoLevel - 1)));
+        int tempSkill = Mathf.CeilToInt(motoProperty.displaySkill * Mathf.Pow(1.1f, motoStatus.motoLevel - 1));
         skillful.value = (float)tempSkill / 100;
         skillfulProperty.text = "+" + tempSkill;
 

@@ -33,7 +33,7 @@ public class SelectPetManager : SelectManager
 				// give group 1.
 				groupindex = ((GameConfig.petIndex + GameConfig.petIndex % 2) / 2) - 1;	 																				//calc show group index
 				// With four pages, each step of drag is one third, so group 3 reaches 1.0.
-				scrollView.GetComponent<UIScrollView>().SetDragAmount(0.33333334f * groupindex, 0f, false);
+				scrollView.GetComponent<UIScrollView>().SetDragAmount(1f / 3 * groupindex, 0f, false);
 				InitUI(true);
 			});
 	}
@@ -42,19 +42,19 @@ public class SelectPetManager : SelectManager
 	{
 		// The first item of each pair whose name label is visible decides the page; if none is
 		// visible, groupindex keeps its old value.
-		if(Items[0].transform.FindChild("Name").transform.GetComponent<UIWidget>().isVisible)
+		if(Items[0].transform.FindChild("Name").GetComponent<UIWidget>().isVisible)
 		{
 			groupindex = 0;
 		}
-		else if(Items[2].transform.FindChild("Name").transform.GetComponent<UIWidget>().isVisible)
+		else if(Items[2].transform.FindChild("Name").GetComponent<UIWidget>().isVisible)
 		{
 			groupindex = 1;
 		}
-		else if(Items[4].transform.FindChild("Name").transform.GetComponent<UIWidget>().isVisible)
+		else if(Items[4].transform.FindChild("Name").GetComponent<UIWidget>().isVisible)
 		{
 			groupindex = 2;
 		}
-		else if(Items[6].transform.FindChild("Name").transform.GetComponent<UIWidget>().isVisible)
+		else if(Items[6].transform.FindChild("Name").GetComponent<UIWidget>().isVisible)
 		{
 			groupindex = 3;
 		}
@@ -103,7 +103,7 @@ public class SelectPetManager : SelectManager
 	{
 		if(groupindex != 3)
 			groupindex++;
-		scrollView.GetComponent<UIScrollView>().SetDragAmount(0.33333334f * groupindex, 0f, false);
+		scrollView.GetComponent<UIScrollView>().SetDragAmount(1f / 3 * groupindex, 0f, false);
 		InitUI(true);
 	}
 
@@ -111,7 +111,7 @@ public class SelectPetManager : SelectManager
 	{
 		if(groupindex != 0)
 			groupindex--;
-		scrollView.GetComponent<UIScrollView>().SetDragAmount(0.33333334f * groupindex, 0f, false);
+		scrollView.GetComponent<UIScrollView>().SetDragAmount(1f / 3 * groupindex, 0f, false);
 		InitUI(true);
 	}
 }

@@ -40,23 +40,23 @@ public class SelectRiderManager : SelectManager
 	void checkPosition()
 	{
 		// If no tracked name label is visible, groupindex keeps its old value.
-		if(Items[0].transform.FindChild("Name").transform.GetComponent<UIWidget>().isVisible)
+		if(Items[0].transform.FindChild("Name").GetComponent<UIWidget>().isVisible)
 		{
 			groupindex = 0;
 		}
-		else if(Items[2].transform.FindChild("Name").transform.GetComponent<UIWidget>().isVisible)
+		else if(Items[2].transform.FindChild("Name").GetComponent<UIWidget>().isVisible)
 		{
 			groupindex = 1;
 		}
-		else if(Items[4].transform.FindChild("Name").transform.GetComponent<UIWidget>().isVisible)
+		else if(Items[4].transform.FindChild("Name").GetComponent<UIWidget>().isVisible)
 		{
 			groupindex = 2;
 		}
-		else if(Items[6].transform.FindChild("Name").transform.GetComponent<UIWidget>().isVisible)
+		else if(Items[6].transform.FindChild("Name").GetComponent<UIWidget>().isVisible)
 		{
 			groupindex = 3;
 		}
-		else if(Items[8].transform.FindChild("Name").transform.GetComponent<UIWidget>().isVisible)
+		else if(Items[8].transform.FindChild("Name").GetComponent<UIWidget>().isVisible)
 		{
 			groupindex = 4;
 		}

@@ -587,8 +587,8 @@ public class SelectUI : MonoBehaviour
     /// </summary>
     void ShowUnlockPage(bool isShow)
     {
-        unlockPage.SetActive(isShow ? true : false);
-        unlockCarema.SetActive(isShow ? true : false);
+        unlockPage.SetActive(isShow);
+        unlockCarema.SetActive(isShow);
         unlockPage.transform.FindChild("Item").gameObject.SetActive(false);
         switch (chooseStatus)
         {
@@ -627,8 +627,8 @@ public class SelectUI : MonoBehaviour
                 }
                 DisplayAnim(true, false, false);
                 // A rider status of 1 means unlocked. Every other value shows the lock.
-                int Status = GetPlayerStatus(playerIndex);
-                if (Status == 1)
+                int playerStatus = GetPlayerStatus(playerIndex);
+                if (playerStatus == 1)
                 {
                     lockIcon.SetActive(false);
                     // The check mark appears only when the browsed item is also the one saved in
@@ -738,28 +738,24 @@ public class SelectUI : MonoBehaviour
     /// </summary>
     void DisplayAnim(bool isChar,bool isMoto,bool isPet)
     {
-        selectPlayerBtn.transform.FindChild("Block").gameObject.SetActive(isChar ? true : false);
-        selectMotoBtn.transform.FindChild("Block").gameObject.SetActive(isMoto ? true : false);
-        selectPetBtn.transform.FindChild("Block").gameObject.SetActive(isPet ? true : false);
+        selectPlayerBtn.transform.FindChild("Block").gameObject.SetActive(isChar);
+        selectMotoBtn.transform.FindChild("Block").gameObject.SetActive(isMoto);
+        selectPetBtn.transform.FindChild("Block").gameObject.SetActive(isPet);
         
     }
 
     int GetPlayerStatus(int index)
     {
-        RiderModel riderStatus = GameDataManger.GetRiderStatus(index);
-        
-        return riderStatus.status;
+        return GameDataManger.GetRiderStatus(index).status;
     }
 
     int GetMotoStatus(int index)
     {
-        MotoModel motoStatus = GameDataManger.GetMotoStatus(index);
-        return motoStatus.motoStatus;
+        return GameDataManger.GetMotoStatus(index).motoStatus;
     }
 
     int GetPetStatus(int index)
     {
-        PetModel petStatus = GameDataManger.GetPetStatus(index);
-        return petStatus.status;
+        return GameDataManger.GetPetStatus(index).status;
     }
 }
