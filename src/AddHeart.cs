@@ -25,8 +25,8 @@ public class AddHeart : MonoBehaviour {
 		if (GameDataManger.CurrentPlayerInfo.jewels > 0 && GameDataManger.CurrentPlayerInfo.jewels >= heart) {
 			GameDataManger.CurrentPlayerInfo.jewels -= heart;
 			GameDataManger.CurrentPlayerInfo.Power += heart;
-			if(GameDataManger.CurrentPlayerInfo.Power>30){
-				GameDataManger.CurrentPlayerInfo.Power=30;
+			if(GameDataManger.CurrentPlayerInfo.Power>GameConfig.MaxPower){
+				GameDataManger.CurrentPlayerInfo.Power=GameConfig.MaxPower;
 			}
 			Dictionary<string,string> data = new Dictionary<string,string> ();
 			data.Add("Cost_on","BuyHeart");

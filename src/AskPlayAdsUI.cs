@@ -11,7 +11,7 @@ public class AskPlayAdsUI : MonoBehaviour
 	
 	void  Start()
 	{
-		bool isVideoAvailable = ADCAdManager.IsVideoAvailableByZoneKey(zoneIdKey);
+		ADCAdManager.IsVideoAvailableByZoneKey(zoneIdKey);
 		ADCAdManager.AddOnAdAvailabilityChangeMethod(OnAvailabilityChange);
 	}
 
@@ -22,7 +22,7 @@ public class AskPlayAdsUI : MonoBehaviour
 	
 	void OnEnable()
 	{
-		bool isVideoAvailable = ADCAdManager.IsVideoAvailableByZoneKey(zoneIdKey);
+		ADCAdManager.IsVideoAvailableByZoneKey(zoneIdKey);
 	}
 	
 	public void BtnClick(GameObject obj)

@@ -155,7 +155,7 @@ public class BounsUI : MonoBehaviour
 	void ShowUnlockPage (bool isShow)
 	{
 		
-		unlockPage.SetActive (isShow ? true : false);
+		unlockPage.SetActive (isShow);
 		unlockPage.transform.FindChild ("Item").gameObject.SetActive (true);
 		unlockPage.transform.FindChild ("Item").GetComponent<UISprite> ().spriteName = bouns.icon;
 		if (bounsTimes == 3) {

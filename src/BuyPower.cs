@@ -19,7 +19,7 @@ public class BuyPower : BuyEventOccur
 	{
 		// Cost covers only the missing power up to the cap of 30, e.g. with 22 power and a unit
 		// price of 2 it shows 16.
-		price.text = ((30 - GameDataManger.CurrentPlayerInfo.Power) * GameConfig.powerUnitPrice).ToString();
+		price.text = ((GameConfig.MaxPower - GameDataManger.CurrentPlayerInfo.Power) * GameConfig.powerUnitPrice).ToString();
 	}
 	
 	public void ButtonClick(GameObject obj)
@@ -29,11 +29,11 @@ public class BuyPower : BuyEventOccur
 		case "btnBuy":
 			MotoSoundManager.Instance.PlaySceneSound(SoundType.BtnClick);
 			// Recomputed on click because power may have changed since the dialog opened.
-			int spendJewels = (30 - GameDataManger.CurrentPlayerInfo.Power) * GameConfig.powerUnitPrice;
+			int spendJewels = (GameConfig.MaxPower - GameDataManger.CurrentPlayerInfo.Power) * GameConfig.powerUnitPrice;
 			if (GameDataManger.CurrentPlayerInfo.jewels >= spendJewels)
 			{
 				GameDataManger.CurrentPlayerInfo.jewels -= spendJewels;
-				GameDataManger.CurrentPlayerInfo.Power = 30;
+				GameDataManger.CurrentPlayerInfo.Power = GameConfig.MaxPower;
 				GameDataManger.SavePlayerInfo();
 				Dictionary<string, string> parameters = new Dictionary<string, string>();
 				parameters.Add("cost_on", "buy_hearts");

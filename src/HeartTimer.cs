@@ -31,20 +31,20 @@ public class HeartTimer : MonoBehaviour {
 			// seconds to noon.
 			if (MultiPlayersGame.TimeNow.Ticks > lastRewardTime && MultiPlayersGame.TimeNow.Hour < 12)
 			{
-				time = (new DateTime(MultiPlayersGame.TimeNow.Year, MultiPlayersGame.TimeNow.Month, MultiPlayersGame.TimeNow.Day, 12, 0, 0).Ticks - MultiPlayersGame.TimeNow.Ticks) / 10000000;
+				time = (new DateTime(MultiPlayersGame.TimeNow.Year, MultiPlayersGame.TimeNow.Month, MultiPlayersGame.TimeNow.Day, 12, 0, 0).Ticks - MultiPlayersGame.TimeNow.Ticks) / TimeSpan.TicksPerSecond;
 			}else if(MultiPlayersGame.TimeNow.Ticks > lastRewardTime && MultiPlayersGame.TimeNow.Hour >= 12 && MultiPlayersGame.TimeNow.Hour < 14)
 			{
 				time=0;
 			}else if(MultiPlayersGame.TimeNow.Ticks > lastRewardTime && MultiPlayersGame.TimeNow.Hour >= 14 && MultiPlayersGame.TimeNow.Hour < 19)
 			{
-				time = (new DateTime(MultiPlayersGame.TimeNow.Year, MultiPlayersGame.TimeNow.Month, MultiPlayersGame.TimeNow.Day, 19, 0, 0).Ticks - MultiPlayersGame.TimeNow.Ticks) / 10000000;
+				time = (new DateTime(MultiPlayersGame.TimeNow.Year, MultiPlayersGame.TimeNow.Month, MultiPlayersGame.TimeNow.Day, 19, 0, 0).Ticks - MultiPlayersGame.TimeNow.Ticks) / TimeSpan.TicksPerSecond;
 			}else if(MultiPlayersGame.TimeNow.Ticks > lastRewardTime && MultiPlayersGame.TimeNow.Hour >= 19 && MultiPlayersGame.TimeNow.Hour < 21)
 			{
 				time=0;
 			}else
 			{
 				// Claimed in the noon window: the evening window is next; after 19:00 it is the next day's noon.
-				time = ((MultiPlayersGame.TimeNow.Hour < 19 ? new DateTime(MultiPlayersGame.TimeNow.Year, MultiPlayersGame.TimeNow.Month, MultiPlayersGame.TimeNow.Day, 19, 0, 0) : new DateTime(MultiPlayersGame.TimeNow.Year, MultiPlayersGame.TimeNow.Month, MultiPlayersGame.TimeNow.Day, 12, 0, 0).AddDays(1)).Ticks - MultiPlayersGame.TimeNow.Ticks) / 10000000;
+				time = ((MultiPlayersGame.TimeNow.Hour < 19 ? new DateTime(MultiPlayersGame.TimeNow.Year, MultiPlayersGame.TimeNow.Month, MultiPlayersGame.TimeNow.Day, 19, 0, 0) : new DateTime(MultiPlayersGame.TimeNow.Year, MultiPlayersGame.TimeNow.Month, MultiPlayersGame.TimeNow.Day, 12, 0, 0).AddDays(1)).Ticks - MultiPlayersGame.TimeNow.Ticks) / TimeSpan.TicksPerSecond;
 			}
 			
 			// Only a zero, as set by the 12–14 and 19–21 branches, marks the reward as ready here.
@@ -60,10 +60,10 @@ public class HeartTimer : MonoBehaviour {
 				// 18000 seconds (14:00–19:00).
 				if(MultiPlayersGame.TimeNow.Hour<12)
 				{
-					totalTime = (new DateTime(MultiPlayersGame.TimeNow.Year, MultiPlayersGame.TimeNow.Month, MultiPlayersGame.TimeNow.Day, 12, 0, 0).Ticks - new DateTime(MultiPlayersGame.TimeNow.Year, MultiPlayersGame.TimeNow.Month, MultiPlayersGame.TimeNow.Day, 0, 0, 0).Ticks) / 10000000;
+					totalTime = (new DateTime(MultiPlayersGame.TimeNow.Year, MultiPlayersGame.TimeNow.Month, MultiPlayersGame.TimeNow.Day, 12, 0, 0).Ticks - new DateTime(MultiPlayersGame.TimeNow.Year, MultiPlayersGame.TimeNow.Month, MultiPlayersGame.TimeNow.Day, 0, 0, 0).Ticks) / TimeSpan.TicksPerSecond;
 				}else
 				{
-					totalTime = (new DateTime(MultiPlayersGame.TimeNow.Year, MultiPlayersGame.TimeNow.Month, MultiPlayersGame.TimeNow.Day, 19, 0, 0).Ticks - new DateTime(MultiPlayersGame.TimeNow.Year, MultiPlayersGame.TimeNow.Month, MultiPlayersGame.TimeNow.Day, 14, 0, 0).Ticks) / 10000000;
+					totalTime = (new DateTime(MultiPlayersGame.TimeNow.Year, MultiPlayersGame.TimeNow.Month, MultiPlayersGame.TimeNow.Day, 19, 0, 0).Ticks - new DateTime(MultiPlayersGame.TimeNow.Year, MultiPlayersGame.TimeNow.Month, MultiPlayersGame.TimeNow.Day, 14, 0, 0).Ticks) / TimeSpan.TicksPerSecond;
 				}
 				// Turns the remaining seconds into elapsed seconds. For example, at 09:00:
 				// 43200-10800 = 32400, a fill of 0.75.
@@ -90,22 +90,22 @@ public class HeartTimer : MonoBehaviour {
 	{
 		if(MultiPlayersGame.TimeNow.Hour<12)
 		{
-			time = (new DateTime(MultiPlayersGame.TimeNow.Year, MultiPlayersGame.TimeNow.Month, MultiPlayersGame.TimeNow.Day, 12, 0, 0).Ticks - MultiPlayersGame.TimeNow.Ticks) / 10000000;
+			time = (new DateTime(MultiPlayersGame.TimeNow.Year, MultiPlayersGame.TimeNow.Month, MultiPlayersGame.TimeNow.Day, 12, 0, 0).Ticks - MultiPlayersGame.TimeNow.Ticks) / TimeSpan.TicksPerSecond;
 		}else if(MultiPlayersGame.TimeNow.Hour>=12&&MultiPlayersGame.TimeNow.Hour<19)
 		{
-			time = (new DateTime(MultiPlayersGame.TimeNow.Year, MultiPlayersGame.TimeNow.Month, MultiPlayersGame.TimeNow.Day, 19, 0, 0).Ticks - MultiPlayersGame.TimeNow.Ticks) / 10000000;
+			time = (new DateTime(MultiPlayersGame.TimeNow.Year, MultiPlayersGame.TimeNow.Month, MultiPlayersGame.TimeNow.Day, 19, 0, 0).Ticks - MultiPlayersGame.TimeNow.Ticks) / TimeSpan.TicksPerSecond;
 		}else
 		{
 			// After the evening window the next one is the next day's noon.
-			time = (new DateTime(MultiPlayersGame.TimeNow.Year, MultiPlayersGame.TimeNow.Month, MultiPlayersGame.TimeNow.Day, 12, 0, 0).AddDays(1).Ticks - MultiPlayersGame.TimeNow.Ticks) / 10000000;
+			time = (new DateTime(MultiPlayersGame.TimeNow.Year, MultiPlayersGame.TimeNow.Month, MultiPlayersGame.TimeNow.Day, 12, 0, 0).AddDays(1).Ticks - MultiPlayersGame.TimeNow.Ticks) / TimeSpan.TicksPerSecond;
 		}
 
 		if(MultiPlayersGame.TimeNow.Hour<12)
 		{
-			totalTime = (new DateTime(MultiPlayersGame.TimeNow.Year, MultiPlayersGame.TimeNow.Month, MultiPlayersGame.TimeNow.Day, 12, 0, 0).Ticks - new DateTime(MultiPlayersGame.TimeNow.Year, MultiPlayersGame.TimeNow.Month, MultiPlayersGame.TimeNow.Day, 0, 0, 0).Ticks) / 10000000;
+			totalTime = (new DateTime(MultiPlayersGame.TimeNow.Year, MultiPlayersGame.TimeNow.Month, MultiPlayersGame.TimeNow.Day, 12, 0, 0).Ticks - new DateTime(MultiPlayersGame.TimeNow.Year, MultiPlayersGame.TimeNow.Month, MultiPlayersGame.TimeNow.Day, 0, 0, 0).Ticks) / TimeSpan.TicksPerSecond;
 		}else
 		{
-			totalTime = (new DateTime(MultiPlayersGame.TimeNow.Year, MultiPlayersGame.TimeNow.Month, MultiPlayersGame.TimeNow.Day, 19, 0, 0).Ticks - new DateTime(MultiPlayersGame.TimeNow.Year, MultiPlayersGame.TimeNow.Month, MultiPlayersGame.TimeNow.Day, 14, 0, 0).Ticks) / 10000000;
+			totalTime = (new DateTime(MultiPlayersGame.TimeNow.Year, MultiPlayersGame.TimeNow.Month, MultiPlayersGame.TimeNow.Day, 19, 0, 0).Ticks - new DateTime(MultiPlayersGame.TimeNow.Year, MultiPlayersGame.TimeNow.Month, MultiPlayersGame.TimeNow.Day, 14, 0, 0).Ticks) / TimeSpan.TicksPerSecond;
 		}
 		time=totalTime-time;
 		StartCountDown();

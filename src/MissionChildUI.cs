@@ -32,7 +32,7 @@ public class MissionChildUI : MonoBehaviour
             transform.parent.parent.parent.GetComponent<MissionUI>().RefreshActivities();
         }
         // totalTime must be non-zero; the ratio goes past 1 when times is greater than totalTime.
-        missionPro.value = (float)times / (float)totalTime;
+        missionPro.value = (float)times / totalTime;
         if (times < totalTime)
         {
             completed.SetActive(false);

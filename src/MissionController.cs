@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using AdColony;
 
 public class MissionController : MonoBehaviour
 {
@@ -56,7 +55,7 @@ public class MissionController : MonoBehaviour
     {
         // Works because the getter returns the stored array instance; each increment re-reads it,
         // then Save writes it out.
-        MissionFinishTimes[0]++;
+        MissionFinishTimes[(int)DailyMissionID.DailySign]++;
         GameData.Save();
     }
     /// <summary>
@@ -70,18 +69,18 @@ public class MissionController : MonoBehaviour
     {
         if (deadCount == 0)
         {
-            MissionFinishTimes[5]++;
+            MissionFinishTimes[(int)DailyMissionID.FinishLevelWithoutCrash]++;
         }
         if (frontCount >= 1)
         {
-            MissionFinishTimes[7]++;
+            MissionFinishTimes[(int)DailyMissionID.Finish3FrontFlips]++;
         }
         if (backCount >= 1)
         {
-            MissionFinishTimes[6]++;
+            MissionFinishTimes[(int)DailyMissionID.Finish3BackFlips]++;
         }
 
-        MissionFinishTimes[1]++;
+        MissionFinishTimes[(int)DailyMissionID.FinishAnyLevel]++;
         GameData.Save();
     }
     /// <summary>
@@ -89,44 +88,44 @@ public class MissionController : MonoBehaviour
     /// </summary>
     public static void UpgrageMoto()
     {
-        MissionFinishTimes[2]++;
+        MissionFinishTimes[(int)DailyMissionID.UpgrageMoto]++;
         GameData.Save();
     }
 
     public static void JoinMultiGame()
     {
         ChallengeModel.FinishChallenger(1);
-        MissionFinishTimes[3]++;
+        MissionFinishTimes[(int)DailyMissionID.JoinMultiGame]++;
         GameData.Save();
     }
 
     public static void JoinBossBattle()
     {
-        MissionFinishTimes[4]++;
+        MissionFinishTimes[(int)DailyMissionID.JoinBossBattle]++;
         GameData.Save();
     }
 
     public static void JoinChallengeGame()
     {
-        MissionFinishTimes[8]++;
+        MissionFinishTimes[(int)DailyMissionID.JoinChallengeGame]++;
         GameData.Save();
     }
 
     public static void WatchSampleVideo()
     {
-        MissionFinishTimes[9]++;
+        MissionFinishTimes[(int)DailyMissionID.WatchSampleVideo]++;
         GameData.Save();
     }
 
     public static void CreateMultiGame()
     {
-        MissionFinishTimes[10]++;
+        MissionFinishTimes[(int)DailyMissionID.CreateMultiGame]++;
         GameData.Save();
     }
 
     public static void PetUpgrade()
     {
-        MissionFinishTimes[11]++;
+        MissionFinishTimes[(int)DailyMissionID.PetUpgrade]++;
         GameData.Save(); 
         ChallengeModel.FinishPetOwner(1);
     }

@@ -119,7 +119,7 @@ public class MissionUI:MonoBehaviour
     /// <returns></returns>
     IEnumerator HideMissionUI()
     {
-        TweenScale.Begin(gameObject.gameObject, 0.25f, Vector3.zero);
+        TweenScale.Begin(gameObject, 0.25f, Vector3.zero);
         yield return new WaitForSeconds(0.25f);
         gameObject.SetActive(false);
     }
@@ -287,8 +287,8 @@ public class MissionUI:MonoBehaviour
 
     /// <summary>
     /// Recurses so a large exp grant can pass several levels. Each level-up takes that level's
-    /// requirement from exp, sets Power to 30 and refills through the timer task. A requirement of
-    /// zero or less would never end the recursion.
+    /// requirement from exp, sets Power to MaxPower and refills through the timer task. A
+    /// requirement of zero or less would never end the recursion.
     /// </summary>
     private void PlayerLevelUp()
     {
@@ -297,7 +297,7 @@ public class MissionUI:MonoBehaviour
         {
             GameDataManger.CurrentPlayerInfo.exp -= currentLvExp;
             GameDataManger.CurrentPlayerInfo.level++;
-            GameDataManger.CurrentPlayerInfo.Power = 30;
+            GameDataManger.CurrentPlayerInfo.Power = GameConfig.MaxPower;
             tt.RecoveryFull();
             PlayerLevelUp();
         }

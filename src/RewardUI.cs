@@ -24,7 +24,7 @@ public class RewardUI : MonoBehaviour
 	//动图下标
 	private int animIndex;
 	//振幅反向
-	private bool iswhlie;
+	private bool isReversing;
 
 	void Start ()
 	{
@@ -149,17 +149,17 @@ public class RewardUI : MonoBehaviour
 	private void BtnAnim(){
 		// Index runs 0,1,2,3,2,1,0,... so the four sprites ping-pong at one frame per 0.12 s.
 		btnBg.spriteName = bgSprite [animIndex];
-		if (!iswhlie) {
+		if (!isReversing) {
 			animIndex++;
 			if (animIndex >= 3) {
 				animIndex = 3;
-				iswhlie = true;
+				isReversing = true;
 			}
 		} else {
 			animIndex--;
 			if (animIndex <= 0) {
 				animIndex = 0;
-				iswhlie = false;
+				isReversing = false;
 			}
 		}
 	}

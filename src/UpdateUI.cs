@@ -44,7 +44,7 @@ public class UpdateUI : MonoBehaviour {
         try {
             if(e.Result.Length > 0) {
                 string wordString = e.Result;
-                if(wordString[0] >= (byte)239 || wordString[0] == 0) {
+                if(wordString[0] >= 239 || wordString[0] == 0) {
                     wordString = wordString.Substring(1);
                 }
                 ParseUpdateString(wordString);
