@@ -39,8 +39,6 @@ public class BossDialogUI : MonoBehaviour {
 		switch (status)
 		{
 		case 0:
-			BossDialog dia = BossDialogConfig.BossDialogs[levelIndex];
-			
 			curPlayerIndex = BossDialogConfig.BossDialogs[levelIndex].StartBossIndex[imgIndex];
 			dialog.text = Localization.Get( BossDialogConfig.BossDialogs[levelIndex].StartWords[wordIndex]);
 			break;

@@ -42,7 +42,7 @@ public class LevelDetailUI : MonoBehaviour
     {
         // Levels are grouped 40 per page, and every tenth level is a boss stage. For example,
         // levelValue 45 gives page 2, shown as "2-5".
-        int page = levelValue / 40 + 1;
+        int page = levelValue / GameConfig.levelCountInScene + 1;
 
         if (levelValue % 10 == 0)
         {
@@ -50,7 +50,7 @@ public class LevelDetailUI : MonoBehaviour
         }
         else
         {
-            level.text = Localization.Get("PlayResultLevelText") + " " + page + "-" + (levelValue - 40 * (page - 1));
+            level.text = Localization.Get("PlayResultLevelText") + " " + page + "-" + (levelValue - GameConfig.levelCountInScene * (page - 1));
         }
         // lvTime is in milliseconds. For example, 83456 gives "01:23:456".
         time.text = (model.lvTime / 1000 / 60).ToString("00") + ":" + (model.lvTime / 1000 % 60).ToString("00") + ":" + (model.lvTime % 1000).ToString("000");
@@ -104,7 +104,7 @@ public class LevelDetailUI : MonoBehaviour
 		{
 			return;
 		}
-		StartCoroutine(HideMissionUI());
+		StartCoroutine(HideUI());
     }
 	
 	/// <summary>
@@ -161,9 +161,9 @@ public class LevelDetailUI : MonoBehaviour
     /// <summary>
     /// Waits for the 0.25 s shrink tween before deactivating, which in turn fires OnDisable.
     /// </summary>
-    IEnumerator HideMissionUI()
+    IEnumerator HideUI()
     {
-        TweenScale.Begin(gameObject.gameObject, 0.25f, Vector3.zero);
+        TweenScale.Begin(gameObject, 0.25f, Vector3.zero);
         yield return new WaitForSeconds(0.25f);
         gameObject.SetActive(false);
     }

@@ -66,15 +66,15 @@ public class LevelUI : MonoBehaviour {
 	{
 		// The level number comes from the object name, so the object must be named "Level"
 		// followed by an integer.
-		int lvType = int.Parse(gameObject.name.Replace ("Level",string.Empty));
-		levelModel = GameData.Get<LevelModel>(GameKey.Level.ToString() + lvType);
+		int lvNum = int.Parse(gameObject.name.Replace ("Level",string.Empty));
+		levelModel = GameData.Get<LevelModel>(GameKey.Level.ToString() + lvNum);
 		if(levelModel == null)
 		{
 			levelModel = new LevelModel();
-			if(lvType == 1)
+			if(lvNum == 1)
 			{
 				levelModel.lvStar = LevelStatus.NOSTAR;
-			}else if(lvType > GameConfig.levelCountInScene && lvType % 2 == 1)
+			}else if(lvNum > GameConfig.levelCountInScene && lvNum % 2 == 1)
 			{
 				levelModel.lvStar = LevelStatus.JEWEL;
 			}
@@ -110,10 +110,10 @@ public class LevelUI : MonoBehaviour {
 		
 		// Every tenth level uses the boss sprite with no number. Other levels show their number
 		// within the page, for example 45 shows "05".
-		if(lvType % 10 != 0)
+		if(lvNum % 10 != 0)
 		{
 			levelBtn.GetComponent<UIButton>().normalSprite = "level_an_1";
-			lv.text = (lvType > 40?lvType - 40:lvType).ToString("00");
+			lv.text = (lvNum > GameConfig.levelCountInScene?lvNum - GameConfig.levelCountInScene:lvNum).ToString("00");
 		}else{
 			levelBtn.GetComponent<UIButton>().normalSprite = "level_an_2";
 			lv.text = string.Empty;
@@ -143,12 +143,12 @@ public class LevelUI : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// isLock true actually means unlocked: the number is white and the stars are visible. When it
-	/// is false, the number is cleared and the stars are hidden.
+	/// Unlocked: the number is white and the stars are visible. Locked: the number is cleared and
+	/// the stars are hidden.
 	/// </summary>
-	void InitStatus(bool isLock,bool isStar1, bool isStar2, bool isStar3, bool isJewel = false)
+	void InitStatus(bool isUnlocked,bool isStar1, bool isStar2, bool isStar3, bool isJewel = false)
 	{
-		if(isLock)
+		if(isUnlocked)
 		{
 			lv.color = Color.white;
 			star1.enabled = true;

@@ -55,7 +55,7 @@ public class LevelUnlockUI : MonoBehaviour
 
     void InitUI()
     {
-        int page = levelValue / 40 + 1;
+        int page = levelValue / GameConfig.levelCountInScene + 1;
 
         if (levelValue % 10 == 0)
         {
@@ -63,7 +63,7 @@ public class LevelUnlockUI : MonoBehaviour
         }
         else
         {
-            level.text = Localization.Get("PlayResultLevelText") + " " + page + "-" + (levelValue - 40 * (page - 1));
+            level.text = Localization.Get("PlayResultLevelText") + " " + page + "-" + (levelValue - GameConfig.levelCountInScene * (page - 1));
         }
         LevelModel nextModel = GameDataManger.GetCurrentLevel(levelValue + 1);
         // Relies on LevelStatus ordering, where NOSTAR and higher values count as unlocked.
@@ -88,10 +88,10 @@ public class LevelUnlockUI : MonoBehaviour
             GameDataManger.SavePlayerInfo();
 			Dictionary<string, string> dict = new Dictionary<string, string>();
             dict.Add ("Cost_on", "UnlockLevel");
-			int levelType = levelValue/40+1;
+			int page = levelValue/GameConfig.levelCountInScene+1;
             // Tracked with the same page and level format as the title, for example level 45 is
             // "Level:2-5".
-            dict.Add ("Cost_Level", "Level:" + levelType + "-" + (levelValue - 40*(levelType-1)));
+            dict.Add ("Cost_Level", "Level:" + page + "-" + (levelValue - GameConfig.levelCountInScene*(page-1)));
             UmengInterface.TrackEvent(UmengEvent.jewels_cost, dict);
 			
             playerInfo.Refresh();
@@ -123,13 +123,13 @@ public class LevelUnlockUI : MonoBehaviour
         {
             return;
         }
-        StartCoroutine(HideMissionUI());
+        StartCoroutine(HideUI());
     }
 
 
-    IEnumerator HideMissionUI()
+    IEnumerator HideUI()
     {
-        TweenScale.Begin(gameObject.gameObject, 0.25f, Vector3.zero);
+        TweenScale.Begin(gameObject, 0.25f, Vector3.zero);
         yield return new WaitForSeconds(0.25f);
         gameObject.SetActive(false);
     }

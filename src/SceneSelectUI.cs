@@ -92,7 +92,7 @@ public class SceneSelectUI : MonoBehaviour {
 		for (int i = 1; i <= GameConfig.levelCountInScene; ++i) {
 			int level = (sceneIndex - 1) * GameConfig.levelCountInScene + i;
 			LevelModel info = GameData.Get<LevelModel>(GameKey.Level.ToString() + level);
-			if (info == null || info.lvStar == -1)
+			if (info == null || info.lvStar == LevelStatus.LOCK)
 				break;
 			last_lv = i;
 		}
@@ -128,7 +128,7 @@ public class SceneSelectUI : MonoBehaviour {
 	public void ShowUI ()
 	{
 		LevelModel lvInfo = GameData.Get<LevelModel>(GameKey.Level.ToString() + (GameConfig.levelCountInScene + 1));
-		if (lvInfo != null && lvInfo.lvStar != -1)
+		if (lvInfo != null && lvInfo.lvStar != LevelStatus.LOCK)
 		{
 			scene2.transform.FindChild("Lock").gameObject.SetActive(false);
 		}

@@ -98,7 +98,7 @@ public class SinglePlayerUI : MonoBehaviour
     private void Awake()
     {
         // Width relative to a 1024 px reference; MoveMap divides drag offsets by it.
-        screenScale = (float)Screen.width / 1024;
+        screenScale = Screen.width / GUIConfig.MaxWidth;
     }
     #region unity life cycle
 
@@ -115,7 +115,7 @@ public class SinglePlayerUI : MonoBehaviour
         {
             if (GameConfig.returnValue == 1)
             {
-                if (GameConfig.currentLevel < 40)
+                if (GameConfig.currentLevel < GameConfig.levelCountInScene)
                 {
                     // Levels 1-40 are children of mapBtn1, higher ones of mapBtn2; the child is
                     // named for the next level, currentLevel + 1.
@@ -125,7 +125,7 @@ public class SinglePlayerUI : MonoBehaviour
                 {
                     levelUi = mapBtn2.transform.FindChild("Level" + (GameConfig.currentLevel + 1)).GetComponent<LevelUI>();
                 }
-                if (levelUi.GetModel(GameConfig.currentLevel + 1).lvStar > -1)
+                if (levelUi.GetModel(GameConfig.currentLevel + 1).lvStar > LevelStatus.LOCK)
                 {
                     levelUi.StartAnim();
                 }
@@ -142,7 +142,7 @@ public class SinglePlayerUI : MonoBehaviour
                 GameConfig.newbieIndex++;
                 newbie.StartNewbie();
                 touchLv = 1;
-                detailModel = new LevelModel(0, 0);
+                detailModel = new LevelModel(LevelStatus.NOSTAR, 0);
             }
         }
 
@@ -250,7 +250,7 @@ public class SinglePlayerUI : MonoBehaviour
             touchLv = int.Parse(obj.transform.parent.name.Replace("Level", string.Empty));
             detailModel = levelUi.GetModel(touchLv);
             //关卡未解锁
-            if (detailModel.lvStar == -1)
+            if (detailModel.lvStar == LevelStatus.LOCK)
             {
                 return;
             }
@@ -258,7 +258,7 @@ public class SinglePlayerUI : MonoBehaviour
             if (touchLv == GameConfig.currentLevel)
             {
                 //解锁
-                if (detailModel.lvStar == -2)
+                if (detailModel.lvStar == LevelStatus.JEWEL)
                 {
                     ShowUnlockUI();
                 }
@@ -330,7 +330,7 @@ public class SinglePlayerUI : MonoBehaviour
         InitCameraPos();
 
         touchLv = GameConfig.currentLevel - 1;
-        if (touchLv < 40)
+        if (touchLv < GameConfig.levelCountInScene)
         {
             levelUi = mapBtn1.transform.FindChild("Level" + (touchLv + 1)).GetComponent<LevelUI>();
         }
@@ -427,8 +427,8 @@ public class SinglePlayerUI : MonoBehaviour
     /// <returns></returns>
     public GameObject CreateMoto(int motoIndex, int riderIndex)
     {
-        string riderPath = "Charactors/Player" + riderIndex;
-        string motoPath = "Moto/Moto" + motoIndex;
+        string riderPath = GameConfig.CharactorPrefabPath + riderIndex;
+        string motoPath = GameConfig.MotoPrefabPath + motoIndex;
 
 
         GameObject _player = Resources.Load(riderPath) as GameObject;
@@ -515,7 +515,7 @@ public class SinglePlayerUI : MonoBehaviour
             particle.SetActive(true);
             particle.transform.position = new Vector3(player.transform.position.x, 0.5f, player.transform.position.z);
 
-            if (detailModel.lvStar == -2)
+            if (detailModel.lvStar == LevelStatus.JEWEL)
             {
                 ShowUnlockUI();
                 isMove = true;
@@ -609,7 +609,7 @@ public class SinglePlayerUI : MonoBehaviour
         yield return new WaitForSeconds(0.5f);
         if (GameConfig.currentLevel == touchLv)
         {
-            if (detailModel.lvStar == -2)
+            if (detailModel.lvStar == LevelStatus.JEWEL)
             {
                 ShowUnlockUI();
             }

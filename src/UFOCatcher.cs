@@ -145,12 +145,11 @@ public class UFOCatcher : MonoBehaviour
                 }
             }
             
-            // Despite the name this is the Z gap; the bike is pulled to the saucer's Z at 50 per
-            // unit.
-            float offsetX = motoBody.transform.position.z - transform.position.z;
-            if (offsetX > 0.01f || offsetX < -0.01f)
+            // The bike is pulled to the saucer's Z at 50 per unit.
+            float offsetZ = motoBody.transform.position.z - transform.position.z;
+            if (offsetZ > 0.01f || offsetZ < -0.01f)
             {
-                motoBody.rigidbody.AddForce(0, 0, -50 * offsetX, ForceMode.Acceleration);
+                motoBody.rigidbody.AddForce(0, 0, -50 * offsetZ, ForceMode.Acceleration);
             }
         }
     }

@@ -40,7 +40,7 @@ public class UFOItem : MonoBehaviour
         initialPosition = transform.localPosition;
         // Negative moveSpeed sends the patrol the other way along forward.
         endPosition = moveSpeed > 0 ? 
-            initialPosition + Vector3.forward * (float)distance : initialPosition + Vector3.forward * (float)-distance;
+            initialPosition + Vector3.forward * distance : initialPosition + Vector3.forward * -distance;
         destLocalPos = initialPosition + destination;
         spotlight.SetActive(false);
         audio = spotlight.GetComponent<AudioSource>();

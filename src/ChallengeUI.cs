@@ -147,7 +147,7 @@ public class ChallengeUI : MonoBehaviour
                 GameDataManger.SavePlayerInfo();
                 // Marks the slot Completed and saves; ChangeRewardStatus only moves Get to
                 // Completed, so a slot not in Get keeps its state.
-                ChangeRewardStatus(int.Parse(obj.transform.parent.name.Replace("Point", string.Empty)), 2, true);
+                ChangeRewardStatus(int.Parse(obj.transform.parent.name.Replace("Point", string.Empty)), REWARD_COMPLETED, true);
                 playerInfo.Refresh();
                 this.UiInit();
                 break;
@@ -208,7 +208,7 @@ public class ChallengeUI : MonoBehaviour
         if (lvNum != 1)
         {
             LevelModel level = GameData.Get<LevelModel>(GameKey.Level.ToString() + lvNum);
-            if (level == null || level.lvStar == -1) //还未通关下一级, 切换到单机模式
+            if (level == null || level.lvStar == LevelStatus.LOCK) //还未通关下一级, 切换到单机模式
             {
                 HideUI(false);
                 homepagePlane.GetComponent<HomePageUI>().ButtonClick("SinglePlayer");
@@ -223,9 +223,9 @@ public class ChallengeUI : MonoBehaviour
         }
     }
 
-    public void HideUI(bool showHomapage = false)
+    public void HideUI(bool showHomepage = false)
     {
-        this.showHomepage = showHomapage;
+        this.showHomepage = showHomepage;
         StartCoroutine(HideChallengeUI());
     }
 
@@ -235,9 +235,9 @@ public class ChallengeUI : MonoBehaviour
     /// </summary>
     IEnumerator HideChallengeUI()
     {
-        TweenScale.Begin(base.gameObject.gameObject, 0.25f, Vector3.zero);
+        TweenScale.Begin(gameObject, 0.25f, Vector3.zero);
         yield return new WaitForSeconds(0.25f);
-        base.gameObject.SetActive(false);
+        gameObject.SetActive(false);
     }
 
     void Init()
@@ -323,13 +323,13 @@ public class ChallengeUI : MonoBehaviour
                 }
             }
             // Giving up is blocked while a reward is waiting to be claimed.
-            transform.FindChild("GiveUp").GetComponent<UIButton>().isEnabled = getChallengeCount == 0 ? true : false;
+            transform.FindChild("GiveUp").GetComponent<UIButton>().isEnabled = getChallengeCount == 0;
         }
         else
         {
             transform.FindChild("Refresh").gameObject.SetActive(true);
             transform.FindChild("GiveUp").gameObject.SetActive(false);
-            transform.FindChild("Refresh").GetComponent<UIButton>().isEnabled = challengeTimes >= 1 ? true : false;
+            transform.FindChild("Refresh").GetComponent<UIButton>().isEnabled = challengeTimes >= 1;
         }
         todayMissionTimes.text = GameData.GetInt(GameKey.TodayChallengeTimes.ToString(), 0) + "/5";
         currentPoints = GameData.GetInt(GameKey.TodayChallengePoints.ToString(), 0);
