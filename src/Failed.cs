@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using AdColony;
 using UnityEngine;
 /// <summary>
 /// Failure result panel: shows the level, the single task's progress, currency, player level and an
@@ -152,22 +151,22 @@ public class Failed : MonoBehaviour
 
         switch (config.ConditionIndex)
         {
-            case 0:
-            case 2:
-            case 3:
-            case 5:
+            case (int)SingleModeTaskType.GetItem:
+            case (int)SingleModeTaskType.Frontflip:
+            case (int)SingleModeTaskType.Backflip:
+            case (int)SingleModeTaskType.DeathCount:
                 TaskStatus.spriteName = taskNotComplete;
                 progressLabel.text = _taskItemCount.ToString() + " / " + condition;
                 break;
-            case 1:
+            case (int)SingleModeTaskType.Height:
                 TaskStatus.spriteName = taskNotComplete;
                 progressLabel.text = "0 / " + condition + "m";
                 break;
             // Condition 4 has no icon, so its whole task row is hidden.
-            case 4:
+            case (int)SingleModeTaskType.Racing:
                 TaskIcon.transform.parent.gameObject.SetActive(false);
                 break;
-            case 6:
+            case (int)SingleModeTaskType.CountingDown:
                 TaskStatus.spriteName = taskNotComplete;
                 progressLabel.color = new Color(1, 0, 0, 255);
                 progressLabel.text = CommonMethod.SecondToFormatTime(0);

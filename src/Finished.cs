@@ -68,7 +68,7 @@ public class Finished : MonoBehaviour
         string levelInScene = String.Format("{0} - {1}", GameConfig.currentScene, GameConfig.currentLevel - (GameConfig.currentScene - 1) * GameConfig.levelCountInScene);
         levelLabel.text = Localization.Get("PlayResultLevelText") + " " + levelInScene;
         // Hours are dropped, e.g. 1:02.345 gives 62345 ms.
-        elapsedTime = (int)finishTime.Minutes * 60000 + (int)finishTime.Seconds * 1000 + finishTime.Milliseconds;
+        elapsedTime = finishTime.Minutes * DateMark.MIN_WIGHT_IN_MILLSEC + finishTime.Seconds * DateMark.SEC_WIGHT_IN_MILLSEC + finishTime.Milliseconds;
         /** Calculate time for displaying. */
         timeLabel.text = CommonMethod.TimeSpanToFormatTime(finishTime);
 
@@ -76,7 +76,7 @@ public class Finished : MonoBehaviour
         LevelModel level = GameDataManger.GetCurrentLevel(GameConfig.currentLevel);
         // A level with no stars yet counts as a first clear, which controls the win event at the
         // end.
-        bool first = level.lvStar == 0 ? true : false;
+        bool first = level.lvStar == LevelStatus.NOSTAR;
 
         // With no stored time, this run becomes the best time.
         if (level.lvTime == 0)
@@ -113,17 +113,17 @@ public class Finished : MonoBehaviour
             level.lvStar = starCnt;
         }
 
-        bool IsChallengeOk = ChallengeModel.FinishChallenge(GUIController.retryCountForPerGame - GUIController.retryCount, starCnt, Motorcycle_Controller.frontflipCount, Motorcycle_Controller.backflipCount);
+        ChallengeModel.FinishChallenge(GUIController.retryCountForPerGame - GUIController.retryCount, starCnt, Motorcycle_Controller.frontflipCount, Motorcycle_Controller.backflipCount);
 
         //displays starCnt stars with a delay.
         StartCoroutine(SetStars(starCnt));
 
         GameDataManger.SaveLevel(GameConfig.currentLevel, level);
         /** Calculate rewards. */
-        int gold = SceneManager.gameMode == 6 ? 0 : conf.Gold;
+        int gold = SceneManager.gameMode == SceneMode.CommonSingle ? 0 : conf.Gold;
         bonusLabel.text = "+" + gold.ToString();
 
-        int exp = SceneManager.gameMode == 6 ? 0 : conf.Exp;
+        int exp = SceneManager.gameMode == SceneMode.CommonSingle ? 0 : conf.Exp;
         expLabel.text = "+" + exp;
 
         int totalexp = GameDataManger.GetPlayerLevelupExp();
@@ -165,13 +165,13 @@ public class Finished : MonoBehaviour
 
 
     /// <summary>
-    /// Uploads a race recording only when GameStatus is 1 and the score passes the cached limit; it
-    /// then creates a record, uploads the file, and confirms the record with whether the upload
-    /// worked.
+    /// Uploads a race recording only when GameStatus is FINISHED and the score passes the cached
+    /// limit; it then creates a record, uploads the file, and confirms the record with whether the
+    /// upload worked.
     /// </summary>
     private void UploadRecord(int score)
     {
-        if (GUIController.GameStatus != 1)
+        if (GUIController.GameStatus != GuiStatus.FINISHED)
         {
             return;
         }
@@ -186,8 +186,8 @@ public class Finished : MonoBehaviour
 
         string local_file = "record.kwrec";
         SceneManager.moto.GetComponent<TransformRec>().SaveToFile(local_file);
-        int saniLevel = GameDataManger.GetPetStatus(GameConfig.petIndex).level;
-        MultiPlayerInfo pInfo = new MultiPlayerInfo(GameConfig.motorbikeIndex, GameConfig.playerIndex, GameConfig.petIndex, saniLevel);
+        int petLevel = GameDataManger.GetPetStatus(GameConfig.petIndex).level;
+        MultiPlayerInfo pInfo = new MultiPlayerInfo(GameConfig.motorbikeIndex, GameConfig.playerIndex, GameConfig.petIndex, petLevel);
 
         MultiPlayersGame.CreateRecord(cur_scene_id, MultiPlayersGame.ver_code, pInfo, score, (int err_code, int record_id, string file_id) =>
         {

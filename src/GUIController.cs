@@ -214,7 +214,7 @@ public class GUIController : SingleModeTask
 		// Otherwise one unit is saved at once and the button is greyed out, so gas can be used
 		// only once per scene load.
 		if (GameDataManger.CurrentPlayerInfo.gas == 0) {
-			base.gameObject.GetComponent<PlayTime>().PausePressed();
+			GetComponent<PlayTime>().PausePressed();
 			DialogShow(PlayGameDialogType.BuyGas);
 			return;
 		}
@@ -263,21 +263,21 @@ public class GUIController : SingleModeTask
 			// Condition indexes below 4 and above 4 are judged by PlayUI flags. Index 4 is judged
 			// by time, and a run slower than recDataScore counts as a loss even though the line
 			// was crossed, so it goes to the lose screen instead of the win screen.
-			if(curlevel.ConditionIndex < 4)
+			if(curlevel.ConditionIndex < (int)SingleModeTaskType.Racing)
 			{
 				if(!PlayUI.isSingleTaskCompleted)
 				{
 					SingleNotSaveMe();
 					return;
 				}
-			}else if(curlevel.ConditionIndex > 4)
+			}else if(curlevel.ConditionIndex > (int)SingleModeTaskType.Racing)
 			{
 				if(!PlayUI.isSingleTaskCompletedFor56)
 				{
 					SingleNotSaveMe();
 					return;
 				}
-			}else if(curlevel.ConditionIndex == 4)
+			}else if(curlevel.ConditionIndex == (int)SingleModeTaskType.Racing)
 			{
 				if(PlayTime.ts.TotalMilliseconds > recDataScore)
 				{
@@ -483,7 +483,7 @@ public class GUIController : SingleModeTask
 		TweenScale.Begin (storeUI, 0.1f, Vector3.zero);
 		
 		//开始计时
-		base.gameObject.GetComponent<PlayTime>().SetPauseEx(false);
+		GetComponent<PlayTime>().SetPauseEx(false);
 	}
 
 	private void SingleFinish ()
@@ -509,7 +509,7 @@ public class GUIController : SingleModeTask
 
 	private void SingleFailed ()
 	{
-		if (sceneManager.scene.GetComponent<LevelConfig> ().ConditionIndex == 5) {
+		if (sceneManager.scene.GetComponent<LevelConfig> ().ConditionIndex == (int)SingleModeTaskType.DeathCount) {
 			ConditionTrigger (SingleModeTaskType.DeathCount, 1);
 		}
 
@@ -644,7 +644,7 @@ public class GUIController : SingleModeTask
 		// Only the dialog shown before the race starts the game when it closes. Dialogs shown
 		// after a finish or a death just close.
 		if (status == GuiStatus.NOT_FINISH) {
-			base.gameObject.GetComponent<SceneManager> ().StartGame ();
+			GetComponent<SceneManager> ().StartGame ();
 		}
 	}
 
@@ -658,7 +658,7 @@ public class GUIController : SingleModeTask
 
 		// The first argument is how many lives were spent, taken as the full allowance minus what
 		// is left. With an allowance of 3 and retryCount at 1, the value passed is 2.
-		Boolean isAnyAchieved = ChallengeModel.FinishChallenge ((retryCountForPerGame - retryCount), 0, Motorcycle_Controller.frontflipCount, Motorcycle_Controller.backflipCount);
+		ChallengeModel.FinishChallenge ((retryCountForPerGame - retryCount), 0, Motorcycle_Controller.frontflipCount, Motorcycle_Controller.backflipCount);
 
 		timeInterface.SendMessage ("SetCountingTime", false);
 		controlledObj.GetComponent<Motorcycle_Controller> ().FreezeMotor();
@@ -717,8 +717,8 @@ public class GUIController : SingleModeTask
 
 	private void MultipleSaveMe ()
 	{
-		int powerCost = is1stSaveme ? saveMeCostJewels1st : saveMeCostJewels2nd;
-		if(!Cost(powerCost, 1)) return;
+		int jewelCost = is1stSaveme ? saveMeCostJewels1st : saveMeCostJewels2nd;
+		if(!Cost(jewelCost, 1)) return;
 
 		is1stSaveme = false;
 		
@@ -861,7 +861,7 @@ public class GUIController : SingleModeTask
 	/// </summary>
 	private void InitPlayedTime ()
 	{
-		base.GetComponent<PlayTime>().SetPlayedTime(new TimeSpan(0L));
+		GetComponent<PlayTime>().SetPlayedTime(new TimeSpan(0L));
 	}
 
 	private void ResetStaticVariable ()

@@ -8,8 +8,8 @@ public class ModifyBodyCenter : MonoBehaviour {
 	void Awake(){
 		// obj's localPosition is in the body's local space only when obj is a direct child.
 		if (obj) {
-			rigidbody.centerOfMass = obj.transform.localPosition;
-			centerOfMass = obj.transform.localPosition;
+			rigidbody.centerOfMass = obj.localPosition;
+			centerOfMass = obj.localPosition;
 		}else{
 			rigidbody.centerOfMass = centerOfMass;
 		}

@@ -277,7 +277,7 @@ public class Motorcycle_Controller : SingleModeTask {
 			if(body.rigidbody.angularVelocity.x < 0)
 			{
 				backflipCount++;
-				if(SceneManager.gameMode == 0 || SceneManager.gameMode == 6)
+				if(SceneManager.gameMode == SceneMode.HighScoreSingle || SceneManager.gameMode == SceneMode.CommonSingle)
 				SingleModeTask.ConditionTrigger(SingleModeTaskType.Backflip);
 
 				Debug.Log("BFlip");
@@ -285,7 +285,7 @@ public class Motorcycle_Controller : SingleModeTask {
 			else
 			{
 				frontflipCount++;
-				if(SceneManager.gameMode == 0 || SceneManager.gameMode == 6)
+				if(SceneManager.gameMode == SceneMode.HighScoreSingle || SceneManager.gameMode == SceneMode.CommonSingle)
 				SingleModeTask.ConditionTrigger(SingleModeTaskType.Frontflip);
 
 				Debug.Log("FFlip");
@@ -514,7 +514,7 @@ public class Motorcycle_Controller : SingleModeTask {
 
 
 		if(SceneManager.moto != null) {
-			if(SceneManager.gameMode == 0 || SceneManager.gameMode == 2 || SceneManager.gameMode == 3) {
+			if(SceneManager.gameMode == SceneMode.HighScoreSingle || SceneManager.gameMode == SceneMode.CreatGame || SceneManager.gameMode == SceneMode.MultipleGame) {
 				SceneManager.moto.GetComponent<TransformRec>().RecordAction(type);
 			}
 		}

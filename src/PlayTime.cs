@@ -86,7 +86,7 @@ public class PlayTime : MonoBehaviour
         isCountingTime = false;
         paused = false;
         pauseInterface.SetActive(false);
-        if (SceneManager.gameMode == 0 || SceneManager.gameMode == 6)
+        if (SceneManager.gameMode == SceneMode.HighScoreSingle || SceneManager.gameMode == SceneMode.CommonSingle)
         {
             timeLabel.text = CommonMethod.TimeSpanToFormatTime(ts);
         }
@@ -119,7 +119,7 @@ public class PlayTime : MonoBehaviour
             else
             {
                 ts += TimeSpan.FromSeconds(Time.deltaTime);
-                if (GUIController.GameStatus == 0)
+                if (GUIController.GameStatus == GuiStatus.NOT_FINISH)
                 {
                     timeLabel.text = CommonMethod.TimeSpanToFormatTime(ts);
                 }
@@ -127,10 +127,10 @@ public class PlayTime : MonoBehaviour
         }
         if (Input.GetKeyDown(KeyCode.Escape))
         {
-            if (GUIController.GameStatus == 0)
+            if (GUIController.GameStatus == GuiStatus.NOT_FINISH)
             {
                 // In game modes 1 and 4, Escape and app pause only act during a replay.
-                if (SceneManager.gameMode == 1 || SceneManager.gameMode == 4)
+                if (SceneManager.gameMode == SceneMode.Rollback || SceneManager.gameMode == SceneMode.ReplayNoTouch)
                 {
                     if (!gameObject.GetComponent<SceneManager>().isReplaying)
                     {
@@ -144,7 +144,7 @@ public class PlayTime : MonoBehaviour
 
     void OnApplicationPause(bool pauseStatus)
     {
-        if (SceneManager.gameMode == 1 || SceneManager.gameMode == 4)
+        if (SceneManager.gameMode == SceneMode.Rollback || SceneManager.gameMode == SceneMode.ReplayNoTouch)
         {
             if (!gameObject.GetComponent<SceneManager>().isReplaying)
             {

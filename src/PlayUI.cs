@@ -210,10 +210,10 @@ public class PlayUI : MonoBehaviour
         riderSpriteStartPosition = riderSprite.localPosition;
         ProgressSlider.value = 0;
         float scale = 1;
-        Transform reordPoints = sceneManager.scene.transform.FindChild("RecordPoints");
-        if (reordPoints != null)
+        Transform recordPoints = sceneManager.scene.transform.FindChild("RecordPoints");
+        if (recordPoints != null)
         {
-            foreach (Transform rp in reordPoints)
+            foreach (Transform rp in recordPoints)
             {
                 GameObject icon = (GameObject)Instantiate(Resources.Load("others/RecordPointIcon"));
                 icon.transform.parent = ProgressSlider.transform;
@@ -266,9 +266,9 @@ public class PlayUI : MonoBehaviour
         string str = config.Conditions[config.ConditionIndex].ToString();
         switch (config.ConditionIndex)
         {
-            case 0:
-            case 2:
-            case 3:
+            case (int)SingleModeTaskType.GetItem:
+            case (int)SingleModeTaskType.Frontflip:
+            case (int)SingleModeTaskType.Backflip:
                 {
                     if (isSingleTaskCompleted)
                     {
@@ -283,7 +283,7 @@ public class PlayUI : MonoBehaviour
                     }
                     break;
                 }
-            case 1:
+            case (int)SingleModeTaskType.Height:
                 {
                     if (isSingleTaskCompleted)
                     {
@@ -298,12 +298,12 @@ public class PlayUI : MonoBehaviour
                     }
                     break;
                 }
-            case 4:
+            case (int)SingleModeTaskType.Racing:
                 {
                     TaskIcon.transform.parent.gameObject.SetActive(false);
                     break;
                 }
-            case 5:
+            case (int)SingleModeTaskType.DeathCount:
                 {
                     if (isSingleTaskCompletedFor56)
                     {
@@ -318,14 +318,13 @@ public class PlayUI : MonoBehaviour
                     }
                     break;
                 }
-            case 6:
+            case (int)SingleModeTaskType.CountingDown:
                 {
                     if (isSingleTaskCompletedFor56)
                     {
                         // Time left is the condition in seconds minus the elapsed PlayTime.ts,
                         // which continues from the last death.
-                        string str2 = CommonMethod.TimeSpanToFormatTime(TimeSpan.FromMilliseconds(config.Conditions[config.ConditionIndex] * 1000) - PlayTime.ts);
-                        progressLabel.text = str2;
+                        progressLabel.text = CommonMethod.TimeSpanToFormatTime(TimeSpan.FromMilliseconds(config.Conditions[config.ConditionIndex] * 1000) - PlayTime.ts);
                         progressLabel.color = new Color(0.01f, 1f, 0.20392157f);
                         TaskStatus.spriteName = taskComplete;
                         TaskStatusEnd.spriteName = taskNotComplete;
@@ -358,13 +357,13 @@ public class PlayUI : MonoBehaviour
             btnPause.SetActive(false);
         }
         InitDoubleJumpUI();
-        if (SceneManager.gameMode != 0&&SceneManager.gameMode!=6)
+        if (SceneManager.gameMode != SceneMode.HighScoreSingle&&SceneManager.gameMode!=SceneMode.CommonSingle)
         {
             TaskIcon.gameObject.transform.parent.gameObject.SetActive(false);
-            Transform reordPoints = sceneManager.scene.transform.FindChild("RecordPoints");
-            if (reordPoints == null)
+            Transform recordPoints = sceneManager.scene.transform.FindChild("RecordPoints");
+            if (recordPoints == null)
                 return;
-            reordPoints.gameObject.SetActive(false);          
+            recordPoints.gameObject.SetActive(false);          
             return;
         }
         InitRecordPointUI();
@@ -396,7 +395,7 @@ public class PlayUI : MonoBehaviour
 
     void Update()
     {  
-        if (SceneManager.gameMode != 0&&SceneManager.gameMode!=6)
+        if (SceneManager.gameMode != SceneMode.HighScoreSingle&&SceneManager.gameMode!=SceneMode.CommonSingle)
         {
             return;
         }
@@ -404,7 +403,7 @@ public class PlayUI : MonoBehaviour
             return;
         // The height task is checked every frame, and completion goes through the shared handler
         // so sound and flash happen once.
-        if (config != null && config.ConditionIndex == 1 && !isSingleTaskCompleted)
+        if (config != null && config.ConditionIndex == (int)SingleModeTaskType.Height && !isSingleTaskCompleted)
         {
             float currentHeight = motoBody.position.y;
             progressLabel.text = currentHeight.ToString("0.00") + " / " + config.Conditions[config.ConditionIndex] + "m";
@@ -415,8 +414,8 @@ public class PlayUI : MonoBehaviour
             }
         }
         // The countdown runs only while time is counting, the task is not yet failed and
-        // GameStatus is 0.
-        if (config != null && config.ConditionIndex == 6 && PlayTime.isCountingTime && isSingleTaskCompletedFor56 && GUIController.GameStatus == 0)
+        // GameStatus is NOT_FINISH.
+        if (config != null && config.ConditionIndex == (int)SingleModeTaskType.CountingDown && PlayTime.isCountingTime && isSingleTaskCompletedFor56 && GUIController.GameStatus == GuiStatus.NOT_FINISH)
         {
             if ((TimeSpan.FromMilliseconds(config.Conditions[config.ConditionIndex] * 1000) - PlayTime.ts).TotalMilliseconds <= 0)
             {
@@ -462,11 +461,11 @@ public class PlayUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Ignored unless GameStatus is 0, so it does nothing on top of another menu.
+    /// Ignored unless GameStatus is NOT_FINISH, so it does nothing on top of another menu.
     /// </summary>
     public void PausePressed()
     {
-        if (GUIController.GameStatus != 0)
+        if (GUIController.GameStatus != GuiStatus.NOT_FINISH)
             return;
         MotoSoundManager.Instance.PlaySceneSound(SoundType.BtnClick);
         sceneManager.GetComponent<PlayTime>().PausePressed();

@@ -42,18 +42,18 @@ public class QuestItem : MonoBehaviour
     void Awake()
     {
         // In game modes 2, 3 and 4 these items are always removed.
-        if ((SceneManager.gameMode == 2) ||
-            (SceneManager.gameMode == 3) ||
-            (SceneManager.gameMode == 4))
+        if ((SceneManager.gameMode == SceneMode.CreatGame) ||
+            (SceneManager.gameMode == SceneMode.MultipleGame) ||
+            (SceneManager.gameMode == SceneMode.ReplayNoTouch))
         {
-            Destroy((transform.parent.gameObject));
+            Destroy(transform.parent.gameObject);
             return;
         }
 
         // Items already taken are not spawned again; IDs must be unique for this to work.
         if (DestroyItemIDs.Contains(ID))
         {
-            Destroy((transform.parent.gameObject));
+            Destroy(transform.parent.gameObject);
         }
     }
 }

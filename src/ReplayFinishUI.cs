@@ -9,12 +9,12 @@ public class ReplayFinishUI :  MonoBehaviour {
 
     void Start()
     {
-        if(SceneManager.gameMode == 1)
+        if(SceneManager.gameMode == SceneMode.Rollback)
         {
             btnResume.spriteName = "pause_resume";
             btnResumeLabel.text = Localization.Get("PlayResultContinue");
         }
-        else if(SceneManager.gameMode == 4)
+        else if(SceneManager.gameMode == SceneMode.ReplayNoTouch)
         {
             btnResume.spriteName = "result_report";
             btnResumeLabel.text = Localization.Get("DialogReturnReport");
@@ -35,12 +35,12 @@ public class ReplayFinishUI :  MonoBehaviour {
             case "btnResume": 
                 // The game switches to mode 0 before the replay, so the run continues as normal
                 // play.
-                if(SceneManager.gameMode == 1)
+                if(SceneManager.gameMode == SceneMode.Rollback)
                 {
-                    SceneManager.gameMode = 0;
+                    SceneManager.gameMode = SceneMode.HighScoreSingle;
                     GUIController.Instance.Replay();
                 }
-                else if(SceneManager.gameMode == 4)
+                else if(SceneManager.gameMode == SceneMode.ReplayNoTouch)
                 {
                     GUIController.Instance.ToReportUI();
                 }

@@ -40,10 +40,10 @@ public class ReviseMotoPath : MonoBehaviour
             // Sets how far along Z the slide takes, from the trigger's scaled depth.
             distance = GetComponent<BoxCollider>().size.z * transform.lossyScale.z / 0.3f - 1;
             MotoBody = col.transform;
-            FrontWheel = MotoBody.parent.FindChild("FrontWheel").transform;
-            RearWheel = MotoBody.parent.FindChild("RearWheel").transform;
-            FrontAbsorber = MotoBody.parent.FindChild("FrontAbsorber").transform;
-            RearAbsorber = MotoBody.parent.FindChild("RearAbsorber").transform;
+            FrontWheel = MotoBody.parent.FindChild("FrontWheel");
+            RearWheel = MotoBody.parent.FindChild("RearWheel");
+            FrontAbsorber = MotoBody.parent.FindChild("FrontAbsorber");
+            RearAbsorber = MotoBody.parent.FindChild("RearAbsorber");
 
             // Frees X movement so the bike can be shifted, keeping Y and Z rotation locked.
             if ((MotoBody.rigidbody.constraints & RigidbodyConstraints.FreezePositionX) > 0)
@@ -103,8 +103,8 @@ public class ReviseMotoPath : MonoBehaviour
                 float dz = FrontWheel.localPosition.z - startZPosition;
                 // Cosine ease from 0 to 1 over distance; e.g. dz at half of distance gives 0.5,
                 // half of startXOffset.
-                float sign = (Mathf.Cos(Mathf.PI + Mathf.PI * dz / distance) + 1.0f) / 2.0f;
-                float xoffset = sign * startXOffset;
+                float ease = (Mathf.Cos(Mathf.PI + Mathf.PI * dz / distance) + 1.0f) / 2.0f;
+                float xoffset = ease * startXOffset;
                 float newXPosition = startXPosition + xoffset;
                 // Past the end of the ease the bike is put right on the lane.
                 if (dz > distance)

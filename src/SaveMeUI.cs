@@ -1,5 +1,4 @@
 using UnityEngine;
-using AdColony;
 /// <summary>
 /// Ad revive button. The Chinese build shows a coming-soon label, and there is a cap of 20 on the
 /// counter stored under the ad zone key.
@@ -38,8 +37,7 @@ public class SaveMeUI : MonoBehaviour {
         {
             btnPlayAds.isEnabled = false;            
         }
-        bool result = ADCAdManager.IsVideoAvailableByZoneKey(ADCAdManager.PlaySceneAdZone);
-        if (!result)
+        if (!ADCAdManager.IsVideoAvailableByZoneKey(ADCAdManager.PlaySceneAdZone))
         {
             btnPlayAds.isEnabled = false;           
         }

@@ -94,7 +94,7 @@ public class SceneManager : MonoBehaviour {
 	/// <summary>
 	/// 广告区域key
 	/// </summary>
-	private readonly string zoneIdKey = "PlaySceneAdZone";
+	private readonly string zoneIdKey = ADCAdManager.PlaySceneAdZone;
     float screenWidth = 5;
 
 	void Clear() {
@@ -111,15 +111,15 @@ public class SceneManager : MonoBehaviour {
 		if (isNewGame) {
 			mainCamera.InitCamera();
 		}
-		string path = "Levels/Level" + GameConfig.currentLevel;
+		string path = GameConfig.GameLevelPath + GameConfig.currentLevel;
 		GameObject tmp = (GameObject)Resources.Load(path);
 		scene = (GameObject)Instantiate(tmp, Vector3.zero, Quaternion.identity);
 		//找场景，使用当前关卡最大的场景
-		GameObject background = (GameObject)Resources.Load("Scenes/Scene" + GameConfig.currentLevel);
+		GameObject background = (GameObject)Resources.Load(GameConfig.ScenePath + GameConfig.currentLevel);
 		// Walks down to the highest backdrop that exists. At level 7 with only Scene5 present it
 		// tries 6, then 5. Level 1 has no fallback.
 		for (int i = GameConfig.currentLevel; background == null && i > 1; i--,
-			                                        background = (GameObject)Resources.Load("Scenes/Scene" + (i))) {
+			                                        background = (GameObject)Resources.Load(GameConfig.ScenePath + (i))) {
 		}
 		GameObject sceneBg = (GameObject)Instantiate(background, background.transform.position, background.transform.rotation);
 		// The level is laid into the backdrop's frame at its origin and unit scale.
@@ -130,7 +130,7 @@ public class SceneManager : MonoBehaviour {
 		int petLevel = 0;
 		// Modes 1 and 4 build their bikes from recordings below, so no player bike or pet is made
 		// here.
-		if (gameMode != 1 && gameMode != 4) {
+		if (gameMode != SceneMode.Rollback && gameMode != SceneMode.ReplayNoTouch) {
 		    petLevel = GameConfig.currPetIndex <= 0 ? 0 : GameDataManger.GetPetStatus(GameConfig.currPetIndex).level;
             moto = createMoto(GameConfig.motorbikeIndex, GameConfig.playerIndex);
             if (GameConfig.currPetIndex > 0) {
@@ -149,7 +149,7 @@ public class SceneManager : MonoBehaviour {
 		Camera.main.GetComponent<Skybox>().material = skyboxes[0];
 		ProgressBar.SetActive(false);
 		switch (gameMode) {
-			case 0:
+			case SceneMode.HighScoreSingle:
                 ProgressBar.SetActive(true);
                 // Every tenth level (10, 20, …) also races the sample run as a boss. Its pet is
                 // the level's SuggestPet at level 3, made only if the player has a pet.
@@ -170,7 +170,7 @@ public class SceneManager : MonoBehaviour {
 				}
 			}
 			break;
-		case 1:
+		case SceneMode.Rollback:
 			//播放视频录像
 			MissionController.WatchSampleVideo();
 			string path1 = getSampleRecord(GameConfig.currentLevel);
@@ -188,11 +188,11 @@ public class SceneManager : MonoBehaviour {
 			mainCamera.SetTarget(cameraTarget);
 			isReplaying = true;
 			break;
-		case 2:
+		case SceneMode.CreatGame:
 			moto.GetComponent<TransformRec>().StartRecord(GameConfig.motorbikeIndex, GameConfig.playerIndex, GameConfig.currPetIndex,petLevel, GameConfig.currMultiGameId);
 			break;
 		// Records the player's run and plays the creator's recording alongside it.
-		case 3:
+		case SceneMode.MultipleGame:
 			moto.GetComponent<TransformRec>().StartRecord(GameConfig.motorbikeIndex, GameConfig.playerIndex, GameConfig.currPetIndex,petLevel, GameConfig.currMultiGameId);
 
 			//播放对手录制数据
@@ -207,7 +207,7 @@ public class SceneManager : MonoBehaviour {
                 TransformPlay.ChangeMoto(moto2, petb, play2, true);
 			cameraTarget2 = moto2.transform.FindChild("MotoBody");
 			break;
-		case 4:
+		case SceneMode.ReplayNoTouch:
 			//播放视频录像
 			string path3 = MultiPlayersGame.GetFilePath(GameConfig.curMultipleResult.creater_file);
 			PlayRecDataModel.PlayRecData play1 = new PlayRecDataModel.PlayRecData(path3);
@@ -252,7 +252,7 @@ public class SceneManager : MonoBehaviour {
 				moto2 = tmp1;
 			}
 			break;
-		case 6:
+		case SceneMode.CommonSingle:
 			//开始比赛
 			moto.SetActive(true);
 			ProgressBar.SetActive(true);
@@ -292,14 +292,14 @@ public class SceneManager : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		
-		bool isVideoAvailableByZoneKey = ADCAdManager.IsVideoAvailableByZoneKey(zoneIdKey);
+		ADCAdManager.IsVideoAvailableByZoneKey(zoneIdKey);
 		switch (gameMode) {
-			case 0:
+			case SceneMode.HighScoreSingle:
             if (GameConfig.currentLevel % 10 == 0 && moto2 != null) {
 				MultiPlayersName.SetPlayer2(moto2.transform.FindChild("MotoBody"), "Boss");
 			}
 			break;
-		case 3:
+		case SceneMode.MultipleGame:
 			string text = string.Empty;
 			PlayerInfo player = GameDataManger.CurrentPlayerInfo;
 			if (player != null) {
@@ -308,7 +308,7 @@ public class SceneManager : MonoBehaviour {
 			MultiPlayersName.SetPlayer1(moto.transform.FindChild("MotoBody"),text);
 			MultiPlayersName.SetPlayer2(moto2.transform.FindChild("MotoBody"), GameConfig.curMultipleResult.creater_name);
 			break;
-		case 4:
+		case SceneMode.ReplayNoTouch:
 			string text1 = string.Empty;
 			PlayerInfo player1 = GameDataManger.CurrentPlayerInfo;
 			if (player1 != null) {
@@ -332,8 +332,8 @@ public class SceneManager : MonoBehaviour {
         soundManager.PlaySceneSound(SoundType.GamePlayBGM);
         // In modes 0 and 6 a boss dialog may open first; when it does, the countdown is not
         // started here.
-        if ((gameMode == 0 || gameMode == 6)
-		    && gameObject.GetComponent<GUIController>().BossDialogStart(0)) {
+        if ((gameMode == SceneMode.HighScoreSingle || gameMode == SceneMode.CommonSingle)
+		    && gameObject.GetComponent<GUIController>().BossDialogStart(GuiStatus.NOT_FINISH)) {
 		        
         }
         else{
@@ -343,7 +343,7 @@ public class SceneManager : MonoBehaviour {
 	void OnGUI()
 	{
 		// An invisible full-screen button: any tap while two bikes replay switches the camera.
-		if (gameMode == 4 && this.cameraTarget2 != null) {
+		if (gameMode == SceneMode.ReplayNoTouch && this.cameraTarget2 != null) {
 			if (GUI.Button(new Rect(0, 0, Screen.width, Screen.height), string.Empty, GUIStyle.none)) {
 				this.SwitchCamera();
 			}
@@ -379,13 +379,13 @@ public class SceneManager : MonoBehaviour {
 	void Update () {
 		
 		// ReplayFinish is sent once, when play time passes the finish time.
-		if(gameMode == 1){
+		if(gameMode == SceneMode.Rollback){
 			if(isReplaying && PlayTime.ts.TotalSeconds > moto1FinishTime){
 				isReplaying = false;
-				gameObject.transform.GetComponent<GUIController>().ReplayFinish();
+				GetComponent<GUIController>().ReplayFinish();
 			}
 		}
-		else if(gameMode == 4){
+		else if(gameMode == SceneMode.ReplayNoTouch){
 			if(cameraTarget2 != null){
 				switch (currTarget) {
 				case 0://自动切换
@@ -429,12 +429,12 @@ public class SceneManager : MonoBehaviour {
 				// With two bikes, both finish times must pass.
 				if(isReplaying && PlayTime.ts.TotalSeconds > moto1FinishTime && PlayTime.ts.TotalSeconds > moto2FinishTime){
 					isReplaying = false;
-					gameObject.transform.GetComponent<GUIController>().ReplayFinish();
+					GetComponent<GUIController>().ReplayFinish();
 				}
 			}
 			else if(isReplaying && PlayTime.ts.TotalSeconds > moto1FinishTime){
 				isReplaying = false;
-				gameObject.transform.GetComponent<GUIController>().ReplayFinish();
+				GetComponent<GUIController>().ReplayFinish();
 			
 			}
 		}
@@ -445,13 +445,13 @@ public class SceneManager : MonoBehaviour {
 	/// </summary>
 	static GameObject createMoto(int motoIndex, int riderIndex) {
 		// 初始化机车和车手
-		string path = "Charactors/Player" + riderIndex;
+		string path = GameConfig.CharactorPrefabPath + riderIndex;
 		GameObject riderRes = (GameObject)Resources.Load(path);
 		GameObject rider = (GameObject)Instantiate(riderRes);
 
 		//用颜色值代替
 		rider.transform.FindChild("Player").renderer.material.color = new Color(0.58f,0.58f,0.58f);
-		string motoPath = "Moto/Moto" + motoIndex;
+		string motoPath = GameConfig.MotoPrefabPath + motoIndex;
 		GameObject motoPre = (GameObject)Resources.Load(motoPath);
 		//设置机车的开始停靠点
 		defaultPos = motoPre.transform.position;
@@ -482,8 +482,8 @@ public class SceneManager : MonoBehaviour {
 
 
 		//创建宠物
-		GameObject emptyPetPrefab = (GameObject)Instantiate(Resources.Load("Pets/pet"));
-		string petPath = "Pets/pet"+petIndex.ToString()+"_"+petLevel.ToString();
+		GameObject emptyPetPrefab = (GameObject)Instantiate(Resources.Load(GameConfig.PetPrefabPath));
+		string petPath = GameConfig.PetPrefabPath+petIndex.ToString()+"_"+petLevel.ToString();
 		GameObject petPrefab  = (GameObject)Resources.Load(petPath);
 		GameObject pet = (GameObject)Instantiate(petPrefab,Vector3.zero,petPrefab.transform.rotation);
 		if(pet.renderer)
@@ -511,9 +511,9 @@ public class SceneManager : MonoBehaviour {
 	/// 开始比赛
 	/// </summary>
 	public void StartGame() {
-		// Status -1 marks the countdown; the race begins 4.5 s later in BeginGameActive.
+		// Status PAUSE marks the countdown; the race begins 4.5 s later in BeginGameActive.
 		isGameStarted = false;
-		GUIController.GameStatus = -1;
+		GUIController.GameStatus = GuiStatus.PAUSE;
 		//播放READY GO动画
 		readyGo.SetActive(true);
 		Invoke("BeginGameActive", 4.5f);
@@ -536,7 +536,7 @@ public class SceneManager : MonoBehaviour {
 	/// 开始游戏
 	/// </summary>
 	void BeginGameActive() {
-		GUIController.GameStatus = 0;
+		GUIController.GameStatus = GuiStatus.NOT_FINISH;
 		Motorcycle_Controller mc = moto.GetComponent<Motorcycle_Controller>();
 		mc.isControllable = true;
 		// Keeps the bike in its track plane: no sideways movement, and rotation only about X.

@@ -79,12 +79,12 @@ public class SmoothFollow : MonoBehaviour {
             transform.LookAt(currLookatPos);
             if (Time.time >nextStageTime)
             {
-                float tmp = 1.2f;
+                float moveTime = 1.2f;
                 // These speeds make the look point and camera both arrive in 1.2 s. The stage ends
                 // 0.1 s later so both have settled.
-                nextStageTime = Time.time + tmp+0.1f;
-                lookatSpeed = Vector3.Distance(currLookatPos, finalLookatPos) / tmp;
-                cameraSpeed = Vector3.Distance(this.transform.position, finalLookatPos+cameraOffset) / tmp;
+                nextStageTime = Time.time + moveTime+0.1f;
+                lookatSpeed = Vector3.Distance(currLookatPos, finalLookatPos) / moveTime;
+                cameraSpeed = Vector3.Distance(this.transform.position, finalLookatPos+cameraOffset) / moveTime;
                 cameraStage++;
             }
         }

@@ -41,7 +41,7 @@ public class SuggestUI : MonoBehaviour {
 	void Start () {
         // Only game modes 0 and 6 show the panel, and only once per level until isFirst is reset;
         // otherwise the object hides itself.
-        if ((SceneManager.gameMode == 0 || SceneManager.gameMode == 6) && isFirst)
+        if ((SceneManager.gameMode == SceneMode.HighScoreSingle || SceneManager.gameMode == SceneMode.CommonSingle) && isFirst)
         {
 		
             gui = sceneManager.GetComponent<GUIController>();
@@ -57,7 +57,7 @@ public class SuggestUI : MonoBehaviour {
 		config = sceneManager.GetComponent<SceneManager>().scene.GetComponent<LevelConfig>();
 		// Condition text 4 takes no format argument; every other index fills in its value from
 		// Conditions[ConditionIndex].
-		if(config.ConditionIndex != 4){
+		if(config.ConditionIndex != (int)SingleModeTaskType.Racing){
 			conditionLabel.text = string.Format(Localization.Get("Condition" + config.ConditionIndex.ToString()),config.Conditions[config.ConditionIndex]);
 		}else{
 			conditionLabel.text = Localization.Get("Condition" + config.ConditionIndex.ToString());
@@ -181,7 +181,7 @@ public class SuggestUI : MonoBehaviour {
 				Application.LoadLevel(Application.loadedLevel);
 			}else{
 				// Without changes the panel just shrinks away and the game is unpaused.
-				TweenScale.Begin(gameObject,0.25f,new Vector3(0,0,0));
+				TweenScale.Begin(gameObject,0.25f,Vector3.zero);
 				Time.timeScale = 1;
 			}
 			break;

@@ -10,7 +10,7 @@ public class TransformPlay : MonoBehaviour
 {
 	private PlayRecData prd;
 	private bool isReplaying = false;
-	private int playerTransformIndex = 0;
+	private int actionIndex = 0;
 	private Transform[] recordTransforms;
 	private int[] transformInfoIndex;
 	private List<TransformInfo>[] transformSequence;
@@ -60,7 +60,7 @@ public class TransformPlay : MonoBehaviour
 		// Actions are scanned forward from the last consumed one; any whose time is more than 0.2
 		// s past is skipped unplayed, so a long frame drops stale jumps instead of firing them
 		// late.
-		for(int i = playerTransformIndex; i < prd.RiderActions.Count; ++i)
+		for(int i = actionIndex; i < prd.RiderActions.Count; ++i)
 		{
 			if(currTime >= prd.RiderActions[i].time)
 			{
@@ -69,12 +69,12 @@ public class TransformPlay : MonoBehaviour
 					PlayAction(prd.RiderActions[i].action);
 					// At most one action plays per frame; the cursor advances so it is never
 					// replayed.
-					playerTransformIndex = i + 1;
+					actionIndex = i + 1;
 					break;
 				}
 				else
 				{
-					playerTransformIndex = i + 1;
+					actionIndex = i + 1;
 				}
 			}
 			else
