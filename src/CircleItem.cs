@@ -13,10 +13,10 @@ public class CircleItem : MonoBehaviour {
 		if(col.name == "MotoBody") {
 			MotoBody = col.transform;
 			// The bike's parent must have children with these exact names, or this throws.
-			FrontWheel = MotoBody.parent.FindChild("FrontWheel").transform;
-			RearWheel = MotoBody.parent.FindChild("RearWheel").transform;
-			FrontAbsorber = MotoBody.parent.FindChild("FrontAbsorber").transform;
-			RearAbsorber = MotoBody.parent.FindChild("RearAbsorber").transform;
+			FrontWheel = MotoBody.parent.FindChild("FrontWheel");
+			RearWheel = MotoBody.parent.FindChild("RearWheel");
+			FrontAbsorber = MotoBody.parent.FindChild("FrontAbsorber");
+			RearAbsorber = MotoBody.parent.FindChild("RearAbsorber");
 			// Only X rotation stays free, so the bike can only pitch around the loop.
 			MotoBody.rigidbody.constraints = RigidbodyConstraints.FreezeRotationY | RigidbodyConstraints.FreezeRotationZ;
 			FrontWheel.rigidbody.constraints = RigidbodyConstraints.FreezeRotationY | RigidbodyConstraints.FreezeRotationZ;

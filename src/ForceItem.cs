@@ -14,7 +14,7 @@ public class ForceItem : MonoBehaviour
     public bool runOnVisible = true;
     public bool runOnTrigger = false;
     float timeStart = 0.0f;
-    bool isRendering = false;
+    bool isRunning = false;
     Vector3 initPosition;
     Vector3 destPosition;
     int forceDir = 1;
@@ -35,13 +35,13 @@ public class ForceItem : MonoBehaviour
         // With neither start condition set, the push runs from the first physics step.
         if (!runOnVisible && !runOnTrigger)
         {
-            isRendering = true;
+            isRunning = true;
         }
     }
     
     void FixedUpdate()
     {
-        if (isRendering)
+        if (isRunning)
         {
 	        // A distance of zero or less skips the end checks, so the push never ends.
 	        if (distance > 0.0f)
@@ -103,10 +103,10 @@ public class ForceItem : MonoBehaviour
     
     void OnTriggerEnter(Collider col)
     {
-        if (runOnTrigger && !isRendering && col.name == "MotoBody")
+        if (runOnTrigger && !isRunning && col.name == "MotoBody")
         {
             timeStart = Time.time;
-            isRendering = true;
+            isRunning = true;
         }
     }
     
@@ -114,13 +114,13 @@ public class ForceItem : MonoBehaviour
     {
         // Counting more than two render callbacks while the game runs at near normal speed keeps a
         // single stray callback from starting the push.
-        if (runOnVisible && !isRendering && SceneManager.isGameStarted && Time.timeScale > 0.9f)
+        if (runOnVisible && !isRunning && SceneManager.isGameStarted && Time.timeScale > 0.9f)
         {
             ++renderCount;
             if (renderCount > 2)
             {
             timeStart = Time.time;
-            isRendering = true;
+            isRunning = true;
         }
         }
     }

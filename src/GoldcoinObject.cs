@@ -12,11 +12,11 @@ public class GoldcoinObject : MonoBehaviour {
 
 	void OnTriggerEnter(Collider col) {
 		if(col.tag == "Player") {
-			gameObject.transform.FindChild("GameObject").GetComponent<MeshRenderer>().enabled = false;
+			transform.FindChild("GameObject").GetComponent<MeshRenderer>().enabled = false;
 			// The coin is parented to the player so the glow follows it until the coin is
 			// destroyed 0.6 s later.
-			gameObject.transform.parent = col.transform;
-			gameObject.transform.FindChild("Glow").gameObject.SetActive(true);
+			transform.parent = col.transform;
+			transform.FindChild("Glow").gameObject.SetActive(true);
             GameDataManger.IncreaseCurrencyAmountSFX(quantity);
             Destroy(gameObject, 0.6f);
 		}

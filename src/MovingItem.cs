@@ -16,7 +16,7 @@ public class MovingItem : MonoBehaviour
     Vector3 initPosition;
     Vector3 offset = Vector3.zero;
     float timeStart = 0.0f;
-    bool isRendering = false;
+    bool isRunning = false;
     int renderCount = 0;
 
 	void Awake ()
@@ -31,13 +31,13 @@ public class MovingItem : MonoBehaviour
 
         if (!runOnVisible && !runOnTrigger)
         {
-            isRendering = true;
+            isRunning = true;
         }
     }
     
     void Update()
     {
-        if (isRendering)
+        if (isRunning)
         {
             float timespend;
             if (runOnVisible || runOnTrigger)
@@ -82,23 +82,23 @@ public class MovingItem : MonoBehaviour
     
     void OnWillRenderObject()
     {
-        if (runOnVisible && !isRendering && SceneManager.isGameStarted && Time.timeScale > 0.9f)
+        if (runOnVisible && !isRunning && SceneManager.isGameStarted && Time.timeScale > 0.9f)
         {
             ++renderCount;
             if (renderCount > 2)
             {
             timeStart = Time.time;
-            isRendering = true;
+            isRunning = true;
         }
         }
     }
     
     void OnTriggerEnter(Collider col)
     {
-        if (runOnTrigger && !isRendering && col.name == "MotoBody")
+        if (runOnTrigger && !isRunning && col.name == "MotoBody")
         {
             timeStart = Time.time;
-            isRendering = true;
+            isRunning = true;
         }
     }
 }

@@ -18,11 +18,11 @@ public class RecordPoint : MonoBehaviour {
 	
 	}
 	/// <summary>
-	/// Only the first entry of a Moto-tagged collider during the race (status 0) lights the point.
+	/// Only the first entry of a Moto-tagged collider during the race (NOT_FINISH) lights the point.
 	/// </summary>
 	void OnTriggerEnter(Collider col){
 		if (col.tag == "Moto") {
-			if(!hasChange && GUIController.GameStatus == 0)
+			if(!hasChange && GUIController.GameStatus == GuiStatus.NOT_FINISH)
 			{
 				soundManager.PlaySceneSound(SoundType.RecordPoint);
 				ChangeMaterial();

@@ -17,7 +17,7 @@ public class RollingItem : MonoBehaviour
     public bool runOnTrigger;
     int torqueDir = 1;
     float timeStart = 0.0f;
-    bool isRendering = false;
+    bool isRunning = false;
     Vector3 initPosition;
     int renderCount = 0;
 
@@ -32,13 +32,13 @@ public class RollingItem : MonoBehaviour
 
         if (!runOnVisible && !runOnTrigger)
         {
-            isRendering = true;
+            isRunning = true;
         }
     }
     
     void FixedUpdate()
     {
-        if (isRendering)
+        if (isRunning)
         {
             if (direction == Direction.X)
             {
@@ -131,23 +131,23 @@ public class RollingItem : MonoBehaviour
     
     void OnTriggerEnter(Collider col)
     {
-        if (runOnTrigger && !isRendering && col.name == "MotoBody")
+        if (runOnTrigger && !isRunning && col.name == "MotoBody")
         {
             timeStart = Time.time;
-            isRendering = true;
+            isRunning = true;
         }
     }
     
     void OnWillRenderObject()
     {
         // Must be seen by more than two render callbacks at near normal speed before it starts.
-        if (runOnVisible && !isRendering && SceneManager.isGameStarted && Time.timeScale > 0.9f)
+        if (runOnVisible && !isRunning && SceneManager.isGameStarted && Time.timeScale > 0.9f)
         {
             ++renderCount;
             if (renderCount > 2)
             {
             timeStart = Time.time;
-            isRendering = true;
+            isRunning = true;
         }
         }
     }

@@ -14,7 +14,7 @@ public class RotateItem : MonoBehaviour
     public bool runOnTrigger;
     Vector3 initialAngle;
     float timeStart = 0.0f;
-    bool isRendering = false;
+    bool isRunning = false;
     int renderCount = 0;
 
 	void Awake ()
@@ -26,7 +26,7 @@ public class RotateItem : MonoBehaviour
 
         if (!runOnVisible && !runOnTrigger)
         {
-            isRendering = true;
+            isRunning = true;
         }
 
         // The start rotation is kept, so the spin adds to it.
@@ -35,7 +35,7 @@ public class RotateItem : MonoBehaviour
     
     void Update()
     {
-        if (isRendering)
+        if (isRunning)
         {
             float angle;
             if (runOnVisible || runOnTrigger)
@@ -72,22 +72,22 @@ public class RotateItem : MonoBehaviour
     
     void OnTriggerEnter(Collider col)
     {
-        if (runOnTrigger && !isRendering && col.name == "MotoBody")
+        if (runOnTrigger && !isRunning && col.name == "MotoBody")
         {
             timeStart = Time.time;
-            isRendering = true;
+            isRunning = true;
         }
     }
     
     void OnWillRenderObject()
     {
-        if (runOnVisible && !isRendering && SceneManager.isGameStarted && Time.timeScale > 0.9f)
+        if (runOnVisible && !isRunning && SceneManager.isGameStarted && Time.timeScale > 0.9f)
         {
             ++renderCount;
             if (renderCount > 2)
             {
             timeStart = Time.time;
-            isRendering = true;
+            isRunning = true;
         }
         }
     }

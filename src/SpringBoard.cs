@@ -9,7 +9,7 @@ public class SpringBoard : MonoBehaviour
     public Animator animator;
     [Range (1, 3)]
     public float heightScale = 2.0f;
-    Transform motoBoady;
+    Transform motoBody;
     float triggerTime = 0.0f;
 
     /// <summary>
@@ -17,9 +17,9 @@ public class SpringBoard : MonoBehaviour
     /// </summary>
     void SpringJump()
     {
-        if (motoBoady != null)
+        if (motoBody != null)
         {
-            motoBoady.parent.GetComponent<Motorcycle_Controller>().SpringJump(heightScale);
+            motoBody.parent.GetComponent<Motorcycle_Controller>().SpringJump(heightScale);
         }
     }
     
@@ -38,7 +38,7 @@ public class SpringBoard : MonoBehaviour
     {
         if (col.name == "MotoBody")
         {
-            motoBoady = col.transform;
+            motoBody = col.transform;
             triggerTime = Time.time;
         }
     }
