@@ -62,7 +62,7 @@ public class CreateGameUI : MonoBehaviour
         name.text = GameDataManger.CurrentPlayerInfo.name;
         coins.text = GameDataManger.CurrentPlayerInfo.gold.ToString();
         level.text = "lv." + GameDataManger.CurrentPlayerInfo.level;
-        exp.value = (float)GameDataManger.CurrentPlayerInfo.exp / (float)GameDataManger.GetPlayerLevelupExp();
+        exp.value = (float)GameDataManger.CurrentPlayerInfo.exp / GameDataManger.GetPlayerLevelupExp();
 
         playerIcon.spriteName = "tx_" + GameConfig.playerIndex;
     }
@@ -139,7 +139,7 @@ public class CreateGameUI : MonoBehaviour
         // Restores the slider to this difficulty's saved step, e.g. initStep 2 of stepNumber 4
         // gives 0.5. Setting value before numberOfSteps means the new value can snap to the old
         // step count.
-        moneySlider.value = (float)difficultyConfig[(int)difficulty].initStep / (float)difficultyConfig[(int)difficulty].stepNumber;
+        moneySlider.value = (float)difficultyConfig[(int)difficulty].initStep / difficultyConfig[(int)difficulty].stepNumber;
         moneySlider.numberOfSteps = difficultyConfig[(int)difficulty].stepNumber + 1;
 
         minBetLabel.text = difficultyConfig[(int)difficulty].minValue.ToString();
@@ -154,7 +154,7 @@ public class CreateGameUI : MonoBehaviour
         difficultyConfig[(int)difficulty].initStep = (int)(difficultyConfig[(int)difficulty].stepNumber * moneySlider.value);
         int tempBet = difficultyConfig[(int)difficulty].minValue + (int)((difficultyConfig[(int)difficulty].maxValue - difficultyConfig[(int)difficulty].minValue) * moneySlider.value);
         // Rounds to the nearest 10, e.g. min 100, max 1000 at 0.33 gives 397, shown as 400.
-        tempBet = ((int)((tempBet + 5) / 10)) * 10;
+        tempBet = (tempBet + 5) / 10 * 10;
         betLabel.text = tempBet.ToString();
     }
 
@@ -226,7 +226,7 @@ public class CreateGameUI : MonoBehaviour
 
         int level_version = 0;
         // levelVersion is 1-based by level id; ids above its length send version 0.
-        if ((level_id) <= MultiGameConfig.Instance.levelVersion.Length)
+        if (level_id <= MultiGameConfig.Instance.levelVersion.Length)
         {
             level_version = MultiGameConfig.Instance.levelVersion[level_id - 1];
         }
@@ -246,8 +246,7 @@ public class CreateGameUI : MonoBehaviour
                 MissionController.CreateMultiGame();
 
                 GameConfig.currMultiGameId = game_id;
-                // Game mode 2 is the value set for multiplayer games.
-                SceneManager.gameMode = 2;
+                SceneManager.gameMode = SceneMode.CreatGame;
                 GameConfig.currentLevel = level_id;
                 LoadingSceneManager.LoadGamePlay(0);
             }

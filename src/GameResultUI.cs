@@ -39,13 +39,13 @@ public class GameResultUI : MonoBehaviour
         GameObject newCoin = Instantiate(coins.parent.gameObject) as GameObject;
         // Depends on this row sitting exactly three levels below the object that holds the "Coins"
         // child.
-        Transform coinsRoot = transform.parent.parent.parent.FindChild("Coins").transform;
+        Transform coinsRoot = transform.parent.parent.parent.FindChild("Coins");
         newCoin.transform.parent = coinsRoot;
         newCoin.transform.localScale = Vector3.one;
         newCoin.transform.position = coins.transform.parent.position;
         TweenPosition tp = newCoin.AddComponent<TweenPosition>();
         tp.from = newCoin.transform.localPosition;
-        tp.to = coinsRoot.transform.InverseTransformPoint(coinsRoot.parent.parent.FindChild("Coins/CoinIcon").transform.position);
+        tp.to = coinsRoot.InverseTransformPoint(coinsRoot.parent.parent.FindChild("Coins/CoinIcon").position);
         tp.SetOnFinished(delegate {
             Destroy(newCoin);
             // A tie queues one flight and a creator win queues two, and each flight adds the
@@ -298,8 +298,8 @@ public class GameResultUI : MonoBehaviour
     {
         GameConfig.currentLevel = multiPlayerModel.level_id;
         GameConfig.currMultiGameId = multiPlayerModel.game_id;
-        // Game mode 4 tells the gameplay scene to play back the match set in currMultiGameId.
-        SceneManager.gameMode = 4;
+        // The replay mode tells the gameplay scene to play back the match set in currMultiGameId.
+        SceneManager.gameMode = SceneMode.ReplayNoTouch;
         LoadingSceneManager.LoadGamePlay(0);
     }
 }

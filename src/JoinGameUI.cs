@@ -64,7 +64,7 @@ public class JoinGameUI : MonoBehaviour
 		name.text = GameDataManger.CurrentPlayerInfo.name;
 		coins.text = GameDataManger.CurrentPlayerInfo.gold.ToString();
 		level.text = "lv." + GameDataManger.CurrentPlayerInfo.level;
-		exp.value = (float)GameDataManger.CurrentPlayerInfo.exp / (float)GameDataManger.GetPlayerLevelupExp();
+		exp.value = (float)GameDataManger.CurrentPlayerInfo.exp / GameDataManger.GetPlayerLevelupExp();
 		playerIcon.spriteName = "tx_" + GameConfig.playerIndex;
 		
         refresh();
@@ -244,7 +244,7 @@ public class JoinGameUI : MonoBehaviour
             if (gameList[i].creater_info.moto_id > MotoConfig.MotoPropertys.Count ||
                 gameList[i].creater_info.rider_id > RiderConfig.RiderPropertys.Count ||
                 gameList[i].creater_info.pet_id > PetConfig.PetPropertys.Count ||
-                gameList[i].level_id > (GameConfig.levelCountInScene * GameConfig.totalSceneCount))
+                gameList[i].level_id > GameConfig.maxLevel)
             {
                 isVersionHigher = true;
             }

@@ -32,8 +32,8 @@ public class FollowPlayer : MonoBehaviour {
             // Maps screen pixels onto a 1024 by 576 UI space plus Offset; target must be set while
             // isActive.
             Vector3 pos = Camera.main.WorldToScreenPoint(target.position);
-            transform.localPosition = new Vector3(1024 * pos.x / Screen.width + Offset.x,
-                                                   576 * pos.y / Screen.height + Offset.y,
+            transform.localPosition = new Vector3(GUIConfig.MaxWidth * pos.x / Screen.width + Offset.x,
+                                                   GUIConfig.MaxHeight * pos.y / Screen.height + Offset.y,
                                                    0);
         }
 	}

@@ -198,12 +198,12 @@ public class RacingNetworkHelper : MonoBehaviour
 
     IEnumerator UploadFile(Action<int> callback)
     {
-        var Key = Encoding.UTF8.GetBytes(SECURITY_CODE);
+        var key = Encoding.UTF8.GetBytes(SECURITY_CODE);
         var file = File.ReadAllBytes(_filepath);
         var bytesToSave = new byte[file.Length + 16];
 
         Buffer.BlockCopy(file, 0, bytesToSave, 0, file.Length);
-        Buffer.BlockCopy(Key, 0, bytesToSave, file.Length, 16);
+        Buffer.BlockCopy(key, 0, bytesToSave, file.Length, 16);
 
         var md5 = MD5.Create().ComputeHash(bytesToSave);
         Buffer.BlockCopy(md5, 0, bytesToSave, file.Length, 16);
@@ -844,7 +844,7 @@ public class TimerTask : MonoBehaviour
     private int GetHeartValue(long lastTime)
     {
         //计算玩家两次进入游戏的间隔时间
-        nowTime = (System.DateTime.Now.Ticks - lastTime) / 10000000;
+        nowTime = (System.DateTime.Now.Ticks - lastTime) / TimeSpan.TicksPerSecond;
 
         //获取恢复的点数值
         return (int)nowTime / 300;
@@ -869,7 +869,7 @@ public class UmengInterface : MonoBehaviour
         string strEventInfo = string.Empty;
         foreach (KeyValuePair<string, string> item in eventInfo)
         {
-            if (item.Value.ToString().Contains("=") || item.Value.ToString().Contains("\n"))
+            if (item.Value.Contains("=") || item.Value.Contains("\n"))
             {
                 Debug.LogError("Event " + eventId.ToString() + " contains illegal character");
             }
@@ -892,7 +892,7 @@ public class UmengInterface : MonoBehaviour
         string strEventInfo = string.Empty;
         foreach (KeyValuePair<string, string> item in eventInfo)
         {
-            if (item.Value.ToString().Contains("=") || item.Value.ToString().Contains("\n"))
+            if (item.Value.Contains("=") || item.Value.Contains("\n"))
             {
                 Debug.LogError("Event " + eventId.ToString() + " contains illegal character");
             }

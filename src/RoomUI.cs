@@ -109,7 +109,7 @@ public class RoomUI : MonoBehaviour {
 						GameDataManger.SavePlayerInfo();
 						MissionController.JoinMultiGame();
 						GameConfig.currMultiGameId = game_id;
-						SceneManager.gameMode = 3;
+						SceneManager.gameMode = SceneMode.MultipleGame;
 						GameConfig.currentLevel = level_id;
 						LoadingSceneManager.LoadGamePlay(0);
 					}
