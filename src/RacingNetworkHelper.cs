@@ -360,125 +360,125 @@ public class RacingNetworkHelper : MonoBehaviour
         switch (urlKind)
         {
             case URLKind.RegPlayer:
-                var c0 = callback as Action<int, int>;
+                var regCallback = callback as Action<int, int>;
 
-                var obj0 = data as Hashtable;
+                var registered = data as Hashtable;
 
                 if (err_code == 0)
-                    c0(err_code, int.Parse(obj0["player_id"].ToString()));
+                    regCallback(err_code, int.Parse(registered["player_id"].ToString()));
                 else
-                    c0(err_code, -1);
+                    regCallback(err_code, -1);
                 break;
             case URLKind.PrepareGame:
-                var c1 = callback as Action<int, DateTime>;
+                var timeCallback = callback as Action<int, DateTime>;
 
                 if (err_code == 0)
-                    c1(err_code, data == null ? DateTime.MinValue : DateTime.Parse(data.ToString() + " GMT"));
+                    timeCallback(err_code, data == null ? DateTime.MinValue : DateTime.Parse(data.ToString() + " GMT"));
                 else
-                    c1(err_code, DateTime.MinValue);
+                    timeCallback(err_code, DateTime.MinValue);
                 break;
             case URLKind.CreateGame:
-                var c2 = callback as Action<int, int, string, DateTime>;
+                var createCallback = callback as Action<int, int, string, DateTime>;
 
-                var obj2 = data as Hashtable;
+                var created = data as Hashtable;
 
                 if (err_code == 0)
                 {
-                    var time2 = DateTime.Parse(obj2["create_time"].ToString() + " GMT");
-                    c2(err_code, int.Parse(obj2["game_id"].ToString()), obj2["creater_file"].ToString(), time2);
+                    var createTime = DateTime.Parse(created["create_time"].ToString() + " GMT");
+                    createCallback(err_code, int.Parse(created["game_id"].ToString()), created["creater_file"].ToString(), createTime);
                 }
                 else
-                    c2(err_code, -1, string.Empty, DateTime.MinValue);
+                    createCallback(err_code, -1, string.Empty, DateTime.MinValue);
                 break;
             case URLKind.JoinGame:
-                var c3 = callback as Action<int, JoinGameResponse>;
+                var joinCallback = callback as Action<int, JoinGameResponse>;
 
-                var obj3 = data as Hashtable;
+                var joined = data as Hashtable;
 
                 if (err_code == 0)
                 {
                     JoinGameResponse rsp = new JoinGameResponse();
 
-                    rsp.creater_score = int.Parse(obj3["creater_score"].ToString());
-                    rsp.creater_file = obj3["creater_file"].ToString();
-                    rsp.challenger_file = obj3["challenger_file"].ToString();
-                    rsp.update_time = DateTime.Parse(obj3["update_time"].ToString() + " GMT");
+                    rsp.creater_score = int.Parse(joined["creater_score"].ToString());
+                    rsp.creater_file = joined["creater_file"].ToString();
+                    rsp.challenger_file = joined["challenger_file"].ToString();
+                    rsp.update_time = DateTime.Parse(joined["update_time"].ToString() + " GMT");
 
-                    c3(err_code, rsp);
+                    joinCallback(err_code, rsp);
                 }
                 else
-                    c3(err_code, null);
+                    joinCallback(err_code, null);
                 break;
             case URLKind.ConfirmJoin:
             case URLKind.FinishGame:
                 if (callback != null)
                 {
-                    var c4 = callback as Action<int>;
-                    c4(err_code);
+                    var doneCallback = callback as Action<int>;
+                    doneCallback(err_code);
                 }
                 break;
             case URLKind.GameList:
-                var c6 = callback as Action<int, List<GameList>>;
+                var listCallback = callback as Action<int, List<GameList>>;
 
-                var list = data as ArrayList;
+                var games = data as ArrayList;
 
                 if (err_code == 0)
                 {
                     var listOfGames = new List<GameList>();
 
-                    for (var i = 0; i < list.Count; ++i)
+                    for (var i = 0; i < games.Count; ++i)
                     {
-                        var obj5 = list[i] as Hashtable;
+                        var gameInfo = games[i] as Hashtable;
 
                         GameList game = new GameList();
 
-                        game.game_id = int.Parse(obj5["game_id"].ToString());
-                        game.create_time = DateTime.Parse(obj5["create_time"].ToString() + " GMT");
-                        game.creater_image = int.Parse(obj5["creater_image"].ToString());
-                        game.creater_name = obj5["creater_name"] == null ? string.Empty : obj5["creater_name"].ToString();
-                        game.creater_level = int.Parse(obj5["creater_level"].ToString());
-                        game.creater_info = new MultiPlayerInfo(obj5["creater_info"] as string);
-                        game.difficulty = int.Parse(obj5["difficulty"].ToString());
-                        game.scene_id = int.Parse(obj5["scene_id"].ToString());
-                        game.level_id = obj5["level_id"] == null ? 0 : int.Parse(obj5["level_id"].ToString());
-                        game.level_info = obj5["level_info"] == null ? string.Empty : obj5["level_info"].ToString();
-                        game.bet = int.Parse(obj5["bet"].ToString());
+                        game.game_id = int.Parse(gameInfo["game_id"].ToString());
+                        game.create_time = DateTime.Parse(gameInfo["create_time"].ToString() + " GMT");
+                        game.creater_image = int.Parse(gameInfo["creater_image"].ToString());
+                        game.creater_name = gameInfo["creater_name"] == null ? string.Empty : gameInfo["creater_name"].ToString();
+                        game.creater_level = int.Parse(gameInfo["creater_level"].ToString());
+                        game.creater_info = new MultiPlayerInfo(gameInfo["creater_info"] as string);
+                        game.difficulty = int.Parse(gameInfo["difficulty"].ToString());
+                        game.scene_id = int.Parse(gameInfo["scene_id"].ToString());
+                        game.level_id = gameInfo["level_id"] == null ? 0 : int.Parse(gameInfo["level_id"].ToString());
+                        game.level_info = gameInfo["level_info"] == null ? string.Empty : gameInfo["level_info"].ToString();
+                        game.bet = int.Parse(gameInfo["bet"].ToString());
                         listOfGames.Add(game);
                     }
 
-                    c6(err_code, listOfGames);
+                    listCallback(err_code, listOfGames);
                 }
                 else
-                    c6(err_code, null);
+                    listCallback(err_code, null);
                 break;
             case URLKind.QueryResult:
-                var c7 = callback as Action<int, List<QueryResult>>;
+                var queryCallback = callback as Action<int, List<QueryResult>>;
 
-                var list0 = data as ArrayList;
+                var results = data as ArrayList;
 
                 if (err_code == 0)
                 {
                     var query_result = new List<QueryResult>();
 
-                    for (var i = 0; i < list0.Count; ++i)
+                    for (var i = 0; i < results.Count; ++i)
                     {
                         try
                         {
-                            var obj6 = list0[i] as Hashtable;
+                            var resultInfo = results[i] as Hashtable;
 
                             QueryResult result = new QueryResult();
 
-                            result.game_id = int.Parse(obj6["game_id"].ToString());
-                            result.bet = int.Parse(obj6["bet"].ToString());
-                            result.creater_score = int.Parse(obj6["creater_score"].ToString());
-                            result.challenger_score = int.Parse(obj6["challenger_score"].ToString());
-                            result.status = int.Parse(obj6["status"].ToString());
-                            result.challenger_image = int.Parse(obj6["challenger_image"].ToString());
-                            result.challenger_name = obj6["challenger_name"] == null ? string.Empty : obj6["challenger_name"].ToString();
-                            result.challenger_level = int.Parse(obj6["challenger_level"].ToString());
-                            result.challenger_info = obj6["challenger_info"] == null ? string.Empty : obj6["challenger_info"].ToString();
-                            result.challenger_file = obj6["challenger_file"].ToString();
-                            result.update_time = DateTime.Parse(obj6["update_time"].ToString() + " GMT");
+                            result.game_id = int.Parse(resultInfo["game_id"].ToString());
+                            result.bet = int.Parse(resultInfo["bet"].ToString());
+                            result.creater_score = int.Parse(resultInfo["creater_score"].ToString());
+                            result.challenger_score = int.Parse(resultInfo["challenger_score"].ToString());
+                            result.status = int.Parse(resultInfo["status"].ToString());
+                            result.challenger_image = int.Parse(resultInfo["challenger_image"].ToString());
+                            result.challenger_name = resultInfo["challenger_name"] == null ? string.Empty : resultInfo["challenger_name"].ToString();
+                            result.challenger_level = int.Parse(resultInfo["challenger_level"].ToString());
+                            result.challenger_info = resultInfo["challenger_info"] == null ? string.Empty : resultInfo["challenger_info"].ToString();
+                            result.challenger_file = resultInfo["challenger_file"].ToString();
+                            result.update_time = DateTime.Parse(resultInfo["update_time"].ToString() + " GMT");
 
                             query_result.Add(result);
                         }
@@ -488,58 +488,58 @@ public class RacingNetworkHelper : MonoBehaviour
                         }
                     }
 
-                    c7(err_code, query_result);
+                    queryCallback(err_code, query_result);
                 }
                 else
-                    c7(err_code, null);
+                    queryCallback(err_code, null);
                 break;
             case URLKind.CreateRecord:
-                var c8 = callback as Action<int, int, string, DateTime>;
+                var recordCallback = callback as Action<int, int, string, DateTime>;
 
-                var obj8 = data as Hashtable;
+                var record = data as Hashtable;
 
                 if (err_code == 0)
                 {
-                    var time8 = DateTime.Parse(obj8["create_time"].ToString() + " GMT");
-                    c8(err_code, int.Parse(obj8["record_id"].ToString()), obj8["player_file"].ToString(), time8);
+                    var recordTime = DateTime.Parse(record["create_time"].ToString() + " GMT");
+                    recordCallback(err_code, int.Parse(record["record_id"].ToString()), record["player_file"].ToString(), recordTime);
                 }
                 else
-                    c8(err_code, -1, string.Empty, DateTime.MinValue);
+                    recordCallback(err_code, -1, string.Empty, DateTime.MinValue);
                 break;
             case URLKind.ConfirmRecord:
                 if (callback != null)
                 {
-                    var c9 = callback as Action<int>;
-                    c9(err_code);
+                    var confirmCallback = callback as Action<int>;
+                    confirmCallback(err_code);
                 }
                 break;
             case URLKind.QueryRecord:
-                var c10 = callback as Action<int, List<QueryRecordResult>>;
+                var recordsCallback = callback as Action<int, List<QueryRecordResult>>;
 
-                var list1 = data as ArrayList;
+                var records = data as ArrayList;
 
                 if (err_code == 0)
                 {
                     var query_result = new List<QueryRecordResult>();
 
-                    for (var i = 0; i < list1.Count; ++i)
+                    for (var i = 0; i < records.Count; ++i)
                     {
                         try
                         {
-                            var obj10 = list1[i] as Hashtable;
+                            var recordInfo = records[i] as Hashtable;
 
                             QueryRecordResult result = new QueryRecordResult();
 
-                            result.record_id = int.Parse(obj10["record_id"].ToString());
-                            result.level_id = int.Parse(obj10["level_id"].ToString());
-                            result.ver_code = int.Parse(obj10["ver_code"].ToString());
-                            int.TryParse(obj10["player_image"].ToString(), out result.player_image);
-                            result.player_name = obj10["player_name"] == null ? string.Empty : obj10["player_name"].ToString();
-                            result.player_level = int.Parse(obj10["player_level"].ToString());
-                            result.player_info = obj10["player_info"] == null ? string.Empty : obj10["player_info"].ToString();
-                            result.player_file = obj10["player_file"].ToString();
-                            result.player_score = int.Parse(obj10["player_score"].ToString());
-                            result.create_time = DateTime.Parse(obj10["create_time"].ToString() + " GMT");
+                            result.record_id = int.Parse(recordInfo["record_id"].ToString());
+                            result.level_id = int.Parse(recordInfo["level_id"].ToString());
+                            result.ver_code = int.Parse(recordInfo["ver_code"].ToString());
+                            int.TryParse(recordInfo["player_image"].ToString(), out result.player_image);
+                            result.player_name = recordInfo["player_name"] == null ? string.Empty : recordInfo["player_name"].ToString();
+                            result.player_level = int.Parse(recordInfo["player_level"].ToString());
+                            result.player_info = recordInfo["player_info"] == null ? string.Empty : recordInfo["player_info"].ToString();
+                            result.player_file = recordInfo["player_file"].ToString();
+                            result.player_score = int.Parse(recordInfo["player_score"].ToString());
+                            result.create_time = DateTime.Parse(recordInfo["create_time"].ToString() + " GMT");
 
                             query_result.Add(result);
                         }
@@ -549,10 +549,10 @@ public class RacingNetworkHelper : MonoBehaviour
                         }
                     }
 
-                    c10(err_code, query_result);
+                    recordsCallback(err_code, query_result);
                 }
                 else
-                    c10(err_code, null);
+                    recordsCallback(err_code, null);
                 break;
         }
     }
